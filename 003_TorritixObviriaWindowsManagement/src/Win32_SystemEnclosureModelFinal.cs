@@ -4,7 +4,7 @@ using System.Linq;
 using System.ServiceModel;
 using Torritix.Obviria.Logger;
 using Torritix.Obviria.FrameworkCore.WMI;
-using Torritix.Obviria.ServiceShell.Configurations;
+using Torritix.Obviria.ServiceShell.Configuration;
 using System.Runtime.Serialization;
 
 

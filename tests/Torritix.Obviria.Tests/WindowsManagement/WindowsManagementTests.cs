@@ -1,0 +1,160 @@
+using System;
+using System.IO;
+using System.Runtime.Serialization;
+using Torritix.Obviria.Configuration;
+using Torritix.Obviria.ServiceShell.Configuration;
+using Torritix.Obviria.WindowsManagement;
+using Xunit;
+
+namespace Torritix.Obviria.Tests.WindowsManagement
+{
+    /// <summary>The four WMI services as the host calls them, on a stand-in machine each test describes.</summary>
+    public class WindowsManagementTests : IDisposable
+    {
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly string _machine = Environment.GetEnvironmentVariable("STUBS_MACHINE");
+
+        public WindowsManagementTests()
+        {
+            Directory.CreateDirectory(_folder);
+            SettingsStore.Load(Path.Combine(_folder, "settings.xml"));
+            ServiceCfg.ApplicationData.RootPath = _folder;
+            Environment.SetEnvironmentVariable("STUBS_MACHINE", _folder);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("STUBS_MACHINE", _machine);
+            Directory.Delete(_folder, true);
+        }
+
+        private void Wmi(string instances) => File.WriteAllText(Path.Combine(_folder, "wmi.xml"), "<Wmi>" + instances + "</Wmi>");
+
+        /// <summary>Sends the answer through the contract's serializer, as a client receives it.</summary>
+        private static T Received<T>(T answer)
+        {
+            var serializer = new DataContractSerializer(typeof(T));
+            using (var stream = new MemoryStream())
+            {
+                serializer.WriteObject(stream, answer);
+                stream.Position = 0;
+                return (T)serializer.ReadObject(stream);
+            }
+        }
+
+        [Fact]
+        public void BiosServiceReturnsTheMachinesBios()
+        {
+            Wmi(@"<Instance Class='Win32_BIOS'>
+                <Property Name='Manufacturer'>Torritix Inc.</Property>
+                <Property Name='BIOSVersion'><Item>TRTX - 1072009</Item><Item>1.4.2</Item></Property>
+                <Property Name='BiosCharacteristics'><Item>7</Item><Item>99</Item><Item>9</Item></Property>
+                <Property Name='SMBIOSMajorVersion'>3</Property>
+                <Property Name='PrimaryBIOS' Null='true'/>
+                <Property Name='ReleaseDate'>20240312103000.250000-300</Property></Instance>");
+
+            Win32_BIOSModel bios = Received(new Win32_BIOS().Get());
+            Assert.Equal("Torritix Inc.", bios.Manufacturer);
+            Assert.Equal(new[] { "TRTX - 1072009", "1.4.2" }, bios.BIOSVersion);
+            // 99 is no BIOS characteristic: it is dropped, the others kept in order.
+            Assert.Equal(new[] { Win32_BIOSModel.BiosCharacteristicsValues.PCISupported, Win32_BIOSModel.BiosCharacteristicsValues.PlugAndPlaySupported }, bios.BiosCharacteristics);
+            Assert.Equal(3, bios.SMBIOSMajorVersion);
+            Assert.False(bios.IsSMBIOSMajorVersionNull);
+            Assert.True(bios.IsPrimaryBIOSNull);
+            Assert.True(bios.IsInstallDateNull);
+            Assert.Equal(new DateTimeOffset(2024, 3, 12, 10, 30, 0, 250, TimeSpan.FromHours(-5)).LocalDateTime, bios.ReleaseDate);
+
+            Win32_BIOSModel selected = Received(new Win32_BIOS().Get(new[] { "Manufacturer", "SMBIOSMajorVersion" }));
+            Assert.Equal("Torritix Inc.", selected.Manufacturer);
+            Assert.Equal(3, selected.SMBIOSMajorVersion);
+            Assert.Null(selected.BIOSVersion);
+            Assert.Null(selected.BiosCharacteristics);
+            Assert.False(selected.IsInstallDateNull);
+        }
+
+        [Fact]
+        public void EncryptableVolumeServiceReturnsEveryVolume()
+        {
+            Wmi(@"<Instance Class='Win32_EncryptableVolume'>
+                <Property Name='DriveLetter'>C:</Property><Property Name='ProtectionStatus'>1</Property>
+                <Property Name='VolumeType'>0</Property></Instance>
+                <Instance Class='Win32_EncryptableVolume'>
+                <Property Name='DriveLetter'>D:</Property><Property Name='VolumeType'>7</Property></Instance>");
+
+            Win32_EncryptableVolumeModel[] volumes = Received(new Win32_EncryptableVolume().Get());
+            Assert.Equal(2, volumes.Length);
+            Assert.Equal("C:", volumes[0].DriveLetter);
+            Assert.Equal(1u, volumes[0].ProtectionStatus);
+            Assert.Equal(Win32_EncryptableVolumeModel.VolumeTypeValues.OperatingSystemVolume, volumes[0].VolumeType);
+            // 7 is no volume type: the model keeps Unknown.
+            Assert.Equal(Win32_EncryptableVolumeModel.VolumeTypeValues.Unknown, volumes[1].VolumeType);
+            Assert.True(volumes[1].IsProtectionStatusNull);
+
+            Win32_EncryptableVolumeModel[] selected = Received(new Win32_EncryptableVolume().Get(new[] { "ProtectionStatus" }));
+            Assert.Equal(1u, selected[0].ProtectionStatus);
+            Assert.Null(selected[0].DriveLetter);
+            Assert.True(selected[1].IsProtectionStatusNull);
+        }
+
+        [Fact]
+        public void OperatingSystemServiceReturnsTheMachinesSystem()
+        {
+            Wmi(@"<Instance Class='Win32_OperatingSystem'>
+                <Property Name='Caption'>Microsoft Windows 11 Pro</Property>
+                <Property Name='OSType'>18</Property>
+                <Property Name='ProductType'>1</Property>
+                <Property Name='TotalVisibleMemorySize'>17179869184</Property>
+                <Property Name='MUILanguages'><Item>en-US</Item><Item>de-DE</Item></Property>
+                <Property Name='LastBootUpTime'>20260101080000.000000+060</Property></Instance>");
+
+            Win32_OperatingSystemModel system = Received(new Win32_OperatingSystem().Get());
+            Assert.Equal("Microsoft Windows 11 Pro", system.Caption);
+            Assert.Equal(Win32_OperatingSystemModel.OSTypeValues.WINNT, system.OSType);
+            Assert.Equal(Win32_OperatingSystemModel.ProductTypeValues.WorkStation, system.ProductType);
+            Assert.Equal(17179869184ul, system.TotalVisibleMemorySize);
+            Assert.Equal(new[] { "en-US", "de-DE" }, system.MUILanguages);
+            Assert.Equal(new DateTimeOffset(2026, 1, 1, 7, 0, 0, TimeSpan.Zero).LocalDateTime, system.LastBootUpTime);
+            Assert.True(system.IsCurrentTimeZoneNull);
+
+            Win32_OperatingSystemModel selected = Received(new Win32_OperatingSystem().Get(new[] { "Caption" }));
+            Assert.Equal("Microsoft Windows 11 Pro", selected.Caption);
+            Assert.Equal(Win32_OperatingSystemModel.OSTypeValues.Unknown, selected.OSType);
+            Assert.Null(selected.MUILanguages);
+        }
+
+        [Fact]
+        public void SystemEnclosureServiceReturnsTheMachinesEnclosure()
+        {
+            Wmi(@"<Instance Class='Win32_SystemEnclosure'>
+                <Property Name='SerialNumber'>7QX4KD3</Property>
+                <Property Name='ChassisTypes'><Item>10</Item><Item>99</Item></Property>
+                <Property Name='SecurityStatus'>3</Property>
+                <Property Name='Height'>1.5</Property></Instance>");
+
+            Win32_SystemEnclosureModel enclosure = Received(new Win32_SystemEnclosure().Get());
+            Assert.Equal("7QX4KD3", enclosure.SerialNumber);
+            Assert.Equal(new[] { Win32_SystemEnclosureModel.ChassisTypesValues.Notebook }, enclosure.ChassisTypes);
+            Assert.Equal(Win32_SystemEnclosureModel.SecurityStatusValues.None, enclosure.SecurityStatus);
+            Assert.Equal(1.5f, enclosure.Height);
+            Assert.True(enclosure.IsSecurityBreachNull);
+            Assert.Equal(Win32_SystemEnclosureModel.SecurityBreachValues.NoValue, enclosure.SecurityBreach);
+
+            Win32_SystemEnclosureModel selected = Received(new Win32_SystemEnclosure().Get(new[] { "ChassisTypes" }));
+            Assert.Equal(new[] { Win32_SystemEnclosureModel.ChassisTypesValues.Notebook }, selected.ChassisTypes);
+            Assert.Null(selected.SerialNumber);
+        }
+
+        [Fact]
+        public void NoInstanceGivesTheEmptyModels()
+        {
+            Wmi("<Instance Class='Win32_Battery'><Property Name='BatteryStatus'>2</Property></Instance>");
+
+            Assert.Null(Received(new Win32_BIOS().Get()).Manufacturer);
+            Assert.Empty(Received(new Win32_EncryptableVolume().Get(new[] { "DriveLetter" })));
+            Assert.Null(Received(new Win32_OperatingSystem().Get()).Caption);
+            Win32_SystemEnclosureModel enclosure = Received(new Win32_SystemEnclosure().Get());
+            Assert.Null(enclosure.ChassisTypes);
+            Assert.False(enclosure.IsSecurityBreachNull);
+        }
+    }
+}
