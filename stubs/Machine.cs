@@ -10,7 +10,7 @@ namespace Stubs
     {
         /// <summary>Gets the folder that describes the stand-in machine.</summary>
         public static string Folder => Environment.GetEnvironmentVariable("STUBS_MACHINE")
-            ?? Path.Combine(Path.GetDirectoryName(typeof(Machine).Assembly.Location), "machine");
+            ?? Path.Combine(Path.GetDirectoryName(new Uri(typeof(Machine).Assembly.CodeBase).LocalPath), "machine");
 
         /// <summary>Gets the path of a file in the stand-in machine's folder.</summary>
         public static string File(string name) => Path.Combine(Folder, name);
