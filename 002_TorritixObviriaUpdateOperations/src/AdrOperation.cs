@@ -14,7 +14,7 @@ using IOPath = System.IO.Path;
 using IODirectory = System.IO.Directory;
 using IOFile = System.IO.File;
 using LogException = Torritix.Obviria.ServiceShell.Logger.Exception;
-using UpdOperationStage = Torritix.Obviria.Update.Operations.ApplyIsvUpdatesService.ProgressStage;
+using UpdOperationStage = Torritix.Obviria.Update.ProgressStage;
 
 
 namespace Torritix.Obviria.Update.Operations
@@ -55,13 +55,13 @@ namespace Torritix.Obviria.Update.Operations
             {
                 return new StageWeight[]
                        {
-                           new StageWeight(UpdOperationStage.InventoryScan, 1), 
-                           new StageWeight(UpdOperationStage.ADRDriverLibrarySearching, 1), 
+                           new StageWeight(UpdOperationStage.Scanning, 1), 
+                           new StageWeight(UpdOperationStage.CheckingForUpdates, 1), 
                            new StageWeight(UpdOperationStage.Downloading, 4),
-                           new StageWeight(UpdOperationStage.Verifying, 3), 
-                           new StageWeight(UpdOperationStage.Extraction, 3), 
-                           new StageWeight(UpdOperationStage.SystemRestore, 2), 
-                           new StageWeight(UpdOperationStage.Installing, 3), 
+                           new StageWeight(UpdOperationStage.ValidatingAdrCab, 3), 
+                           new StageWeight(UpdOperationStage.ExtractingAdrCab, 3), 
+                           new StageWeight(UpdOperationStage.CreatingSystemRestore, 2), 
+                           new StageWeight(UpdOperationStage.Applying, 3), 
                        };
             }
         }
@@ -95,7 +95,7 @@ namespace Torritix.Obviria.Update.Operations
             AbortIfCanceled(cancellationToken, CleanUpWorkingFolder);
 
             // Enter Inventory Scan stage
-            EnterStage(ProgressStage.InventoryScan);
+            EnterStage(ProgressStage.Scanning);
             try
             {
                 _inventory = GetSystemInventory(cancellationToken, false, (total, completed) =>
@@ -114,7 +114,7 @@ namespace Torritix.Obviria.Update.Operations
             {
                 AbortWithException(new Exception("IC failed.", ex), CleanUpWorkingFolder);
             }
-            ExitStage(ProgressStage.InventoryScan);
+            ExitStage(ProgressStage.Scanning);
 
             // A local cab is used in place and only needs its signature checked; a network path is
             // downloaded like a remote one.
@@ -171,7 +171,7 @@ namespace Torritix.Obviria.Update.Operations
 
                 // Enter 1st Pass stage
                 DriverLibraryCatalogManifest driverLibraryCatalog;
-                EnterStage(ProgressStage.ADRDriverLibrarySearching);
+                EnterStage(ProgressStage.CheckingForUpdates);
                 Logger.ActivityNormal(ApplicationName, "Locating system driver library...");
 
                 if (!GetDriverLibraryCatalogFromTorritixServer(cancellationToken, out driverLibraryCatalog))
@@ -199,7 +199,7 @@ namespace Torritix.Obviria.Update.Operations
                     AbortWithException(new SystemNotSupportedException("Advanced Driver Restore: System not supported."), CleanUpWorkingFolder);
                 }
                 Logger.Debug(string.Format("Driver cab found at [{0}]", _driverCabSourceLocation));
-                ExitStage(ProgressStage.ADRDriverLibrarySearching);
+                ExitStage(ProgressStage.CheckingForUpdates);
 
                 // BaseLocation in the catalog has no scheme, so https is added before the package
                 // path is resolved against it.
@@ -260,7 +260,7 @@ namespace Torritix.Obviria.Update.Operations
             AbortIfCanceled(cancellationToken, CleanUpWorkingFolder);
 
             // Start Verification
-            EnterStage(ProgressStage.Verifying, _driversCabLocalFilePath);
+            EnterStage(ProgressStage.ValidatingAdrCab, _driversCabLocalFilePath);
             // MD5 is checked only when the catalog gave one; the signature check always runs,
             // including for a cab passed in by the caller.
             if ((driverPackage != null
@@ -271,7 +271,7 @@ namespace Torritix.Obviria.Update.Operations
                 AbortWithException(new Exception("Unverified driver package."), CleanUpWorkingFolder);
             }
             // Verification completed
-            ExitStage(ProgressStage.Verifying);
+            ExitStage(ProgressStage.ValidatingAdrCab);
         }
 
         /// <summary>
@@ -282,7 +282,7 @@ namespace Torritix.Obviria.Update.Operations
             AbortIfCanceled(cancellationToken, CleanUpWorkingFolder);
 
             // Extract all
-            EnterStage(ProgressStage.Extraction, _driversCabLocalFilePath);
+            EnterStage(ProgressStage.ExtractingAdrCab, _driversCabLocalFilePath);
             // Drivers are unpacked into their own subfolder, kept apart from the catalog files in
             // the working folder.
             string driversDir = IOPath.Combine(_workingDirectory, "drivers");
@@ -310,7 +310,7 @@ namespace Torritix.Obviria.Update.Operations
                 }
             }
             // Extract completed
-            ExitStage(ProgressStage.Extraction);
+            ExitStage(ProgressStage.ExtractingAdrCab);
 
             AbortIfCanceled(cancellationToken, CleanUpWorkingFolder);
 
@@ -325,18 +325,18 @@ namespace Torritix.Obviria.Update.Operations
             AbortIfCanceled(cancellationToken, CleanUpWorkingFolder);
 
             // System restore point
-            EnterStage(ProgressStage.SystemRestore);
+            EnterStage(ProgressStage.CreatingSystemRestore);
             // A missing restore point does not stop the installs.
             if (!CreateSystemRestore())
             {
                 // Just log. Need not to abort the operation.
                 Logger.Debug("Cannot create system restore.");
             }
-            ExitStage(ProgressStage.SystemRestore);
+            ExitStage(ProgressStage.CreatingSystemRestore);
             
             AbortIfCanceled(cancellationToken, CleanUpWorkingFolder);
             // Install
-            EnterStage(ProgressStage.Installing);
+            EnterStage(ProgressStage.Applying);
 
             _driverLibraryInstaller.InstallAll(progress =>
             {
@@ -370,7 +370,7 @@ namespace Torritix.Obviria.Update.Operations
             });
 
             // Install completed
-            ExitStage(ProgressStage.Installing);
+            ExitStage(ProgressStage.Applying);
         }
 
         /// <summary>

@@ -37,10 +37,10 @@ namespace Torritix.Obviria.Update.Operations
             {
                 return new StageWeight[]
                        {
-                           new StageWeight(ProgressStage.InventoryScan, 1),
+                           new StageWeight(ProgressStage.Scanning, 1),
                            new StageWeight(ProgressStage.Downloading, 2),
-                           new StageWeight(ProgressStage.SystemRestore, 2),
-                           new StageWeight(ProgressStage.Installing, 5),
+                           new StageWeight(ProgressStage.CreatingSystemRestore, 2),
+                           new StageWeight(ProgressStage.Applying, 5),
                        };
             }
         }
@@ -52,13 +52,13 @@ namespace Torritix.Obviria.Update.Operations
         {
             AbortIfCanceled(cancellationToken);
 
-            EnterStage(ProgressStage.InventoryScan, "Scanning Isv Updates");
+            EnterStage(ProgressStage.Scanning, "Scanning Isv Updates");
             List<IsvDevice> components;
             List<IsvDevice> isvComponents = ValidateIsvUpdates(_applicationName, _updateComponents, cancellationToken, out components);
             // Only the first update of each component is installed, and First throws if a
             // component has no updates.
             List<TorritixUpdatePackageInfo> fullPackageInfos = isvComponents.Select(isvComponent => isvComponent.Updates.First()).ToList();
-            ExitStage(ProgressStage.InventoryScan);
+            ExitStage(ProgressStage.Scanning);
 
             AbortIfCanceled(cancellationToken);
 
@@ -67,13 +67,13 @@ namespace Torritix.Obviria.Update.Operations
             ExitStage(ProgressStage.Downloading);
 
             AbortIfCanceled(cancellationToken);
-            EnterStage(ProgressStage.SystemRestore, "Creating system restore point");
+            EnterStage(ProgressStage.CreatingSystemRestore, "Creating system restore point");
             // The result is ignored, so installs go ahead without a restore point.
             CreateSystemRestore();
-            ExitStage(ProgressStage.SystemRestore);
+            ExitStage(ProgressStage.CreatingSystemRestore);
 
             AbortIfCanceled(cancellationToken);
-            EnterStage(ProgressStage.Installing, "Applying Isv Updates");
+            EnterStage(ProgressStage.Applying, "Applying Isv Updates");
             var applyResult = Apply(downloadResultes, cancellationToken);
             var isvApplyResults = new List<ISVUpdateComponentApplyResult>();
             int successCount = 0;
@@ -120,7 +120,7 @@ namespace Torritix.Obviria.Update.Operations
                 ArchiveInventoryXmlFile();
             }
             
-            ExitStage(ProgressStage.Installing);
+            ExitStage(ProgressStage.Applying);
             
             ReportOperationComplete();
 

@@ -26,10 +26,10 @@ namespace Torritix.Obviria.Update.Operations {
         private bool _rebootConsent;
 
         protected override StageWeight[] StagesToPerform => new[] {
-            new StageWeight(ProgressStage.ScanningUpdates, 1),
-            new StageWeight(ProgressStage.DownloadingUpdates, 3),
-            new StageWeight(ProgressStage.CreatingRestorePoint, 1),
-            new StageWeight(ProgressStage.ApplyingUpdates, 5)
+            new StageWeight(ProgressStage.Scanning, 1),
+            new StageWeight(ProgressStage.Downloading, 3),
+            new StageWeight(ProgressStage.CreatingSystemRestore, 1),
+            new StageWeight(ProgressStage.Applying, 5)
         };
 
         public ApplyUpdateOperation(ApplicationInfo applicationInfo, List<TorritixUpdatePackageInfo> updateComponents, PluginManager globalPluginManager,
@@ -47,7 +47,7 @@ namespace Torritix.Obviria.Update.Operations {
             AbortIfCanceled(cancellationToken);
 
             // scan stage
-            EnterStage(ProgressStage.ScanningUpdates, "Scanning Updates");
+            EnterStage(ProgressStage.Scanning, "Scanning Updates");
 
             Logger.Info($"Updates [{_updateComponents.Count}] received to process");
             // Only the validated updates go on to download. The invalid ones are returned through
@@ -57,24 +57,24 @@ namespace Torritix.Obviria.Update.Operations {
             Logger.Info($"Valid Updates [{updates.Count}]");
             Logger.Info($"Invalid Updates [{invalidUpdateComponentApplyResultList.Count}]");
 
-            ExitStage(ProgressStage.ScanningUpdates);
+            ExitStage(ProgressStage.Scanning);
 
             AbortIfCanceled(cancellationToken);
 
             // download stage
-            EnterStage(ProgressStage.DownloadingUpdates, "Downloading Updates");
+            EnterStage(ProgressStage.Downloading, "Downloading Updates");
             List<UpdateComponentDownloadResult> downloadResultList = Download(updates, cancellationToken);
-            ExitStage(ProgressStage.DownloadingUpdates);
+            ExitStage(ProgressStage.Downloading);
 
             // A restore point is created only when at least one package downloaded without error.
             // When nothing downloaded, that stage is never entered.
-            if (downloadResultList.Any(result => result.Code == DownloadResultCode.NoError)) {
+            if (downloadResultList.Any(result => result.Code == DownloadResultCode.Succeeded)) {
                 AbortIfCanceled(cancellationToken);
 
                 // create restore point stage
-                EnterStage(ProgressStage.CreatingRestorePoint, "Creating system restore point");
+                EnterStage(ProgressStage.CreatingSystemRestore, "Creating system restore point");
                 CreateSystemRestore();
-                ExitStage(ProgressStage.CreatingRestorePoint);
+                ExitStage(ProgressStage.CreatingSystemRestore);
             } else {
                 Logger.Info("Skipping restore point creation as no packages downloaded/found");
             }
@@ -82,7 +82,7 @@ namespace Torritix.Obviria.Update.Operations {
             AbortIfCanceled(cancellationToken);
 
             // apply stage
-            EnterStage(ProgressStage.ApplyingUpdates, "Applying Updates");
+            EnterStage(ProgressStage.Applying, "Applying Updates");
             UpdatesApplyResult updatesApplyResult = Apply(downloadResultList, cancellationToken, _globalPluginManager);
 
             // remember the installed updates so they don't get evaluated as applicable later
@@ -162,9 +162,9 @@ namespace Torritix.Obviria.Update.Operations {
 
             // The self-update reboot flag counts toward the reboot decision alongside the
             // per-component reboot codes.
-            bool pendingReboot = updatesApplyResult.UpdateComponentApplyResultList.Any(result => result.Code == ApplyResultCode.InstalledSuccessPendingReboot || result.Code == ApplyResultCode.RebootPending);
+            bool pendingReboot = updatesApplyResult.UpdateComponentApplyResultList.Any(result => result.Code == ApplyResultCode.RequiresReboot || result.Code == ApplyResultCode.RebootingSystem);
             Logger.Info($"Reboot needed [{pendingReboot || _selfUpdateReboot}]");
-            bool resumePendingUpdates = updatesApplyResult.UpdateComponentApplyResultList.Any(result => result.Code == ApplyResultCode.ResumePendingUpdates);
+            bool resumePendingUpdates = updatesApplyResult.UpdateComponentApplyResultList.Any(result => result.Code == ApplyResultCode.PendingSelfUpdate);
             Logger.Info($"Resume pending updates [{resumePendingUpdates}]");
 
             // When any component asks to resume pending updates, a resume is scheduled instead of
@@ -175,11 +175,11 @@ namespace Torritix.Obviria.Update.Operations {
                 List<UpdateComponentApplyResult> newUpdateComponentApplyResultList = new List<UpdateComponentApplyResult>();
                 updatesApplyResult.UpdateComponentApplyResultList.ForEach(result =>
                                                                           {
-                                                                              if (result.Code == ApplyResultCode.InstalledSuccessPendingReboot ||
-                                                                                 result.Code == ApplyResultCode.RebootPending)
+                                                                              if (result.Code == ApplyResultCode.RequiresReboot ||
+                                                                                 result.Code == ApplyResultCode.RebootingSystem)
                                                                               {
                                                                                   newUpdateComponentApplyResultList.Add(
-                                                                                       new UpdateComponentApplyResult(ApplyResultCode.InstalledSuccess,
+                                                                                       new UpdateComponentApplyResult(ApplyResultCode.Succeeded,
                                                                                                                      result.UpdateComponent));
                                                                               }
                                                                               else
@@ -204,7 +204,7 @@ namespace Torritix.Obviria.Update.Operations {
             // not a reboot or resume was scheduled.
             ServiceCfg.UpdateScheduler.CurrentUpdateState = ServiceCfg.UpdateScheduler.AutoUpdateState.Idle;
 
-            ExitStage(ProgressStage.ApplyingUpdates);
+            ExitStage(ProgressStage.Applying);
 
             ReportOperationComplete();
 

@@ -17,7 +17,7 @@ namespace Torritix.Obviria.Update.Operations
         private readonly List<TorritixUpdatePackageInfo> _updateComponents;
         private readonly ProxyInfo _proxy;
 
-        protected override StageWeight[] StagesToPerform => new[] { new StageWeight(ProgressStage.DownloadingUpdates, 100) };
+        protected override StageWeight[] StagesToPerform => new[] { new StageWeight(ProgressStage.Downloading, 100) };
 
         public DownloadOperation(ApplicationInfo applicationInfo, List<TorritixUpdatePackageInfo> updateComponents, ProxyInfo proxyInfo = null)
             : base(applicationInfo, proxyInfo)
@@ -33,9 +33,9 @@ namespace Torritix.Obviria.Update.Operations
             AbortIfCanceled(cancellationToken);
 
             // download stage
-            EnterStage(ProgressStage.DownloadingUpdates, "Downloading Updates");
+            EnterStage(ProgressStage.Downloading, "Downloading Updates");
             List<UpdateComponentDownloadResult> downResults = Download(_updateComponents, cancellationToken);
-            ExitStage(ProgressStage.DownloadingUpdates);
+            ExitStage(ProgressStage.Downloading);
 
             // The download results are returned as they are, including failed entries, so the
             // caller has to check each code.

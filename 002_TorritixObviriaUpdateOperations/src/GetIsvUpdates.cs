@@ -19,9 +19,9 @@ namespace Torritix.Obviria.Update.Operations
         private readonly ProxyInfo _proxyInfo;
 
         protected override StageWeight[] StagesToPerform => new[] {
-                                                                       new StageWeight(ProgressStage.PreparingUpdatesQuery, 1),
-                                                                       new StageWeight(ProgressStage.ScanningUpdates, 1),
-                                                                       new StageWeight(ProgressStage.ApplyingFilter, 3),
+                                                                       new StageWeight(ProgressStage.CheckingUpdatingComponents, 1),
+                                                                       new StageWeight(ProgressStage.Scanning, 1),
+                                                                       new StageWeight(ProgressStage.CheckingForUpdates, 3),
                                                                    };
 
         public GetIsvUpdates(ApplicationInfo applicationInfo, ProxyInfo proxyInfo)

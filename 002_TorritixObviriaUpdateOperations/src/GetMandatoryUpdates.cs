@@ -14,8 +14,8 @@ namespace Torritix.Obviria.Update.Operations
         private readonly ProxyInfo _proxyInfo;
 
         protected override StageWeight[] StagesToPerform => new[] {
-                                                                      new StageWeight(ProgressStage.ScanningUpdates, 1),
-                                                                      new StageWeight(ProgressStage.ApplyingFilter, 3),
+                                                                      new StageWeight(ProgressStage.Scanning, 1),
+                                                                      new StageWeight(ProgressStage.CheckingForUpdates, 3),
                                                                   };
 
         public GetMandatoryUpdates(ApplicationInfo appInfo, ProxyInfo proxyInfo)

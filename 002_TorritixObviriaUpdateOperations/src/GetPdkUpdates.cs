@@ -23,9 +23,9 @@ namespace Torritix.Obviria.Update.Operations
         private readonly Uri _catalogUri;
 
         protected override StageWeight[] StagesToPerform => new[] {
-                                                                      new StageWeight(ProgressStage.PreparingUpdatesQuery, 1),
-                                                                      new StageWeight(ProgressStage.ScanningUpdates, 1),
-                                                                      new StageWeight(ProgressStage.ApplyingFilter, 3),
+                                                                      new StageWeight(ProgressStage.CheckingUpdatingComponents, 1),
+                                                                      new StageWeight(ProgressStage.Scanning, 1),
+                                                                      new StageWeight(ProgressStage.CheckingForUpdates, 3),
                                                                   };
 
         public GetPdkUpdates(PluginManager globalPluginManager, ApplicationInfo applicationInfo, Uri catalogUri, ExpressionNode filter, ProxyInfo proxyInfo)

@@ -23,9 +23,9 @@ namespace Torritix.Obviria.Update.Operations
         private readonly ExpressionNode _filter;
 
         protected override StageWeight[] StagesToPerform => new StageWeight[] {
-                                                                      new StageWeight(ProgressStage.PreparingUpdatesQuery, 1),
-                                                                      new StageWeight(ProgressStage.ScanningUpdates, 1),
-                                                                      new StageWeight(ProgressStage.ApplyingFilter, 3),
+                                                                      new StageWeight(ProgressStage.CheckingUpdatingComponents, 1),
+                                                                      new StageWeight(ProgressStage.Scanning, 1),
+                                                                      new StageWeight(ProgressStage.CheckingForUpdates, 3),
                                                                   };
 
         public GetUpdatesIncludingIsvIgnore(PluginManager globalPluginManager, ApplicationInfo applicationInfo, Uri catalogUri, ExpressionNode filter, ProxyInfo proxyInfo)

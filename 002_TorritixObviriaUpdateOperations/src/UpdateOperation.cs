@@ -63,14 +63,14 @@ namespace Torritix.Obviria.Update.Operations
 			switch (resultCode)
 			{
 
-				case ApplyResultCode.SuccessWithNoReboot:
-				case ApplyResultCode.SuccessWithReboot:
+				case ApplyResultCode.Succeeded:
+				case ApplyResultCode.RequiresReboot:
 					return true;
 			}
 
 			// Rebooting counts as installed because the package was applied and the system is
 			// restarting to finish it.
-			return resultCode == ApplyResultCode.Rebooting;
+			return resultCode == ApplyResultCode.RebootingSystem;
 		}
 
 		public bool IsDupArgumentError(TorritixUpdatePackageInfo package, int exitCode)
@@ -106,7 +106,7 @@ namespace Torritix.Obviria.Update.Operations
 					{"Criticality", package.Criticality},
 					{"Date", package.ReleaseDate},
 					{"UpdateType", package.ComponentType},
-					{"Category", package.Category.Name},
+					{"Category", package.Category.ToString()},
 					{"Reboot", RebootRequiredEnum.No},
 					{"ExitCode", exitCode},
 					{"Status", InstallStatusEnum.Failed}
@@ -143,15 +143,15 @@ namespace Torritix.Obviria.Update.Operations
 			//VIP 78437 - Packages with exit code 2 reboot required in 1.x & 3.x flows
 			if (exitCode == 0)
 			{
-				return ApplyResultCode.SuccessWithNoReboot;
+				return ApplyResultCode.Succeeded;
 			}
 			else if ((exitCode == 2) || (package.Is3XDup() && exitCode == 9))
 			{
-				return ApplyResultCode.SuccessWithReboot;
+				return ApplyResultCode.RequiresReboot;
 			}
 			else if (exitCode == 6)
 			{
-				return ApplyResultCode.Rebooting;
+				return ApplyResultCode.RebootingSystem;
 			}
 			return ApplyResultCode.Failed;
 		}
@@ -173,19 +173,19 @@ namespace Torritix.Obviria.Update.Operations
 			var reboot = RebootRequiredEnum.No;
 			switch (result)
 			{
-				case ApplyResultCode.SuccessWithNoReboot:
+				case ApplyResultCode.Succeeded:
 					Logger.Info(string.Format("Install successful: '{0}' [{1}]", package.Name, package.ReleaseId));
 					reboot = RebootRequiredEnum.No;
 					status = InstallStatusEnum.Success;
 					break;
 
-				case ApplyResultCode.SuccessWithReboot:
+				case ApplyResultCode.RequiresReboot:
 					Logger.Info(string.Format("Install requires reboot: '{0}' [{1}]", package.Name, package.ReleaseId));
 					reboot = RebootRequiredEnum.Yes;
 					status = InstallStatusEnum.Success;
 					break;
 
-				case ApplyResultCode.Rebooting:
+				case ApplyResultCode.RebootingSystem:
 					Logger.Info(string.Format("Install is rebooting: '{0}' [{1}]", package.Name, package.ReleaseId));
 					reboot = RebootRequiredEnum.Yes;
 					status = InstallStatusEnum.Success;
@@ -208,7 +208,7 @@ namespace Torritix.Obviria.Update.Operations
 					                  {"Criticality", package.Criticality},
 					                  {"Date", package.ReleaseDate},
 					                  {"UpdateType", package.ComponentType},
-					                  {"Category", package.Category.Name},
+					                  {"Category", package.Category.ToString()},
 					                  {"Reboot", reboot},
 					                  {"ExitCode", exitCode},
 					                  {"Status", status}
@@ -273,7 +273,7 @@ namespace Torritix.Obviria.Update.Operations
 
 			// Every download that did not succeed is turned into an apply failure here. This way
 			// each input package gets exactly one result before installation starts.
-			var toApply = downloadResult.Where(results => results.Code != DownloadResultCode.Success)
+			var toApply = downloadResult.Where(results => results.Code != DownloadResultCode.Succeeded)
 				                       .Select(result => result).ToList();
 			if(toApply.Any())
 			{
@@ -285,29 +285,29 @@ namespace Torritix.Obviria.Update.Operations
 			{
 				Logger.Info(string.Format("Package '{0}' not downloaded, skipping apply", result.UpdateComponent.Name));
                 Logger.ActivityNormal(ApplicationName, string.Format("Package '{0}' not downloaded, skipping apply", result.UpdateComponent.Name));
-                var applyResultCode = ApplyResultCode.FailedDownload;
+                var applyResultCode = ApplyResultCode.FileNotFound;
 				// Download codes map to apply codes one to one. Any code not listed, such as a
 				// plain Failed, becomes NotDownloaded.
 				switch (result.Code)
 				{
 					//Adding apply result codes for download failure cases, 110 series respectively
-					case DownloadResultCode.FailedNotSigned:
-						applyResultCode = ApplyResultCode.NotSigned;
+					case DownloadResultCode.InvalidDigitalSignature:
+						applyResultCode = ApplyResultCode.InvalidDigitalSignature;
 						break;
-					case DownloadResultCode.FailedHashCheck:
-						applyResultCode = ApplyResultCode.FailedHashCheck;
+					case DownloadResultCode.InvalidChecksum:
+						applyResultCode = ApplyResultCode.InvalidChecksum;
 						break;
-					case DownloadResultCode.FailedDownload:
-						applyResultCode = ApplyResultCode.FailedDownload;
+					case DownloadResultCode.FileNotFound:
+						applyResultCode = ApplyResultCode.FileNotFound;
 						break;
 					default:
-						applyResultCode = ApplyResultCode.NotDownloaded;
+						applyResultCode = ApplyResultCode.Failed;
 						break;
 				}
 				applyResults.Add(new UpdateComponentApplyResult(applyResultCode, result.UpdateComponent));
 			}
 
-			var packages = downloadResult.Where(results => results.Code == DownloadResultCode.Success)
+			var packages = downloadResult.Where(results => results.Code == DownloadResultCode.Succeeded)
 				                             .Select(package => package.UpdateComponent)
 				                             .ToList();
 			var packagesWithDependencies = packages.Where(package => package.Dependencies != null)
@@ -537,7 +537,7 @@ namespace Torritix.Obviria.Update.Operations
 							Logger.Info(skippedMessage);
                             Logger.ActivityNormal(ApplicationName, skippedMessage);
 							applyResults.Add(
-								new UpdateComponentApplyResult(ApplyResultCode.PendingInstallationAfterReboot,
+								new UpdateComponentApplyResult(ApplyResultCode.WaitingForReboot,
 								                               update));
 						});
 
@@ -558,7 +558,7 @@ namespace Torritix.Obviria.Update.Operations
                                 string skippedMessage = string.Format("Pending installation '{0}', will get installed in sometime'", update.Name);
                                 Logger.Info(skippedMessage);
                                 Logger.ActivityNormal(ApplicationName, skippedMessage);
-								applyResults.Add(new UpdateComponentApplyResult(ApplyResultCode.PendingInstallationNextMaintenanceWindow, update));
+								applyResults.Add(new UpdateComponentApplyResult(ApplyResultCode.PendingSelfUpdate, update));
 							});
 
 						// The self update process may be triggered next within the Maintenance window 
@@ -597,7 +597,7 @@ namespace Torritix.Obviria.Update.Operations
 					Logger.ActivityNormal(ApplicationName, message);
 					Logger.Info(message);
 
-					results.Add(new UpdateComponentApplyResult(ApplyResultCode.Canceled, package));
+					results.Add(new UpdateComponentApplyResult(ApplyResultCode.Cancelled, package));
 					continue;
 				}
 
@@ -619,7 +619,7 @@ namespace Torritix.Obviria.Update.Operations
 					string message = string.Format("Package '{0}' may lock user out of operating system while BitLocker and Trusted Platform Module are in use, disable before applying this update", package.Name);
 					Logger.ActivityNormal(ApplicationName, message);
 					Logger.Info(message);
-					results.Add(new UpdateComponentApplyResult(ApplyResultCode.BitLockerAndTrustedPlatformModule, package));
+					results.Add(new UpdateComponentApplyResult(ApplyResultCode.BitLockerAndTpmInUse, package));
 					continue;
 				}
 
@@ -653,7 +653,7 @@ namespace Torritix.Obviria.Update.Operations
 				{
 					telemetryEventing.SendUpdateStartedEvent(
 						existingBios: "N/A",
-						updateType: package.ComponentType.Name,
+						updateType: package.ComponentType.ToString(),
 						releaseId: package.ReleaseId,
 						isShared: "N/A");
 
@@ -710,13 +710,13 @@ namespace Torritix.Obviria.Update.Operations
 					// This is the same success set as IsPackageInstalled. The package file is
 					// deleted only on success, so a failed package stays cached for the next
 					// attempt.
-					if ((result.Code == ApplyResultCode.SuccessWithNoReboot) ||
-						(result.Code == ApplyResultCode.SuccessWithReboot) ||
-						(result.Code == ApplyResultCode.Rebooting))
+					if ((result.Code == ApplyResultCode.Succeeded) ||
+						(result.Code == ApplyResultCode.RequiresReboot) ||
+						(result.Code == ApplyResultCode.RebootingSystem))
 					{
 						telemetryEventing.SendUpdateCompletedEvent(
 							existingBios: "N/A",
-							updateType: package.ComponentType.Name,
+							updateType: package.ComponentType.ToString(),
 							releaseId: package.ReleaseId,
 							isShared: "N/A",
 							detectionResult: exitCode.ToString(),
@@ -734,7 +734,7 @@ namespace Torritix.Obviria.Update.Operations
 					{
 						telemetryEventing.SendUpdateFailedEvent(
 							existingBios: "N/A",
-							updateType: package.ComponentType.Name,
+							updateType: package.ComponentType.ToString(),
 							releaseId: package.ReleaseId,
 							isShared: "N/A",
 							detectionResult: exitCode.ToString(),
@@ -1013,7 +1013,7 @@ namespace Torritix.Obviria.Update.Operations
 								Logger.ActivityNormal(ApplicationName, message);
 								Logger.Info(message);
 
-								results.Add(new UpdateComponentApplyResult(ApplyResultCode.Canceled, package));
+								results.Add(new UpdateComponentApplyResult(ApplyResultCode.Cancelled, package));
 								continue;
 							}
 
@@ -1023,7 +1023,7 @@ namespace Torritix.Obviria.Update.Operations
 							if (ServiceCfg.DemoMode.IsEnabled || Settings.General.TestMode)
 							{
 								Logger.Debug($"Demo Mode: Skipping installation of the {group.RequestItemList.Count} files for Plugin update '{group.Name}' because we are in demo mode");
-								results.Add(new UpdateComponentApplyResult(ApplyResultCode.Success, package));
+								results.Add(new UpdateComponentApplyResult(ApplyResultCode.Succeeded, package));
 								continue;
 							}
 
@@ -1040,7 +1040,7 @@ namespace Torritix.Obviria.Update.Operations
 									Logger.ActivityNormal(ApplicationName, string.Format("Installed (requires reboot) {0} files for Plugin - '{1}' Pluginid - '{2}' Group - '{3}' Groupid - '{4}'",
 															  group.RequestItemList.Count, package.Description, package.PluginId, group.Description, group.UniqueID));
 
-									results.Add(new UpdateComponentApplyResult(ApplyResultCode.SuccessWithReboot, package));
+									results.Add(new UpdateComponentApplyResult(ApplyResultCode.RequiresReboot, package));
 								}
 								else
 								{
@@ -1049,7 +1049,7 @@ namespace Torritix.Obviria.Update.Operations
 									Logger.ActivityNormal(ApplicationName, string.Format("Installed {0} files for Plugin - '{1}' Pluginid - '{2}' Group - '{3}' Groupid - '{4}'",
 															  group.RequestItemList.Count, package.Description, package.PluginId, group.Description, group.UniqueID));
 
-									results.Add(new UpdateComponentApplyResult(ApplyResultCode.Success, package));
+									results.Add(new UpdateComponentApplyResult(ApplyResultCode.Succeeded, package));
 								}
 							}
 							catch (AggregateException agEx)
@@ -1061,7 +1061,7 @@ namespace Torritix.Obviria.Update.Operations
 									Logger.ActivityNormal(ApplicationName, message);
 									Logger.Info(message);
 
-									results.Add(new UpdateComponentApplyResult(ApplyResultCode.Canceled, package));
+									results.Add(new UpdateComponentApplyResult(ApplyResultCode.Cancelled, package));
 									continue;
 								}
 								else
@@ -1195,7 +1195,7 @@ namespace Torritix.Obviria.Update.Operations
 							{
 								Logger.Warn(string.Format("Download failed '{0}' [{1}]", package.Name, package.DownloadUri.AbsoluteUri));
 								Logger.ActivityNormal(ApplicationName, string.Format("Download failed '{0}'.", package.Name));
-								downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.FailedDownload, package));
+								downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.FileNotFound, package));
 								err = UpdateOperationFileErrors.DownloadError;
 								
 								telemetryEventing.SendDownloadFailedEvent(err.ToString(), package.HashValue, package.File,
@@ -1244,7 +1244,7 @@ namespace Torritix.Obviria.Update.Operations
 								Logger.Warn(string.Format("Package '{0}' has invalid check sum [{1}][{2}]", package.Name, package.HashAlgorithm.ToString(), package.HashValue));
 								Logger.ActivityNormal(ApplicationName, string.Format("Package '{0}' has invalid check sum.", package.Name));
 								err |= UpdateOperationFileErrors.HashError;
-								opResult = DownloadResultCode.FailedHashCheck;
+								opResult = DownloadResultCode.InvalidChecksum;
 							}
 						}
 						catch (Exception exception)
@@ -1261,7 +1261,7 @@ namespace Torritix.Obviria.Update.Operations
 								package.DownloadUri);
 							Logger.Warn(message);
 							Logger.ActivityNormal(ApplicationName, message);
-                            opResult = DownloadResultCode.FailedNotSigned;
+                            opResult = DownloadResultCode.InvalidDigitalSignature;
 							err |= UpdateOperationFileErrors.SignatureError;
 						}
 
@@ -1292,7 +1292,7 @@ namespace Torritix.Obviria.Update.Operations
 								package.HashAlgorithm, package.Description,
 								package.Dependencies, package.HasDependency, package.IsDependency,
 								package.IsDockUpdate, package.IsRebootRequiredToContinue, package.ImportantInfoUrl, package.ComponentIdMatchingInventory, package.InventoryVersion, package.SharedModules, package.Certifications, package.PluginId);
-							downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.Success, p));
+							downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.Succeeded, p));
 						}
 					}
 
@@ -1392,11 +1392,11 @@ namespace Torritix.Obviria.Update.Operations
 										string message3 = string.Format("Downloaded {0} files for Plugin '{1}'", group.RequestItemList.Count, group.Description);
 										Logger.Info(message3);
 										Logger.ActivityNormal(ApplicationName, message3);
-										downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.Success , package));
+										downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.Succeeded , package));
 									}
 									else if (!downloadVerifyStatus)
 									{
-										downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.FailedHashCheck, package));
+										downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.InvalidChecksum, package));
 									}
 									else
 									{
@@ -1490,25 +1490,25 @@ namespace Torritix.Obviria.Update.Operations
 
 				//Since operation from local cache anbd do not move any stages, 
 				//just move to last stages
-				EnterStage(ProgressStage.Analyze, skipStageProcessing: skipStageProcessing);
-				ExitStage(ProgressStage.Analyze, skipStageProcessing: skipStageProcessing);
+				EnterStage(ProgressStage.CheckingForUpdates, skipStageProcessing: skipStageProcessing);
+				ExitStage(ProgressStage.CheckingForUpdates, skipStageProcessing: skipStageProcessing);
 			}
 			else
 			{
 				//1 . Call to update inventory
-				EnterStage(ProgressStage.Detect, skipStageProcessing: skipStageProcessing);
+				EnterStage(ProgressStage.CheckingUpdatingComponents, skipStageProcessing: skipStageProcessing);
 				AbortIfCanceled(cancellationToken);
 				UpdateInventoryCollector(cancellationToken);
-				ExitStage(ProgressStage.Detect, skipStageProcessing: skipStageProcessing);
+				ExitStage(ProgressStage.CheckingUpdatingComponents, skipStageProcessing: skipStageProcessing);
 
 				//2. Get inventory file path
-				EnterStage(ProgressStage.Inventory, skipStageProcessing: skipStageProcessing);
+				EnterStage(ProgressStage.Scanning, skipStageProcessing: skipStageProcessing);
 				AbortIfCanceled(cancellationToken);
 				var inventoryFile = GetInventoryFilePath(cancellationToken);
-				ExitStage(ProgressStage.Inventory, skipStageProcessing: skipStageProcessing);
+				ExitStage(ProgressStage.Scanning, skipStageProcessing: skipStageProcessing);
 
 				//3. Get applicable updates
-				EnterStage(ProgressStage.Analyze, skipStageProcessing: skipStageProcessing);
+				EnterStage(ProgressStage.CheckingForUpdates, skipStageProcessing: skipStageProcessing);
 				AbortIfCanceled(cancellationToken);
 				LegacyDcuConfig pdkConfig;
 				switch (updateOperationType)
@@ -1551,7 +1551,7 @@ namespace Torritix.Obviria.Update.Operations
 					pluginManager = new PluginManager(PluginGroup.Local);
 				}
 
-				ExitStage(ProgressStage.Analyze, skipStageProcessing: skipStageProcessing);
+				ExitStage(ProgressStage.CheckingForUpdates, skipStageProcessing: skipStageProcessing);
 
 				//ISV are not implemented in this feature release
 				List<IsvDevice> Isvpackages = null;
@@ -1612,35 +1612,35 @@ namespace Torritix.Obviria.Update.Operations
 
 				//Since operation from local cache anbd do not move any stages, 
 				//just move to last stages
-				EnterStage(ProgressStage.Analyze, skipStageProcessing: skipStageProcessing);
-				ExitStage(ProgressStage.Analyze, skipStageProcessing: skipStageProcessing);
+				EnterStage(ProgressStage.CheckingForUpdates, skipStageProcessing: skipStageProcessing);
+				ExitStage(ProgressStage.CheckingForUpdates, skipStageProcessing: skipStageProcessing);
 			}
 			else
 			{
 				//1 . Call to update inventory
 				AbortIfCanceled(cancellationToken);
-				EnterStage(ProgressStage.Detect, skipStageProcessing: skipStageProcessing);
+				EnterStage(ProgressStage.CheckingUpdatingComponents, skipStageProcessing: skipStageProcessing);
 				UpdateInventoryCollector(cancellationToken);
-				ExitStage(ProgressStage.Detect, skipStageProcessing: skipStageProcessing);
+				ExitStage(ProgressStage.CheckingUpdatingComponents, skipStageProcessing: skipStageProcessing);
 
 				//2. Get inventory file path
 				AbortIfCanceled(cancellationToken);
-				EnterStage(ProgressStage.Inventory, skipStageProcessing: skipStageProcessing);
+				EnterStage(ProgressStage.Scanning, skipStageProcessing: skipStageProcessing);
 				var inventoryFile = GetInventoryFilePath(cancellationToken);
-				ExitStage(ProgressStage.Inventory, skipStageProcessing: skipStageProcessing);
+				ExitStage(ProgressStage.Scanning, skipStageProcessing: skipStageProcessing);
 
 				//3. Get applicable updates
 				AbortIfCanceled(cancellationToken);
-				EnterStage(ProgressStage.Analyze, skipStageProcessing: skipStageProcessing);
+				EnterStage(ProgressStage.CheckingForUpdates, skipStageProcessing: skipStageProcessing);
 				var isvConfig = GetIsvConfig(_proxy, inventoryFile);
 				devicesApplicability = string.IsNullOrEmpty(isvConfig.IsvCatalogFilePath)
 					? new List<IsvDevice>()
 					: GetIsvUpdates(isvConfig, cancellationToken);
-				ExitStage(ProgressStage.Analyze, skipStageProcessing: skipStageProcessing);
+				ExitStage(ProgressStage.CheckingForUpdates, skipStageProcessing: skipStageProcessing);
 
 				//Store in the cache
-				ApplicabilityCacheData cacheData = new ApplicabilityCacheData(packages: null, pluginManager: null,
-					pluginRequestInfo: null, devicesApplicability);
+				ApplicabilityCacheData cacheData = new ApplicabilityCacheData(torritixUpdatePackageInfoList: null, localPluginManager: null,
+					componentRequestInfoDictionary: null, devicesApplicability);
 				cache.SetData(cacheConfig, cacheData);
 
 			}
@@ -1670,17 +1670,17 @@ namespace Torritix.Obviria.Update.Operations
 		{
 			// 2. Get inventory file path
 			AbortIfCanceled(cancellationToken);
-			EnterStage(ProgressStage.Inventory, skipStageProcessing: false);
+			EnterStage(ProgressStage.Scanning, skipStageProcessing: false);
 			var inventoryFile = GetInventoryFilePath(cancellationToken);
 			AbortIfCanceled(cancellationToken);
 
 			var inventoryParams = new LegacyDcuConfigParameters(inventoryFile: inventoryFile, catalogUri: null, systemId: "", ignoreCustomLists: false);
             var mandatoryConfig = ApplicabilityConfig.GetMandatoryUpdatesConfig(appName, _proxy, inventoryParams);
-			ExitStage(ProgressStage.Inventory, skipStageProcessing: false);
+			ExitStage(ProgressStage.Scanning, skipStageProcessing: false);
 			AbortIfCanceled(cancellationToken);
 
 			// 3. Get applicable updates
-			EnterStage(ProgressStage.Analyze, skipStageProcessing: false);
+			EnterStage(ProgressStage.CheckingForUpdates, skipStageProcessing: false);
 
 			// Since it's a 'new' DLL flow, then it must be instance of the ComponentInfoList.
 			// The test data reside in separate pure XML instance [see ComponentInfoList.Deserialize()],
@@ -1688,7 +1688,7 @@ namespace Torritix.Obviria.Update.Operations
 			var packages = mandatoryConfig.BaseLocationUri == null
 				              ? new List<TorritixUpdatePackageInfo>()
 				              : GetMandatoryUpdates(mandatoryConfig);
-			ExitStage(ProgressStage.Analyze, skipStageProcessing: false);
+			ExitStage(ProgressStage.CheckingForUpdates, skipStageProcessing: false);
 			return packages;
 		}
 
@@ -2065,24 +2065,24 @@ namespace Torritix.Obviria.Update.Operations
 
 		protected bool IsSystemIdInIndexCatalog(CancellationToken cancellationToken)
 	    {
-			EnterStage(ProgressStage.Inventory, skipStageProcessing: false);
+			EnterStage(ProgressStage.Scanning, skipStageProcessing: false);
 			var systemId = InventoryDomain.GetSystemIdFromInventory(_appName, _proxy, cancellationToken);
 		    // The stage is exited before throwing so that the progress stage state stays balanced.
 		    if (string.IsNullOrEmpty(systemId))
 		    {
-			    ExitStage(ProgressStage.Inventory, skipStageProcessing: false);
+			    ExitStage(ProgressStage.Scanning, skipStageProcessing: false);
 				throw new Exception("Failed to get system ID from inventory");
 		    }
 
 		    AbortIfCanceled(cancellationToken);
-		    ExitStage(ProgressStage.Inventory, skipStageProcessing: false);
+		    ExitStage(ProgressStage.Scanning, skipStageProcessing: false);
 
 			//Get the Index catalog
-			EnterStage(ProgressStage.Download, skipStageProcessing: false);
+			EnterStage(ProgressStage.Downloading, skipStageProcessing: false);
 			var indexCatalog = CatalogDomain.GetIndexCatalog(_appName, _proxy, cancellationToken);
 		    if (string.IsNullOrEmpty(indexCatalog))
 		    {
-				ExitStage(ProgressStage.Download, skipStageProcessing: false);
+				ExitStage(ProgressStage.Downloading, skipStageProcessing: false);
 			    throw new Exception("Failed to get index catalog file");
 		    }
 		    AbortIfCanceled(cancellationToken);
@@ -2091,11 +2091,11 @@ namespace Torritix.Obviria.Update.Operations
 
 			if (pdkCatalog == null)
 		    {
-				ExitStage(ProgressStage.Download, skipStageProcessing: false);
+				ExitStage(ProgressStage.Downloading, skipStageProcessing: false);
 			    throw new Exception("Failed to get catalog information form index catalog file");
 			}
 		    AbortIfCanceled(cancellationToken);
-			ExitStage(ProgressStage.Download, skipStageProcessing: false);
+			ExitStage(ProgressStage.Downloading, skipStageProcessing: false);
 
 			// The result is true only when this system's ID is in the PDK catalog's list of
 			// supported systems.
