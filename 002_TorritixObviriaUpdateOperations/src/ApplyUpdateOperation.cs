@@ -169,7 +169,7 @@ namespace Torritix.Obviria.Update.Operations {
 
             // When any component asks to resume pending updates, a resume is scheduled instead of
             // a reboot. The results that were waiting on a reboot are rewritten as
-            // InstalledSuccess.
+            // Succeeded.
             if (resumePendingUpdates)
             {
                 List<UpdateComponentApplyResult> newUpdateComponentApplyResultList = new List<UpdateComponentApplyResult>();

@@ -287,7 +287,7 @@ namespace Torritix.Obviria.Update.Operations
                 Logger.ActivityNormal(ApplicationName, string.Format("Package '{0}' not downloaded, skipping apply", result.UpdateComponent.Name));
                 var applyResultCode = ApplyResultCode.FileNotFound;
 				// Download codes map to apply codes one to one. Any code not listed, such as a
-				// plain Failed, becomes NotDownloaded.
+				// plain Failed, becomes Failed.
 				switch (result.Code)
 				{
 					//Adding apply result codes for download failure cases, 110 series respectively
@@ -590,7 +590,7 @@ namespace Torritix.Obviria.Update.Operations
 
 
 				// Cancellation is checked per package rather than thrown. The remaining packages
-				// each get a Canceled result so that every package is still reported.
+				// each get a Cancelled result so that every package is still reported.
 				if (cancellationToken.IsCancellationRequested)
 				{
 					string message = string.Format("Operation canceled by user. Package '{0}' will not be installed", package.Name);
@@ -921,7 +921,7 @@ namespace Torritix.Obviria.Update.Operations
 					{
 						// A parent that needs a reboot to continue cuts the walk off at that
 						// point. Neither it nor anything above it gets an order in this run, so
-						// those packages end up as PendingInstallationAfterReboot.
+						// those packages end up as WaitingForReboot.
 						if (!parentDepPackage.IsRebootRequiredToContinue)
 						{
 							var parentDepUpdate =
@@ -1254,7 +1254,7 @@ namespace Torritix.Obviria.Update.Operations
 
 						Logger.Info(string.Format("Verifying package signature: {0}", path));
 						// The signature check comes after the hash check. When both fail, the
-						// reported code is FailedNotSigned.
+						// reported code is InvalidDigitalSignature.
 						if (!VerificationProvider.IsSigned(path))
 						{
 							string message = string.Format("Package '{0}' [{1}] is not signed.", package.Name,
@@ -1479,7 +1479,7 @@ namespace Torritix.Obviria.Update.Operations
 
 
 			// Cached results are used only when the cache is present, current and not dirty for
-			// this configuration. Stage weights are still advanced through Analyze so that overall
+			// this configuration. Stage weights are still advanced through CheckingForUpdates so that overall
 			// progress stays consistent.
 			if (!(cache.IsEmptyExpiredOrDirty(cacheConfig)))
 			{
