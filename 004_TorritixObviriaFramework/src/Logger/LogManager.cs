@@ -2,6 +2,7 @@ namespace Torritix.Obviria.Logger
 {
     using System;
     using System.IO;
+    using Torritix.Obviria.Logger.ExceptionHandling;
     using Torritix.Obviria.ServiceShell.Configuration;
 
     /// <summary>Writes messages of one part of the service to the service log.</summary>
@@ -40,7 +41,7 @@ namespace Torritix.Obviria.Logger
         /// <summary>Appends one line: time, level, logger name, message and the exception if any.</summary>
         internal static void Write(string level, string loggerName, object message, Exception exception)
         {
-            string line = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} {level,-5} {loggerName} - {message}{(exception == null ? "" : Environment.NewLine + exception)}{Environment.NewLine}";
+            string line = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss.fff} {level,-5} {loggerName} - {message}{ExceptionText.Describe(exception)}{Environment.NewLine}";
             lock (FileLock)
             {
                 try
