@@ -2,13 +2,22 @@ using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Torritix.Obviria.Configuration;
+using Torritix.Obviria.Execution;
 using Torritix.Obviria.Logger;
 using Torritix.Obviria.Scheduler;
 using Torritix.Obviria.ServiceShell.Configuration;
 using Torritix.Obviria.ServiceShell.Logger;
 using Torritix.Obviria.ServiceShell.Notifications;
+using Torritix.Obviria.Transfer;
 using Torritix.Obviria.Update;
+using Torritix.Obviria.Verification;
 using Xunit;
 
 namespace Torritix.Obviria.Tests.Framework
@@ -73,6 +82,108 @@ namespace Torritix.Obviria.Tests.Framework
             {
                 Assert.Equal(new[] { "Activity.log", "Service.log" }, zip.Entries.Select(e => e.Name).OrderBy(n => n));
                 Assert.Contains("service line", new StreamReader(zip.GetEntry("Service.log").Open()).ReadToEnd());
+            }
+        }
+
+        [Fact]
+        public void VerifyHashComparesHexDigestIgnoringCase()
+        {
+            string file = WriteFile("data.bin", "abc");
+            Assert.True(VerificationProvider.VerifyHash(file, "900150983CD24FB0D6963F7D28E17F72", HashType.MD5));
+            Assert.True(VerificationProvider.VerifyHash(file, "ba7816bf8f01cfea414140de5dae2223b00361a396177a9cb410ff61f20015ad", HashType.SHA256));
+            Assert.False(VerificationProvider.VerifyHash(file, "900150983CD24FB0D6963F7D28E17F73", HashType.MD5));
+            Assert.False(VerificationProvider.VerifyHash(file, "900150983CD24FB0D6963F7D28E17F72", HashType.SHA1));
+        }
+
+        [Fact]
+        public void SignatureComesFromTrustedList()
+        {
+            string vendorFile = WriteFile("vendor.cab", "vendor"), otherFile = WriteFile("other.exe", "other"), unsigned = WriteFile("unsigned.exe", "none");
+            Func<string, string> sha256 = f => BitConverter.ToString(SHA256.Create().ComputeHash(File.ReadAllBytes(f))).Replace("-", "");
+            WriteFile("trusted.txt", $"# list\n{sha256(vendorFile).ToLowerInvariant()} Torritix\n{sha256(otherFile)} Other Vendor\n");
+            Environment.SetEnvironmentVariable("STUBS_MACHINE", _root);
+            try
+            {
+                Assert.True(VerificationProvider.IsSigned(vendorFile) && VerificationProvider.IsTorritixSigned(vendorFile));
+                Assert.True(VerificationProvider.IsSigned(otherFile));
+                Assert.False(VerificationProvider.IsTorritixSigned(otherFile));
+                Assert.False(VerificationProvider.IsSigned(unsigned) || VerificationProvider.IsTorritixSigned(unsigned));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("STUBS_MACHINE", null);
+            }
+        }
+
+        [Fact]
+        public async Task ProcessExitCodeComesBackAndMissingProgramFails()
+        {
+            IExecutionOperation run = ExecutionFactory.CreateExecution("sh", "-c \"echo out; exit 3\"", redirectOutput: true);
+            run.Start();
+            Assert.Equal(3, run.ExitCode);
+            Assert.Contains("[sh] out", File.ReadAllText(LogManager.ServiceLogFile));
+
+            IExecutionOperation async = ExecutionFactory.CreateExecution("sh", "-c \"exit 4\"");
+            Assert.Equal(ExecutionStatus.Completed, await async.StartAsync());
+            Assert.Equal(4, async.ExitCode);
+
+            IExecutionOperation missing = ExecutionFactory.CreateExecution(Path.Combine(_root, "missing.exe"), "", false, true, null);
+            Assert.ThrowsAny<Exception>(() => missing.Start());
+            Assert.Equal(ExecutionStatus.Failed, await missing.StartAsync());
+        }
+
+        [Fact]
+        public async Task DownloadFromFileUriAndHttpAndCancelled()
+        {
+            string source = WriteFile("source.txt", "file content");
+            string local = Path.Combine(_root, "copy.txt");
+            Assert.True(FileTransfer.Download(new Uri(source), local, null, CancellationToken.None));
+            Assert.Equal("file content", File.ReadAllText(local));
+            Assert.False(FileTransfer.Download(new Uri(Path.Combine(_root, "absent.txt")), Path.Combine(_root, "absent.copy"), null, CancellationToken.None));
+
+            var port = new TcpListener(IPAddress.Loopback, 0);
+            port.Start();
+            string prefix = $"http://127.0.0.1:{((IPEndPoint)port.LocalEndpoint).Port}/";
+            port.Stop();
+            byte[] body = Encoding.ASCII.GetBytes(new string('x', 300000));
+            using (var listener = new HttpListener())
+            {
+                listener.Prefixes.Add(prefix);
+                listener.Start();
+                Task server = Task.Run(() =>
+                {
+                    for (int i = 0; i < 2; i++)
+                    {
+                        HttpListenerContext context = listener.GetContext();
+                        try
+                        {
+                            context.Response.ContentLength64 = body.Length;
+                            context.Response.OutputStream.Write(body, 0, body.Length);
+                            context.Response.Close();
+                        }
+                        catch (Exception)
+                        {
+                            // The client broke the connection off.
+                        }
+                    }
+                });
+
+                IFileTransferOperation last = null;
+                Assert.True(FileTransfer.Download(new Uri(prefix + "p.exe"), local, null, CancellationToken.None, true, op => last = op));
+                Assert.Equal(body.Length, new FileInfo(local).Length);
+                Assert.Equal(TransferOperationStatus.Completed, last.TransferStatus);
+                Assert.Equal(body.Length, last.TotalBytesToTransfer);
+
+                var cancel = new CancellationTokenSource();
+                string cancelled = Path.Combine(_root, "cancelled.exe");
+                Assert.False(FileTransfer.Download(new Uri(prefix + "p.exe"), cancelled, null, cancel.Token, false, op =>
+                {
+                    last = op;
+                    cancel.Cancel();
+                }));
+                Assert.Equal(TransferOperationStatus.Cancelled, last.TransferStatus);
+                Assert.False(File.Exists(cancelled));
+                await server;
             }
         }
 
