@@ -19,14 +19,14 @@ namespace Torritix.Obviria.Update.Operations.Domain
     /// <summary>
     /// Static helpers for package files, log paths, pending installs, demo packages and hash types.
     /// </summary>
-    internal class Updates
+    internal static class Updates
     {
         private static readonly ILog _Logger = LogManager.GetLogger(typeof(Updates));
 
         /// <summary>
         /// Checks whether or not the given package is a 3.x or 4.x DUP
         /// </summary>
-        public static bool Is3XDup(TorritixUpdatePackageInfo packageInfo)
+        public static bool Is3XDup(this TorritixUpdatePackageInfo packageInfo)
         {
             // A missing file counts as not 3.x or 4.x, so IsLegacyDup is true for it.
             if (!File.Exists(packageInfo.File))
@@ -51,7 +51,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
         /// <summary>
         /// Checks if updates requires power adapter
         /// </summary>
-        public static bool RequiresPowerAdapter(TorritixUpdatePackageInfo packageInfo)
+        public static bool RequiresPowerAdapter(this TorritixUpdatePackageInfo packageInfo)
         {
             if (packageInfo.ComponentType.Equals(ComponentType.Bios)
                 || packageInfo.ComponentType.Equals(ComponentType.Firmware))
@@ -63,7 +63,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
         /// <summary>
         /// Checks if an update impacts TPM measurements
         /// </summary>
-        public static bool AffectsTpmMeasurements(TorritixUpdatePackageInfo packageInfo)
+        public static bool AffectsTpmMeasurements(this TorritixUpdatePackageInfo packageInfo)
         {
             if (packageInfo.ComponentType.Equals(ComponentType.Bios)
                || packageInfo.ComponentType.Equals(ComponentType.Firmware))
@@ -76,7 +76,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
         /// <summary>
         /// Gets default log path for a package
         /// </summary>
-        public static string DefaultLogPath(TorritixUpdatePackageInfo torritixUpdatePackageInfo)
+        public static string DefaultLogPath(this TorritixUpdatePackageInfo torritixUpdatePackageInfo)
         {
             if (string.IsNullOrEmpty(torritixUpdatePackageInfo.File))
             {
@@ -210,7 +210,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
             }
         }
 
-        public static bool MakeDemoPackage(TorritixUpdatePackageInfo package)
+        public static bool MakeDemoPackage(this TorritixUpdatePackageInfo package)
         {
             try
             {
@@ -282,7 +282,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
         /// Map the hash type from update to verification 
         /// </summary>
         /// <param name="hashAlgorithmName">Hash Type</param>
-        public static HashType MapHash(HashAlgorithmName hashAlgorithmName)
+        public static HashType MapHash(this HashAlgorithmName hashAlgorithmName)
         {
             switch (hashAlgorithmName)
             {

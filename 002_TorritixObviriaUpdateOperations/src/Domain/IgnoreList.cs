@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization.Json;
+using System.Text;
+using Torritix.Obviria.Configuration;
+
+namespace Torritix.Obviria.Update.Operations.Domain
+{
+    /// <summary>
+    /// The ISV locks (the devices whose ISV driver other updates must not replace, by component id
+    /// and name) and the remembered installs, kept as JSON in the settings.
+    /// </summary>
+    internal static class IgnoreList
+    {
+        private const string Section = nameof(IgnoreList);
+
+        private const string InstalledUpdates = nameof(InstalledUpdates);
+
+        public static List<ISVComponent> IsvLocks => Read<List<ISVComponent>>(nameof(IsvLocks)) ?? new List<ISVComponent>();
+
+        /// <summary>
+        /// Locks a device; a lock with the same id is replaced.
+        /// </summary>
+        public static void AddIsvLock(string id, string name)
+        {
+            List<ISVComponent> isvLocks = IsvLocks;
+            isvLocks.RemoveAll(isvLock => isvLock.Id == id);
+            isvLocks.Add(new ISVComponent(id, name));
+            Write(nameof(IsvLocks), isvLocks);
+        }
+
+        public static void RemoveIsvLock(string id)
+        {
+            List<ISVComponent> isvLocks = IsvLocks;
+            isvLocks.RemoveAll(isvLock => isvLock.Id == id);
+            Write(nameof(IsvLocks), isvLocks);
+        }
+
+        public static void RemoveAllIsvLocks()
+        {
+            Write(nameof(IsvLocks), new List<ISVComponent>());
+        }
+
+        /// <summary>
+        /// Remembers when an update was installed, or forgets it when it is not installed.
+        /// </summary>
+        public static void RememberInstalledUpdate(string releaseId, bool isInstalled, DateTime dateTime)
+        {
+            Dictionary<string, DateTime> installedUpdates = Read<Dictionary<string, DateTime>>(InstalledUpdates) ?? new Dictionary<string, DateTime>();
+            if (isInstalled)
+            {
+                installedUpdates[releaseId] = dateTime;
+            }
+            else
+            {
+                installedUpdates.Remove(releaseId);
+            }
+
+            Write(InstalledUpdates, installedUpdates);
+        }
+
+        private static T Read<T>(string name) where T : class
+        {
+            string json = SettingsStore.Get(Section, name, string.Empty);
+            if (json.Length == 0)
+            {
+                return null;
+            }
+
+            using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(json)))
+            {
+                return (T)new DataContractJsonSerializer(typeof(T)).ReadObject(stream);
+            }
+        }
+
+        private static void Write<T>(string name, T value)
+        {
+            using (var stream = new MemoryStream())
+            {
+                new DataContractJsonSerializer(typeof(T)).WriteObject(stream, value);
+                SettingsStore.Set(Section, name, Encoding.UTF8.GetString(stream.ToArray()));
+            }
+        }
+    }
+}

@@ -1,0 +1,69 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Serialization;
+using Torritix.Obviria.Update.Operations;
+
+namespace Torritix.Obviria.Update.XmlModels.ADR
+{
+    /// <summary>
+    /// The manifest of a driver package (Manifest.xml): the models it is for and its driver
+    /// releases, each in a folder relative to the unpacked package.
+    /// </summary>
+    public class DriverLibraryManifest
+    {
+        [XmlAttribute]
+        public DateTime Timestamp { get; set; }
+
+        [XmlArrayItem("Model")]
+        public List<string> Models { get; set; } = new List<string>();
+
+        public List<ReleaseDriverInfo> DriverReleases { get; set; } = new List<ReleaseDriverInfo>();
+
+        /// <summary>
+        /// Gets the releases for the devices of the inventory, none when the package is not for the
+        /// model; each with the full path of its folder under the package path.
+        /// </summary>
+        public List<ReleaseDriverInfo> GetDriverReleases(string packagePath, Inventory inventory, string model)
+        {
+            if (!Models.Contains(model))
+            {
+                return new List<ReleaseDriverInfo>();
+            }
+
+            List<ReleaseDriverInfo> releases = DriverReleases
+                .Where(release => inventory.Devices.Any(device => release.SupportedDevices.Any(supported => supported.IsComponentIdMatch(device) || supported.IsPciInfoMatch(device))))
+                .ToList();
+            releases.ForEach(release => release.DriverFilePath = System.IO.Path.Combine(packagePath, release.Path));
+            return releases;
+        }
+    }
+
+    public class ReleaseDriverInfo
+    {
+        [XmlAttribute]
+        public string DeviceDescription { get; set; }
+
+        [XmlAttribute]
+        public string ReleaseID { get; set; }
+
+        [XmlAttribute]
+        public string ReleaseType { get; set; }
+
+        [XmlAttribute]
+        public string VendorVersion { get; set; }
+
+        [XmlAttribute]
+        public string Category { get; set; }
+
+        /// <summary>The driver's folder relative to the unpacked package.</summary>
+        [XmlAttribute]
+        public string Path { get; set; }
+
+        [XmlIgnore]
+        public string DriverFilePath { get; set; }
+
+        [XmlArrayItem("Device")]
+        public List<Device> SupportedDevices { get; set; } = new List<Device>();
+    }
+}

@@ -1,0 +1,317 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Serialize.Linq.Nodes;
+using Torritix.Obviria.Configuration;
+using Torritix.Obviria.Execution;
+using Torritix.Obviria.ServiceShell.Configuration;
+using Torritix.Obviria.Update;
+using Torritix.Obviria.Update.Operations;
+using Torritix.Obviria.Update.Operations.Domain;
+using Torritix.Obviria.Update.Operations.Domain.Models;
+using Torritix.Obviria.Update.Plugin;
+using Torritix.Obviria.Update.XmlModels;
+using Torritix.Obviria.Update.XmlModels.ADR;
+using Xunit;
+
+namespace Torritix.Obviria.Tests.Engine
+{
+    /// <summary>The catalog engine on catalogs, inventories and plug-ins that each test writes to its own folder.</summary>
+    public class EngineTests : IDisposable
+    {
+        private const string App = "Torritix Update";
+        private const string Inventory = @"<Inventory SystemId='0A7B' Model='Obviria 7420'><Devices>
+            <Device Name='Wireless LAN Adapter' ComponentId='108431' Version='22.190.0.4'/>
+            <Device Name='High Definition Audio' ComponentId='104523' Version='6.0.9225.1'/>
+            <Device Name='Graphics' VendorId='8086' DeviceId='9A49' SubVendorId='1028' SubDeviceId='0A7B' Version='30.0.101.1340'/>
+            <Device Name='System BIOS' ComponentId='159' Version='1.4.2'/></Devices></Inventory>";
+
+        private readonly string _root = Path.Combine(Path.GetTempPath(), "engine-" + Guid.NewGuid().ToString("N"));
+        private readonly string _machine = Environment.GetEnvironmentVariable("STUBS_MACHINE");
+
+        public EngineTests()
+        {
+            Directory.CreateDirectory(_root);
+            SettingsStore.Load(Path.Combine(_root, "settings.xml"));
+            ServiceCfg.ApplicationData.RootPath = _root;
+            ServiceCfg.Settings.InstallDelayInDays = 0;
+            // Every catalog address points into the test's vendor folder, empty until a test publishes a catalog.
+            foreach (string setting in new[] { "PdkCatalogUri", "IsvCatalogUri", "IndexCatalogUri", "PrecedenceCatalogUri" })
+            {
+                SettingsStore.Set("Catalog", setting, new Uri(Path.Combine(_root, "vendor", setting)).AbsoluteUri);
+            }
+
+            Environment.SetEnvironmentVariable("STUBS_MACHINE", _root);
+            File.WriteAllText(InventoryFile, Inventory);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("STUBS_MACHINE", _machine);
+            Directory.Delete(_root, true);
+        }
+
+        private string InventoryFile => Path.Combine(_root, "inventory.xml");
+
+        private static string BinFolder => Path.GetDirectoryName(new Uri(typeof(EngineTests).Assembly.CodeBase).LocalPath);
+
+        private static string Id(int n) => $"00000000-0000-0000-0000-{n:D12}";
+
+        private static string Dev(string componentId) => $"<Device ComponentId='{componentId}'/>";
+
+        private static string Requires(int n) => $"<Requires><Identifier>{Id(n)}</Identifier></Requires>";
+
+        private static string Component(int n, string version, string device, string attributes = "", string inner = "", string system = "0A7B", string date = "2024-03-01") =>
+            $"<SoftwareComponent Identifier='{Id(n)}' ReleaseId='R{n}' Name='Update {n}' VendorVersion='{version}' ReleaseDate='{date}' ManifestPath='pkgs/u{n}.exe' {attributes}>" +
+            $"<SupportedSystems><SystemId>{system}</SystemId></SupportedSystems><SupportedDevices>{device}</SupportedDevices>{inner}</SoftwareComponent>";
+
+        private static string Catalog(string components, string prerequisites = "") =>
+            $"<DupCatalogManifest BaseLocation='http://127.0.0.1/catalog/'><SoftwareComponents>{components}</SoftwareComponents>" +
+            $"<Prerequisites><SoftwareComponents>{prerequisites}</SoftwareComponents></Prerequisites></DupCatalogManifest>";
+
+        private static string Precedence(string green = "", string black = "", string hidden = "") =>
+            $"<PresedenceCatalog><GreenList><PriorityUpdates>{green}</PriorityUpdates></GreenList><BlackList><DemotedUpdates>{black}</DemotedUpdates></BlackList>" +
+            $"<HiddenList><MandatoryUpdates>{hidden}</MandatoryUpdates></HiddenList></PresedenceCatalog>";
+
+        private static string Listed(params int[] ids) => string.Concat(ids.Select(n => $"<SoftwareComponent Identifier='{Id(n)}'/>"));
+
+        /// <summary>Puts a catalog on the test's vendor site (a .cab holds the .xml of its name) and points the setting at it.</summary>
+        private void Publish(string setting, string fileName, string xml)
+        {
+            string path = Path.Combine(Directory.CreateDirectory(Path.Combine(_root, "vendor")).FullName, fileName);
+            File.WriteAllText(Path.ChangeExtension(path, ".xml"), xml);
+            if (path.EndsWith(".cab"))
+            {
+                ExecutionFactory.CreateExecution("gcab", $"-c -n \"{path}\" \"{Path.ChangeExtension(path, ".xml")}\"").Start();
+            }
+
+            SettingsStore.Set("Catalog", setting, new Uri(path).AbsoluteUri);
+        }
+
+        private LegacyDcuConfig PdkConfig(bool ignoreCustomLists = false) =>
+            ApplicabilityConfig.GetPdkUpdateConfig(App, null, new LegacyDcuConfigParameters(InventoryFile, null, "", ignoreCustomLists));
+
+        private static List<TorritixUpdatePackageInfo> Packages(LegacyDcuConfig config, DateTime? testDate = null) =>
+            Applicability.MapToTorritixUpdateComponentInfos(Applicability.GetPdkUpdates(config, testDate ?? DateTime.Now), config.BaseLocationUri);
+
+        private static IEnumerable<string> ReleaseIds(IEnumerable<TorritixUpdatePackageInfo> packages) => packages.Select(package => package.ReleaseId).OrderBy(id => id);
+
+        [Fact]
+        public void CheckForUpdatesOffersNewerVersionsOfThisSystemsInstalledDevicesWithWhatTheyRequire()
+        {
+            Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(
+                Component(1, "22.200.0.1", Dev("108431"), inner: Requires(9)) +
+                Component(2, "6.0.9225.1", Dev("104523")) +
+                Component(3, "1.3.0", Dev("159")) +
+                Component(4, "7.0", Dev("104523"), system: "0B00") +
+                Component(5, "2.0", Dev("999")) +
+                Component(6, "30.0.101.2111", "<Device VendorId='8086' DeviceId='9a49'/>", "ComponentType='Driver'"),
+                Component(9, "1.0", "", "Applicability='Catalog'", Requires(8)) + Component(8, "1.0", "", "Applicability='Catalog'")));
+            SettingsStore.Set("Catalog", "InventoryCollectorUri", new Uri(Path.Combine(BinFolder, "InventoryCollector.exe")).AbsoluteUri);
+
+            // The inventory comes from the collector, which reports the stand-in machine's inventory.xml.
+            string inventoryFile = InventoryDomain.GetLatestInventoryXmlFile(App, null, CancellationToken.None);
+            LegacyDcuConfig config = ApplicabilityConfig.GetPdkUpdateConfig(App, null, new LegacyDcuConfigParameters(inventoryFile, null, "", false));
+            List<TorritixUpdatePackageInfo> packages = Packages(config);
+
+            // Newer for an installed device (by component id or PCI ids) and the requirements; not the equal, older,
+            // other system's or absent device's versions.
+            Assert.Equal(new[] { "R1", "R6", "R8", "R9" }, ReleaseIds(packages));
+            TorritixUpdatePackageInfo wlan = packages.Single(p => p.ReleaseId == "R1"), r9 = packages.Single(p => p.ReleaseId == "R9"), r8 = packages.Single(p => p.ReleaseId == "R8");
+            Assert.Equal(new Uri("http://127.0.0.1/catalog/pkgs/u1.exe"), wlan.DownloadUri);
+            Assert.Equal("u1.exe", wlan.File);
+            Assert.Equal("108431", wlan.ComponentIdMatchingInventory);
+            Assert.Equal("22.190.0.4", wlan.InventoryVersion);
+            Assert.Equal(ComponentType.Driver, packages.Single(p => p.ReleaseId == "R6").ComponentType);
+            Assert.Equal(new[] { r9.Identifier }, wlan.Dependencies.Requires);
+            Assert.Equal(new[] { wlan.Identifier }, r9.Dependencies.RequiredBy);
+            Assert.Equal(new[] { r9.Identifier }, r8.Dependencies.RequiredBy);
+            Assert.Equal(new[] { wlan.Identifier }, r8.Dependencies.Roots);
+            Assert.True(wlan.HasDependency && !wlan.IsDependency && r9.HasDependency && r9.IsDependency && !r8.HasDependency);
+
+            InventoryDomain.ArchiveInventoryXmlFile();
+            Assert.False(File.Exists(inventoryFile));
+            Assert.Single(Directory.GetFiles(Path.Combine(_root, "Inventory", "Archive")));
+        }
+
+        [Fact]
+        public void IndexCatalogTellsTheSystemsOfThePdkCatalog()
+        {
+            SettingsStore.Set("Catalog", "PdkCatalogUri", "http://127.0.0.1/catalog/CatalogPC.cab");
+            Publish("IndexCatalogUri", "CatalogIndexPC.xml", "<CatalogIndex><Catalogs><CatalogIndexEntry FileName='CatalogIsv.cab'><SystemIds><SystemId>0B00</SystemId></SystemIds></CatalogIndexEntry>" +
+                "<CatalogIndexEntry FileName='CatalogPC.cab'><SystemIds><SystemId>0A7B</SystemId><SystemId>0A7C</SystemId></SystemIds></CatalogIndexEntry></Catalogs></CatalogIndex>");
+
+            string index = CatalogDomain.GetIndexCatalog(App, null, CancellationToken.None);
+            Assert.Equal(new[] { "0A7B", "0A7C" }, CatalogDomain.GetCatalogInformationFromIndexCatalog(index, App, null, CancellationToken.None, isIndexCatalogIn5Format: false).SystemIds);
+
+            SettingsStore.Set("Catalog", "PdkCatalogUri", "http://127.0.0.1/catalog/Other.cab");
+            Assert.Null(CatalogDomain.GetCatalogInformationFromIndexCatalog(index, App, null, CancellationToken.None, false));
+        }
+
+        [Fact]
+        public void HiddenListGivesTheApplicableMandatoryUpdatesAtTheCatalogsBaseLocation()
+        {
+            Publish("PdkCatalogUri", "CatalogPC.xml", Catalog(Component(1, "9.0", Dev("104523"))));
+            Publish("PrecedenceCatalogUri", "PrecedenceCatalog.cab", Precedence(hidden: Component(2, "7.0", Dev("104523")) + Component(3, "1.0", Dev("159"))));
+            PdkConfig();
+
+            LegacyDcuConfig config = ApplicabilityConfig.GetMandatoryUpdatesConfig(App, null, new LegacyDcuConfigParameters(InventoryFile, null, "", false));
+            TorritixUpdatePackageInfo mandatory = Assert.Single(Applicability.GetHiddenUpdates(config));
+            Assert.Equal("R2", mandatory.ReleaseId);
+            Assert.Equal(new Uri("http://127.0.0.1/catalog/pkgs/u2.exe"), mandatory.DownloadUri);
+        }
+
+        [Fact]
+        public void IsvUpdatesAreReportedByDevice()
+        {
+            Publish("IsvCatalogUri", "CatalogIsv.cab", Catalog(
+                Component(1, "23.0", Dev("108431")) + Component(2, "23.1", Dev("108431")) + Component(3, "6.0.9225.1", Dev("104523"))));
+            LegacyDcuConfig config = ApplicabilityConfig.GetIsvUpdateConfig(App, null, new LegacyDcuConfigParameters(InventoryFile, null, "", false));
+
+            IsvDevice device = Assert.Single(Applicability.MapToIsvReportDevice(Applicability.GetIsvUpdates(config), config.BaseLocationUri, App, null, CancellationToken.None));
+            Assert.Equal("108431", device.ComponentId);
+            Assert.Equal("Wireless LAN Adapter", device.Name);
+            Assert.Equal(new[] { "R1", "R2" }, ReleaseIds(device.Updates));
+            Assert.All(device.Updates, update => Assert.Equal(ComponentType.IsvDriver, update.ComponentType));
+        }
+
+        [Fact]
+        public async Task PluginInTheLocalPluginFolderReportsItsUpdateUntilInstalled()
+        {
+            // The test names none of the plug-in's types, so the plug-in is loaded from the folder, beside its firmware.
+            string folder = Directory.CreateDirectory(PluginManager.GetPluginPath(PluginGroup.Local)).FullName;
+            File.Copy(Path.Combine(BinFolder, "SamplePlugin.dll"), Path.Combine(folder, "SamplePlugin.dll"));
+            File.WriteAllText(Path.Combine(folder, "DockFirmware.bin"), "firmware");
+            var global = new PluginManager(PluginGroup.Global);
+            var local = new PluginManager(PluginGroup.Local);
+            // Not awaited, as the operations start the loads; the plug-in list waits for them.
+            _ = global.LoadAsync(CancellationToken.None);
+            _ = local.LoadAsync(CancellationToken.None);
+
+            TorritixUpdatePackageInfo package = Assert.Single(Applicability.GetPluginUpdates(global, local, App, null, CancellationToken.None, out Dictionary<Guid, ComponentRequestInfo> requests));
+            PluginHood hood = Assert.Single(local.PluginHoodList);
+            Assert.Equal(hood.Plugin.UniqueID, package.PluginId);
+            Assert.Equal(new Guid("5d0f4c2e-6b1a-4f43-9a57-2a4d1c9e8b10"), package.Identifier);
+            ComponentRequestItemInfo item = Assert.Single(requests[hood.Plugin.UniqueID].GetGroup(package.Identifier).RequestItemList);
+            Assert.True(item.IsValid(hood.PluginContext));
+            Assert.StartsWith((string)UserSettings.Configuration.Settings.General.PluginDownloadPath, item.FilePathName);
+
+            File.WriteAllText(Path.Combine(_root, "dock.txt"), "1.1.0");
+            Assert.Empty(Applicability.GetPluginUpdates(global, local, App, null, CancellationToken.None, out requests));
+            await local.UnloadAsync();
+            Assert.Empty(local.PluginHoodList);
+        }
+
+        [Fact]
+        public void IsvLockedUpdatesAndThoseOutsideTheFilterAreRemoved()
+        {
+            Publish("PdkCatalogUri", "CatalogPC.xml", Catalog(Component(1, "23.0", Dev("108431")) + Component(2, "1.5.0", Dev("159"), "ComponentType='BIOS'")));
+            IgnoreList.AddIsvLock("108431", "Wireless LAN Adapter");
+            IgnoreList.AddIsvLock("104523", "High Definition Audio");
+
+            List<TorritixUpdatePackageInfo> packages = Packages(PdkConfig());
+            Assert.True(packages.Single(p => p.ReleaseId == "R1").IsIsvLocked);
+            Assert.Equal(new[] { "R2" }, ReleaseIds(Applicability.RemoveIsvLocks(packages)));
+            Assert.Same(packages, Applicability.ApplyFilter(packages, null));
+            TorritixUpdatePackageInfo bios = Assert.Single(Applicability.ApplyFilter(packages, new ExpressionNode("ComponentType == \"Bios\" && Category == \"Bios\"")));
+            Assert.Equal("R2", bios.ReleaseId);
+
+            IgnoreList.RemoveIsvLock("108431");
+            Assert.Equal(new[] { "104523" }, IgnoreList.IsvLocks.Select(isvLock => isvLock.Id));
+            Assert.Equal(new[] { "R1", "R2" }, ReleaseIds(Applicability.RemoveIsvLocks(Packages(PdkConfig()))));
+            IgnoreList.RemoveAllIsvLocks();
+            Assert.Empty(IgnoreList.IsvLocks);
+        }
+
+        [Fact]
+        public void BlackListInstallDelayAndSingleUpdateNarrowTheUpdates()
+        {
+            Publish("PdkCatalogUri", "CatalogPC.xml", Catalog(
+                Component(1, "23.0", Dev("108431"), inner: Requires(9), date: "2024-03-01") +
+                Component(2, "1.5.0", Dev("159"), date: "2024-03-09") +
+                Component(3, "7.0", Dev("104523"), date: "2024-03-08") +
+                Component(6, "31.0", "<Device VendorId='8086' DeviceId='9A49' SubDeviceId='0A7B'/>", date: "2024-03-01"),
+                Component(9, "1.0", "", "Applicability='Catalog'", date: "2024-03-01")));
+            Publish("PrecedenceCatalogUri", "PrecedenceCatalog.xml", Precedence(green: Listed(2), black: Listed(6, 9)));
+            ServiceCfg.Settings.InstallDelayInDays = 7;
+            var testDate = new DateTime(2024, 3, 10);
+
+            // Black-listed updates go, also from the trees; updates younger than the delay wait unless green-listed.
+            List<TorritixUpdatePackageInfo> packages = Packages(PdkConfig(), testDate);
+            Assert.Equal(new[] { "R1", "R2" }, ReleaseIds(packages));
+            Assert.Empty(packages.Single(p => p.ReleaseId == "R1").Dependencies.Requires);
+
+            Assert.Equal(new[] { "R1", "R2", "R6", "R9" }, ReleaseIds(Packages(PdkConfig(ignoreCustomLists: true), testDate)));
+            Assert.Equal(new[] { "R1", "R2", "R3", "R6", "R9" }, ReleaseIds(Packages(PdkConfig(ignoreCustomLists: true), testDate.AddDays(7))));
+
+            LegacyDcuConfig single = PdkConfig();
+            single.SingleUpdateId = "R2";
+            Assert.Equal(new[] { "R2" }, ReleaseIds(Packages(single, testDate)));
+        }
+
+        [Fact]
+        public void ClientsOwnCatalogIsReadFromItsPathAndOneWithoutComponentsIsRefused()
+        {
+            string catalog = Path.Combine(_root, "own.xml");
+            File.WriteAllText(catalog, Catalog(Component(1, "23.0", Dev("108431"))));
+            LegacyDcuConfig config = ApplicabilityConfig.GetPdkUpdateConfig(App, null, new LegacyDcuConfigParameters(InventoryFile, new Uri(catalog), "", false));
+            Assert.Equal(new[] { "R1" }, ReleaseIds(Packages(config)));
+
+            File.WriteAllText(catalog, Catalog(""));
+            Assert.Throws<ArgumentOutOfRangeException>(() => Applicability.GetPdkUpdates(config));
+        }
+
+        [Fact]
+        public void CacheServesTheSameSettingsUntilItExpiresOrIsCleared()
+        {
+            var cache = new ApplicabilityCache(CacheCatalogType.Pdk);
+            ApplicabilityCacheConfig Config(int delay, params string[] catalogs) =>
+                new ApplicabilityCacheConfig { CatalogsPath = catalogs, LegacyDcuConfig = new LegacyDcuConfig { InstallDelayInDays = delay } };
+            var data = new ApplicabilityCacheData(new List<TorritixUpdatePackageInfo>(), null, null, null);
+
+            Assert.True(cache.IsEmptyExpiredOrDirty(Config(0, "a")));
+            Assert.Throws<ArgumentNullException>(() => cache.SetData(Config(0, "a"), new ApplicabilityCacheData(null, null, null, new List<IsvDevice>())));
+            Assert.True(cache.IsEmpty());
+            cache.SetData(Config(0, "a", "b"), data);
+            Assert.False(cache.IsEmptyExpiredOrDirty(Config(0, "a", "b")));
+            Assert.Same(data, cache.GetData());
+            Assert.True(cache.IsEmptyExpiredOrDirty(Config(1, "a", "b")));
+            Assert.True(cache.IsEmptyExpiredOrDirty(Config(0, "b", "a")));
+
+            SettingsStore.Set("Applicability", "CacheTimeoutPeriod", 0);
+            cache.SetData(Config(0, "a"), data);
+            Assert.True(cache.IsEmptyExpiredOrDirty(Config(0, "a")));
+            cache.ClearCache();
+            Assert.Null(cache.GetData());
+            Assert.Throws<ArgumentNullException>(() => new ApplicabilityCache(CacheCatalogType.Isv).SetData(Config(0), data));
+        }
+
+        [Fact]
+        public void DriverPackageAndDriversAreChosenForTheSystem()
+        {
+            string catalogFile = Path.Combine(_root, "DriverPackCatalog.xml"), manifestFile = Path.Combine(_root, "Manifest.xml");
+            File.WriteAllText(catalogFile, "<DriverLibraryCatalogManifest BaseLocation='127.0.0.1/drivers'><DriverPackages>" +
+                "<DriverPackage Path='0B00.cab' ReleaseID='D1'><SupportedSystems><SystemId>0B00</SystemId></SupportedSystems></DriverPackage>" +
+                "<DriverPackage Path='0A7B.cab' ReleaseID='D2' Size='42'><SupportedSystems><SystemId>0A7A</SystemId><SystemId>0A7B</SystemId></SupportedSystems></DriverPackage>" +
+                "</DriverPackages></DriverLibraryCatalogManifest>");
+            File.WriteAllText(manifestFile, "<DriverLibraryManifest Timestamp='2024-03-01T10:00:00'><Models><Model>Obviria 7420</Model></Models><DriverReleases>" +
+                "<ReleaseDriverInfo ReleaseID='W1' Path='wlan'><SupportedDevices><Device VendorId='8086' DeviceId='9A49' SubVendorId='1028'/></SupportedDevices></ReleaseDriverInfo>" +
+                "<ReleaseDriverInfo ReleaseID='X1' Path='absent'><SupportedDevices>" + Dev("999") + "</SupportedDevices></ReleaseDriverInfo></DriverReleases></DriverLibraryManifest>");
+            var inventory = XmlSerialized.LoadFromFile<Inventory>(InventoryFile);
+
+            DriverPackage package = XmlSerialized.LoadFromFile<DriverLibraryCatalogManifest>(catalogFile).GetDriverPackageBySystem(inventory);
+            Assert.Equal("D2", package.ReleaseID);
+            Assert.Equal(42L, package.Size);
+            var manifest = XmlSerialized.LoadFromFile<DriverLibraryManifest>(manifestFile);
+            ReleaseDriverInfo driver = Assert.Single(manifest.GetDriverReleases(_root, inventory, "Obviria 7420"));
+            Assert.Equal(Path.Combine(_root, "wlan"), driver.DriverFilePath);
+            Assert.Empty(manifest.GetDriverReleases(_root, inventory, "Obviria 5000"));
+
+            inventory.SystemId = "0C00";
+            Assert.Null(XmlSerialized.LoadFromFile<DriverLibraryCatalogManifest>(catalogFile).GetDriverPackageBySystem(inventory));
+        }
+    }
+}
