@@ -17,9 +17,12 @@ namespace Torritix.Obviria.Update.Operations.Domain
     internal static class CatalogDomain
     {
         /// <summary>
-        /// Whether the settings name a PDK catalog of their own instead of the vendor's.
+        /// Whether the settings name a PDK catalog of their own instead of the vendor's: another
+        /// file than the vendor's catalog, wherever it is served from.
         /// </summary>
-        public static bool IsCatalogRegistrySettingCustom => SettingsStore.Get<string>(nameof(ServiceCfg.Catalog), nameof(ServiceCfg.Catalog.PdkCatalogUri), null) != null;
+        public static bool IsCatalogRegistrySettingCustom => !string.Equals(PdkCatalogFileName, ServiceCfg.Catalog.PdkCatalogFileName, StringComparison.OrdinalIgnoreCase);
+
+        private static string PdkCatalogFileName => Path.GetFileName(new Uri(ServiceCfg.Catalog.PdkCatalogUri).LocalPath);
 
         public static string GetSystemCatalog(string applicationName, ProxyInfo proxy, CancellationToken cancellationToken)
         {
@@ -52,9 +55,8 @@ namespace Torritix.Obviria.Update.Operations.Domain
         /// </summary>
         public static CatalogInformation GetCatalogInformationFromIndexCatalog(string indexCatalogPath, string applicationName, ProxyInfo proxy, CancellationToken cancellationToken, bool isIndexCatalogIn5Format)
         {
-            string pdkCatalogFileName = Path.GetFileName(new Uri(ServiceCfg.Catalog.PdkCatalogUri).LocalPath);
             CatalogIndexEntry pdkCatalog = XmlSerialized.LoadFromFile<CatalogIndex>(indexCatalogPath).Catalogs
-                .FirstOrDefault(catalog => string.Equals(catalog.FileName, pdkCatalogFileName, StringComparison.OrdinalIgnoreCase));
+                .FirstOrDefault(catalog => string.Equals(catalog.FileName, PdkCatalogFileName, StringComparison.OrdinalIgnoreCase));
             return pdkCatalog == null ? null : new CatalogInformation { SystemIds = pdkCatalog.SystemIds };
         }
 

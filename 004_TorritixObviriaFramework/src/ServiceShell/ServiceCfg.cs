@@ -115,7 +115,10 @@ namespace Torritix.Obviria.ServiceShell.Configuration
         {
             private const string Section = nameof(Catalog);
 
-            public static ConfigValue<string> PdkCatalogUri => SettingsStore.Get(Section, nameof(PdkCatalogUri), "https://downloads.vendor.example/catalog/CatalogPC.cab");
+            /// <summary>The file name of the vendor's PDK catalog, which a mirror of the vendor's site keeps.</summary>
+            public const string PdkCatalogFileName = "CatalogPC.cab";
+
+            public static ConfigValue<string> PdkCatalogUri => SettingsStore.Get(Section, nameof(PdkCatalogUri), "https://downloads.vendor.example/catalog/" + PdkCatalogFileName);
 
             public static ConfigValue<string> IsvCatalogUri => SettingsStore.Get(Section, nameof(IsvCatalogUri), "https://downloads.vendor.example/catalog/CatalogIsv.cab");
 

@@ -138,9 +138,10 @@ namespace Torritix.Obviria.Tests.Engine
         }
 
         [Fact]
-        public void IndexCatalogTellsTheSystemsOfThePdkCatalog()
+        public void IndexCatalogTellsTheSystemsOfThePdkCatalogAndAnotherCatalogFileIsCustom()
         {
             SettingsStore.Set("Catalog", "PdkCatalogUri", "http://127.0.0.1/catalog/CatalogPC.cab");
+            Assert.False(CatalogDomain.IsCatalogRegistrySettingCustom);
             Publish("IndexCatalogUri", "CatalogIndexPC.xml", "<CatalogIndex><Catalogs><CatalogIndexEntry FileName='CatalogIsv.cab'><SystemIds><SystemId>0B00</SystemId></SystemIds></CatalogIndexEntry>" +
                 "<CatalogIndexEntry FileName='CatalogPC.cab'><SystemIds><SystemId>0A7B</SystemId><SystemId>0A7C</SystemId></SystemIds></CatalogIndexEntry></Catalogs></CatalogIndex>");
 
@@ -148,6 +149,7 @@ namespace Torritix.Obviria.Tests.Engine
             Assert.Equal(new[] { "0A7B", "0A7C" }, CatalogDomain.GetCatalogInformationFromIndexCatalog(index, App, null, CancellationToken.None, isIndexCatalogIn5Format: false).SystemIds);
 
             SettingsStore.Set("Catalog", "PdkCatalogUri", "http://127.0.0.1/catalog/Other.cab");
+            Assert.True(CatalogDomain.IsCatalogRegistrySettingCustom);
             Assert.Null(CatalogDomain.GetCatalogInformationFromIndexCatalog(index, App, null, CancellationToken.None, false));
         }
 
