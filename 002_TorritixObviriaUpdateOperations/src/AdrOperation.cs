@@ -31,7 +31,7 @@ namespace Torritix.Obviria.Update.Operations
         /// The xml file name that must come out of the catalog cab.
         /// </summary>
         private static string DRIVER_PACKAGE_CATALOG_NAME = "DriverPackCatalog.xml";
-        private static string DEFAULT_DRIVER_PACKAGE_CATALOG_LOCATION = "https://downloads.vendor.example/catalog/DriverPackCatalog.CAB";
+        private static string DEFAULT_DRIVER_PACKAGE_CATALOG_LOCATION => DriverPackCatalog.Location("https://downloads.vendor.example/catalog/DriverPackCatalog.CAB");
         private static string URL_SCHEME = "https://";
         private static string ADR_SUBFOLDER_NAME = "ADR_working";
 

@@ -1239,7 +1239,7 @@ namespace Torritix.Obviria.Update.Operations
 						try
 						{
 							if (package.HashValue == null ||
-								!VerificationProvider.VerifyHash(path, package.HashValue, package.HashAlgorithm))
+								!VerificationProvider.VerifyHash(path, package.HashValue, (HashType)package.HashAlgorithm))
 							{
 								Logger.Warn(string.Format("Package '{0}' has invalid check sum [{1}][{2}]", package.Name, package.HashAlgorithm.ToString(), package.HashValue));
 								Logger.ActivityNormal(ApplicationName, string.Format("Package '{0}' has invalid check sum.", package.Name));

@@ -93,7 +93,9 @@ namespace Torritix.Obviria.Update.Operations.Domain
             }
             else
             {
-                dupLogBasePath = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System));
+                // Where the platform has no system folder (Mono), the data root stands in for the system drive.
+                string systemFolder = Environment.GetFolderPath(Environment.SpecialFolder.System);
+                dupLogBasePath = systemFolder.Length > 0 ? Path.GetPathRoot(systemFolder) : (string)ServiceCfg.ApplicationData.RootPath;
             }
 
             string logFolderPath = Path.Combine(dupLogBasePath, "torritix\\updatepackage\\log");
