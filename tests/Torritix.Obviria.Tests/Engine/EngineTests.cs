@@ -6,7 +6,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using Serialize.Linq.Nodes;
 using Torritix.Obviria.Configuration;
-using Torritix.Obviria.Execution;
 using Torritix.Obviria.ServiceShell.Configuration;
 using Torritix.Obviria.Update;
 using Torritix.Obviria.Update.Operations;
@@ -20,77 +19,8 @@ using Xunit;
 namespace Torritix.Obviria.Tests.Engine
 {
     /// <summary>The catalog engine on catalogs, inventories and plug-ins that each test writes to its own folder.</summary>
-    public class EngineTests : IDisposable
+    public class EngineTests : TestFolder
     {
-        private const string App = "Torritix Update";
-        private const string Inventory = @"<Inventory SystemId='0A7B' Model='Obviria 7420'><Devices>
-            <Device Name='Wireless LAN Adapter' ComponentId='108431' Version='22.190.0.4'/>
-            <Device Name='High Definition Audio' ComponentId='104523' Version='6.0.9225.1'/>
-            <Device Name='Graphics' VendorId='8086' DeviceId='9A49' SubVendorId='1028' SubDeviceId='0A7B' Version='30.0.101.1340'/>
-            <Device Name='System BIOS' ComponentId='159' Version='1.4.2'/></Devices></Inventory>";
-
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "engine-" + Guid.NewGuid().ToString("N"));
-        private readonly string _machine = Environment.GetEnvironmentVariable("STUBS_MACHINE");
-
-        public EngineTests()
-        {
-            Directory.CreateDirectory(_root);
-            SettingsStore.Load(Path.Combine(_root, "settings.xml"));
-            ServiceCfg.ApplicationData.RootPath = _root;
-            ServiceCfg.Settings.InstallDelayInDays = 0;
-            // Every catalog address points into the test's vendor folder, empty until a test publishes a catalog.
-            foreach (string setting in new[] { "PdkCatalogUri", "IsvCatalogUri", "IndexCatalogUri", "PrecedenceCatalogUri" })
-            {
-                SettingsStore.Set("Catalog", setting, new Uri(Path.Combine(_root, "vendor", setting)).AbsoluteUri);
-            }
-
-            Environment.SetEnvironmentVariable("STUBS_MACHINE", _root);
-            File.WriteAllText(InventoryFile, Inventory);
-        }
-
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("STUBS_MACHINE", _machine);
-            Directory.Delete(_root, true);
-        }
-
-        private string InventoryFile => Path.Combine(_root, "inventory.xml");
-
-        private static string BinFolder => Path.GetDirectoryName(new Uri(typeof(EngineTests).Assembly.CodeBase).LocalPath);
-
-        private static string Id(int n) => $"00000000-0000-0000-0000-{n:D12}";
-
-        private static string Dev(string componentId) => $"<Device ComponentId='{componentId}'/>";
-
-        private static string Requires(int n) => $"<Requires><Identifier>{Id(n)}</Identifier></Requires>";
-
-        private static string Component(int n, string version, string device, string attributes = "", string inner = "", string system = "0A7B", string date = "2024-03-01") =>
-            $"<SoftwareComponent Identifier='{Id(n)}' ReleaseId='R{n}' Name='Update {n}' VendorVersion='{version}' ReleaseDate='{date}' ManifestPath='pkgs/u{n}.exe' {attributes}>" +
-            $"<SupportedSystems><SystemId>{system}</SystemId></SupportedSystems><SupportedDevices>{device}</SupportedDevices>{inner}</SoftwareComponent>";
-
-        private static string Catalog(string components, string prerequisites = "") =>
-            $"<DupCatalogManifest BaseLocation='http://127.0.0.1/catalog/'><SoftwareComponents>{components}</SoftwareComponents>" +
-            $"<Prerequisites><SoftwareComponents>{prerequisites}</SoftwareComponents></Prerequisites></DupCatalogManifest>";
-
-        private static string Precedence(string green = "", string black = "", string hidden = "") =>
-            $"<PresedenceCatalog><GreenList><PriorityUpdates>{green}</PriorityUpdates></GreenList><BlackList><DemotedUpdates>{black}</DemotedUpdates></BlackList>" +
-            $"<HiddenList><MandatoryUpdates>{hidden}</MandatoryUpdates></HiddenList></PresedenceCatalog>";
-
-        private static string Listed(params int[] ids) => string.Concat(ids.Select(n => $"<SoftwareComponent Identifier='{Id(n)}'/>"));
-
-        /// <summary>Puts a catalog on the test's vendor site (a .cab holds the .xml of its name) and points the setting at it.</summary>
-        private void Publish(string setting, string fileName, string xml)
-        {
-            string path = Path.Combine(Directory.CreateDirectory(Path.Combine(_root, "vendor")).FullName, fileName);
-            File.WriteAllText(Path.ChangeExtension(path, ".xml"), xml);
-            if (path.EndsWith(".cab"))
-            {
-                ExecutionFactory.CreateExecution("gcab", $"-c -n \"{path}\" \"{Path.ChangeExtension(path, ".xml")}\"").Start();
-            }
-
-            SettingsStore.Set("Catalog", setting, new Uri(path).AbsoluteUri);
-        }
-
         private LegacyDcuConfig PdkConfig(bool ignoreCustomLists = false) =>
             ApplicabilityConfig.GetPdkUpdateConfig(App, null, new LegacyDcuConfigParameters(InventoryFile, null, "", ignoreCustomLists));
 
@@ -184,9 +114,7 @@ namespace Torritix.Obviria.Tests.Engine
         public async Task PluginInTheLocalPluginFolderReportsItsUpdateUntilInstalled()
         {
             // The test names none of the plug-in's types, so the plug-in is loaded from the folder, beside its firmware.
-            string folder = Directory.CreateDirectory(PluginManager.GetPluginPath(PluginGroup.Local)).FullName;
-            File.Copy(Path.Combine(BinFolder, "SamplePlugin.dll"), Path.Combine(folder, "SamplePlugin.dll"));
-            File.WriteAllText(Path.Combine(folder, "DockFirmware.bin"), "firmware");
+            AddDockPlugin();
             var global = new PluginManager(PluginGroup.Global);
             var local = new PluginManager(PluginGroup.Local);
             // Not awaited, as the operations start the loads; the plug-in list waits for them.

@@ -1,0 +1,105 @@
+using System;
+using System.IO;
+using System.Linq;
+using Torritix.Obviria.Configuration;
+using Torritix.Obviria.Execution;
+using Torritix.Obviria.ServiceShell.Configuration;
+
+namespace Torritix.Obviria.Tests
+{
+    /// <summary>
+    /// A test's own folder: the data root with its settings file, the stand-in machine with its inventory, and the
+    /// vendor site where the test publishes catalogs; the catalog and package entries it writes.
+    /// </summary>
+    public abstract class TestFolder : IDisposable
+    {
+        protected const string App = "Torritix Update";
+        private const string MachineInventory = @"<Inventory SystemId='0A7B' Model='Obviria 7420'><Devices>
+            <Device Name='Wireless LAN Adapter' ComponentId='108431' Version='22.190.0.4'/>
+            <Device Name='High Definition Audio' ComponentId='104523' Version='6.0.9225.1'/>
+            <Device Name='Graphics' VendorId='8086' DeviceId='9A49' SubVendorId='1028' SubDeviceId='0A7B' Version='30.0.101.1340'/>
+            <Device Name='System BIOS' ComponentId='159' Version='1.4.2'/></Devices></Inventory>";
+
+        protected readonly string _root = Path.Combine(Path.GetTempPath(), "test-" + Guid.NewGuid().ToString("N"));
+        private readonly string _machine = Environment.GetEnvironmentVariable("STUBS_MACHINE");
+        private readonly string _currentDirectory = Directory.GetCurrentDirectory();
+
+        protected TestFolder()
+        {
+            Directory.CreateDirectory(_root);
+            SettingsStore.Load(Path.Combine(_root, "settings.xml"));
+            ServiceCfg.ApplicationData.RootPath = _root;
+            ServiceCfg.Settings.InstallDelayInDays = 0;
+            // Every catalog address points into the test's vendor folder, empty until a test publishes a catalog.
+            foreach (string setting in new[] { "PdkCatalogUri", "IsvCatalogUri", "IndexCatalogUri", "PrecedenceCatalogUri" })
+            {
+                SettingsStore.Set("Catalog", setting, new Uri(Path.Combine(Vendor, setting)).AbsoluteUri);
+            }
+
+            Environment.SetEnvironmentVariable("STUBS_MACHINE", _root);
+            File.WriteAllText(InventoryFile, MachineInventory);
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("STUBS_MACHINE", _machine);
+            Directory.SetCurrentDirectory(_currentDirectory);
+            Directory.Delete(_root, true);
+        }
+
+        protected string InventoryFile => Path.Combine(_root, "inventory.xml");
+
+        protected string Vendor => Path.Combine(_root, "vendor");
+
+        protected static string BinFolder => Path.GetDirectoryName(new Uri(typeof(TestFolder).Assembly.CodeBase).LocalPath);
+
+        protected static string Id(int n) => $"00000000-0000-0000-0000-{n:D12}";
+
+        protected static string Dev(string componentId) => $"<Device ComponentId='{componentId}'/>";
+
+        protected static string Requires(int n) => $"<Requires><Identifier>{Id(n)}</Identifier></Requires>";
+
+        protected static string Component(int n, string version, string device, string attributes = "", string inner = "", string system = "0A7B", string date = "2024-03-01") =>
+            $"<SoftwareComponent Identifier='{Id(n)}' ReleaseId='R{n}' Name='Update {n}' VendorVersion='{version}' ReleaseDate='{date}' ManifestPath='pkgs/u{n}.exe' {attributes}>" +
+            $"<SupportedSystems><SystemId>{system}</SystemId></SupportedSystems><SupportedDevices>{device}</SupportedDevices>{inner}</SoftwareComponent>";
+
+        protected static string Catalog(string components, string prerequisites = "", string baseLocation = "http://127.0.0.1/catalog/") =>
+            $"<DupCatalogManifest BaseLocation='{baseLocation}'><SoftwareComponents>{components}</SoftwareComponents>" +
+            $"<Prerequisites><SoftwareComponents>{prerequisites}</SoftwareComponents></Prerequisites></DupCatalogManifest>";
+
+        protected static string Precedence(string green = "", string black = "", string hidden = "") =>
+            $"<PresedenceCatalog><GreenList><PriorityUpdates>{green}</PriorityUpdates></GreenList><BlackList><DemotedUpdates>{black}</DemotedUpdates></BlackList>" +
+            $"<HiddenList><MandatoryUpdates>{hidden}</MandatoryUpdates></HiddenList></PresedenceCatalog>";
+
+        protected static string Listed(params int[] ids) => string.Concat(ids.Select(n => $"<SoftwareComponent Identifier='{Id(n)}'/>"));
+
+        /// <summary>
+        /// Puts the sample plug-in, beside its dock firmware, in the local plug-in folder. The folder lies beside the tests,
+        /// the same for all: a process loads a plug-in assembly once, and the plug-in finds its firmware beside that file.
+        /// </summary>
+        protected static void AddDockPlugin()
+        {
+            string folder = Directory.CreateDirectory(Path.Combine(BinFolder, "LocalPlugins")).FullName;
+            if (!File.Exists(Path.Combine(folder, "SamplePlugin.dll")))
+            {
+                File.Copy(Path.Combine(BinFolder, "SamplePlugin.dll"), Path.Combine(folder, "SamplePlugin.dll"));
+                File.WriteAllText(Path.Combine(folder, "DockFirmware.bin"), "firmware");
+            }
+
+            SettingsStore.Set("Plugin", "LocalPluginPath", folder);
+        }
+
+        /// <summary>Puts a catalog on the test's vendor site (a .cab holds the .xml of its name) and points the setting at it.</summary>
+        protected void Publish(string setting, string fileName, string xml)
+        {
+            string path = Path.Combine(Directory.CreateDirectory(Vendor).FullName, fileName);
+            File.WriteAllText(Path.ChangeExtension(path, ".xml"), xml);
+            if (path.EndsWith(".cab"))
+            {
+                ExecutionFactory.CreateExecution("gcab", $"-c -n \"{path}\" \"{Path.ChangeExtension(path, ".xml")}\"").Start();
+            }
+
+            SettingsStore.Set("Catalog", setting, new Uri(path).AbsoluteUri);
+        }
+    }
+}
