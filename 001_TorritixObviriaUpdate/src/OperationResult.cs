@@ -11,6 +11,8 @@ namespace Torritix.Obviria.Update
     [KnownType(typeof(ApplicableUpdatesData))]
     [KnownType(typeof(ApplicableIsvUpdatesData))]
     [KnownType(typeof(DriverRestoreApplyResult))]
+    [KnownType(typeof(InventoryData))]
+    [KnownType(typeof(TorritixCatalogSupportData))]
     [Serializable]
     public class OperationResult
     {

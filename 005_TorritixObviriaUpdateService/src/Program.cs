@@ -2,14 +2,18 @@ namespace Torritix.Obviria.Update.Service
 {
     using System;
     using System.Collections.Generic;
+    using System.Reflection;
     using System.ServiceModel;
     using System.Threading;
     using Torritix.Obviria.Configuration;
+    using Torritix.Obviria.ServiceShell.ServiceModel;
+    using Torritix.Obviria.Update.Operations;
+    using Torritix.Obviria.Update.Plugin;
     using Torritix.Obviria.WindowsManagement;
 
     /// <summary>
-    /// Starts the update service: loads the settings file its argument names, hosts the WMI services
-    /// on http://127.0.0.1:&lt;port&gt;/, and runs until it is stopped (Ctrl+C).
+    /// Starts the update service: loads the settings file its argument names, hosts IUpdate and the
+    /// WMI services on http://127.0.0.1:&lt;port&gt;/, and runs until it is stopped (Ctrl+C).
     /// </summary>
     internal static class Program
     {
@@ -40,8 +44,11 @@ namespace Torritix.Obviria.Update.Service
         internal static List<ServiceHost> Open(int port)
         {
             var baseAddress = new Uri($"http://127.0.0.1:{port}/");
+            var plugins = new PluginManager(PluginGroup.Global);
+            _ = plugins.LoadAsync(CancellationToken.None);
             var hosts = new List<ServiceHost>
             {
+                Host(new UpdateService(plugins), typeof(IUpdate), baseAddress, "Update", typeof(IUpdate).GetCustomAttribute<BindingBehaviorAttribute>().TransferMode),
                 Host(new Win32_BIOS(), typeof(IWin32_BIOS), baseAddress, "Win32_BIOS"),
                 Host(new Win32_EncryptableVolume(), typeof(IWin32_EncryptableVolume), baseAddress, "Win32_EncryptableVolume"),
                 Host(new Win32_OperatingSystem(), typeof(IWin32_OperatingSystem), baseAddress, "Win32_OperatingSystem"),

@@ -4,6 +4,7 @@ using System.Linq;
 using Torritix.Obviria.Configuration;
 using Torritix.Obviria.Execution;
 using Torritix.Obviria.ServiceShell.Configuration;
+using Torritix.Obviria.Update.Operations.Domain;
 
 namespace Torritix.Obviria.Tests
 {
@@ -38,9 +39,15 @@ namespace Torritix.Obviria.Tests
 
             Environment.SetEnvironmentVariable("STUBS_MACHINE", _root);
             File.WriteAllText(InventoryFile, MachineInventory);
+            File.Copy(Path.Combine(BinFolder, "machine", "wmi.xml"), Path.Combine(_root, "wmi.xml"));
+            SettingsStore.Set("Catalog", "InventoryCollectorUri", new Uri(Path.Combine(BinFolder, "InventoryCollector.exe")).AbsoluteUri);
+
+            // The applicability caches live as long as the service does; each test starts without them.
+            ApplicabilityCachesManager.GetCacheInstance(CacheCatalogType.Pdk).ClearCache();
+            ApplicabilityCachesManager.GetCacheInstance(CacheCatalogType.Isv).ClearCache();
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Environment.SetEnvironmentVariable("STUBS_MACHINE", _machine);
             Directory.SetCurrentDirectory(_currentDirectory);
@@ -101,5 +108,42 @@ namespace Torritix.Obviria.Tests
 
             SettingsStore.Set("Catalog", setting, new Uri(path).AbsoluteUri);
         }
+
+        protected string PackagesBase => new Uri(Vendor + "/").AbsoluteUri;
+
+        protected static string Hash(string file, string algorithm = "SHA256")
+        {
+            using (var hash = System.Security.Cryptography.HashAlgorithm.Create(algorithm))
+            using (FileStream stream = File.OpenRead(file))
+            {
+                return BitConverter.ToString(hash.ComputeHash(stream)).Replace("-", string.Empty);
+            }
+        }
+
+        /// <summary>Lists the file in the stand-in machine's trusted.txt as signed by the vendor.</summary>
+        protected void Trust(string file) => File.AppendAllText(Path.Combine(_root, "trusted.txt"), $"{Hash(file)} Torritix\n");
+
+        /// <summary>
+        /// Puts update package n on the vendor site: the DUP stand-in as pkgs/u{n}.exe with bytes of its own, signed unless
+        /// told, exiting with exitCode on this machine. Its catalog entry, with the file's size and SHA-256 unless told,
+        /// applies to the device when one is given, else to the system.
+        /// </summary>
+        protected string Package(int n, int exitCode = 0, string attributes = "", string inner = "", string device = "", bool signed = true, int sizeError = 0, string hash = null)
+        {
+            string file = Path.Combine(Directory.CreateDirectory(Path.Combine(Vendor, "pkgs")).FullName, $"u{n}.exe");
+            File.WriteAllBytes(file, File.ReadAllBytes(Path.Combine(BinFolder, "Dup.exe")).Concat(BitConverter.GetBytes(n)).ToArray());
+            if (signed)
+            {
+                Trust(file);
+            }
+
+            File.AppendAllText(Path.Combine(_root, "dups.txt"), $"u{n}.exe {exitCode}\n");
+            string applicability = device == "" ? "Applicability='Catalog'" : "";
+            return Component(n, device == "" ? "1.0" : "99.0", device,
+                $"{applicability} Size='{new FileInfo(file).Length + sizeError}' HashValue='{hash ?? Hash(file)}' HashAlgorithm='Sha256' {attributes}", inner);
+        }
+
+        protected void PublishPackages(string components, string prerequisites = "") =>
+            Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(components, prerequisites, PackagesBase));
     }
 }

@@ -40,7 +40,6 @@ namespace Torritix.Obviria.Tests.Engine
                 Component(5, "2.0", Dev("999")) +
                 Component(6, "30.0.101.2111", "<Device VendorId='8086' DeviceId='9a49'/>", "ComponentType='Driver'"),
                 Component(9, "1.0", "", "Applicability='Catalog'", Requires(8)) + Component(8, "1.0", "", "Applicability='Catalog'")));
-            SettingsStore.Set("Catalog", "InventoryCollectorUri", new Uri(Path.Combine(BinFolder, "InventoryCollector.exe")).AbsoluteUri);
 
             // The inventory comes from the collector, which reports the stand-in machine's inventory.xml.
             string inventoryFile = InventoryDomain.GetLatestInventoryXmlFile(App, null, CancellationToken.None);

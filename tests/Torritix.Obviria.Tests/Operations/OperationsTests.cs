@@ -36,52 +36,10 @@ namespace Torritix.Obviria.Tests.Operations
 
         public OperationsTests()
         {
-            // The applicability caches live as long as the service does; each test starts without them.
-            ApplicabilityCachesManager.GetCacheInstance(CacheCatalogType.Pdk).ClearCache();
-            ApplicabilityCachesManager.GetCacheInstance(CacheCatalogType.Isv).ClearCache();
-            SettingsStore.Set("Catalog", "InventoryCollectorUri", new Uri(Path.Combine(BinFolder, "InventoryCollector.exe")).AbsoluteUri);
-            File.Copy(Path.Combine(BinFolder, "machine", "wmi.xml"), Path.Combine(_root, "wmi.xml"));
             _ = _globalPlugins.LoadAsync(CancellationToken.None);
         }
 
-        private string PackagesBase => new Uri(Vendor + "/").AbsoluteUri;
-
         private static string ServiceLog => File.ReadAllText(LogManager.ServiceLogFile);
-
-        private static string Hash(string file, string algorithm = "SHA256")
-        {
-            using (var hash = System.Security.Cryptography.HashAlgorithm.Create(algorithm))
-            using (FileStream stream = File.OpenRead(file))
-            {
-                return BitConverter.ToString(hash.ComputeHash(stream)).Replace("-", string.Empty);
-            }
-        }
-
-        /// <summary>Lists the file in the stand-in machine's trusted.txt as signed by the vendor.</summary>
-        private void Trust(string file) => File.AppendAllText(Path.Combine(_root, "trusted.txt"), $"{Hash(file)} Torritix\n");
-
-        /// <summary>
-        /// Puts update package n on the vendor site: the DUP stand-in as pkgs/u{n}.exe with bytes of its own, signed unless
-        /// told, exiting with exitCode on this machine. Its catalog entry, with the file's size and SHA-256 unless told,
-        /// applies to the device when one is given, else to the system.
-        /// </summary>
-        private string Package(int n, int exitCode = 0, string attributes = "", string inner = "", string device = "", bool signed = true, int sizeError = 0, string hash = null)
-        {
-            string file = Path.Combine(Directory.CreateDirectory(Path.Combine(Vendor, "pkgs")).FullName, $"u{n}.exe");
-            File.WriteAllBytes(file, File.ReadAllBytes(Path.Combine(BinFolder, "Dup.exe")).Concat(BitConverter.GetBytes(n)).ToArray());
-            if (signed)
-            {
-                Trust(file);
-            }
-
-            File.AppendAllText(Path.Combine(_root, "dups.txt"), $"u{n}.exe {exitCode}\n");
-            string applicability = device == "" ? "Applicability='Catalog'" : "";
-            return Component(n, device == "" ? "1.0" : "99.0", device,
-                $"{applicability} Size='{new FileInfo(file).Length + sizeError}' HashValue='{hash ?? Hash(file)}' HashAlgorithm='Sha256' {attributes}", inner);
-        }
-
-        private void PublishPackages(string components, string prerequisites = "") =>
-            Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(components, prerequisites, PackagesBase));
 
         /// <summary>Starts the operation as the service does and gets its result once its progress reports it complete.</summary>
         private static T Run<T>(Operation operation) where T : OperationResult

@@ -65,7 +65,7 @@ namespace Torritix.Obviria.ServiceShell.Logger
         /// <summary>Gets the path of the activity log file.</summary>
         public static string ActivityLogFile => Path.Combine(ServiceCfg.ApplicationData.LogPath, "Activity.log");
 
-        /// <summary>Gets the records of one application whose time lies within the range (both ends included), oldest first.</summary>
+        /// <summary>Gets the records of one application (of all with null) whose time lies within the range (both ends included), oldest first.</summary>
         public static IList<ActivityRecord> Read(string applicationName, TimeRange timeRange)
         {
             var records = new List<ActivityRecord>();
@@ -97,7 +97,7 @@ namespace Torritix.Obviria.ServiceShell.Logger
                         Message = (string)element.Attribute("Message"),
                         Properties = element.Elements("Property").ToDictionary(p => (string)p.Attribute("Name"), p => (string)p.Attribute("Value")),
                     };
-                    if (record.ApplicationName == applicationName && record.Time >= timeRange.From && record.Time <= timeRange.To)
+                    if ((applicationName == null || record.ApplicationName == applicationName) && record.Time >= timeRange.From && record.Time <= timeRange.To)
                     {
                         records.Add(record);
                     }

@@ -1,0 +1,64 @@
+namespace Torritix.Obviria.Update.Operations
+{
+    using System.IO;
+    using System.Threading;
+
+    /// <summary>
+    /// Returns the inventory of the system, as a fresh run of the inventory collector reports it.
+    /// </summary>
+    internal class GetInventoryData : UpdateOperation
+    {
+        protected override StageWeight[] StagesToPerform => new[] {
+                                                                      new StageWeight(ProgressStage.CheckingUpdatingComponents, 1),
+                                                                      new StageWeight(ProgressStage.Scanning, 3),
+                                                                  };
+
+        public GetInventoryData(ApplicationInfo applicationInfo)
+            : base(applicationInfo, null)
+        {
+        }
+
+        protected override OperationResult Main(CancellationToken cancellationToken)
+        {
+            EnterStage(ProgressStage.CheckingUpdatingComponents);
+            UpdateInventoryCollector(cancellationToken);
+            ExitStage(ProgressStage.CheckingUpdatingComponents);
+
+            AbortIfCanceled(cancellationToken);
+            EnterStage(ProgressStage.Scanning);
+            var result = new InventoryData(File.ReadAllText(GetInventoryFilePath(cancellationToken)));
+            ExitStage(ProgressStage.Scanning);
+
+            ReportOperationComplete();
+            return result;
+        }
+    }
+
+    /// <summary>
+    /// Returns whether the index catalog lists this system among the systems of the Torritix catalog.
+    /// </summary>
+    internal class GetTorritixCatalogSupport : UpdateOperation
+    {
+        protected override StageWeight[] StagesToPerform => new[] {
+                                                                      new StageWeight(ProgressStage.CheckingUpdatingComponents, 1),
+                                                                      new StageWeight(ProgressStage.Scanning, 1),
+                                                                      new StageWeight(ProgressStage.Downloading, 1),
+                                                                  };
+
+        public GetTorritixCatalogSupport(ApplicationInfo applicationInfo, ProxyInfo proxyInfo)
+            : base(applicationInfo, proxyInfo)
+        {
+        }
+
+        protected override OperationResult Main(CancellationToken cancellationToken)
+        {
+            EnterStage(ProgressStage.CheckingUpdatingComponents);
+            UpdateInventoryCollector(cancellationToken);
+            ExitStage(ProgressStage.CheckingUpdatingComponents);
+
+            var result = new TorritixCatalogSupportData(IsSystemIdInIndexCatalog(cancellationToken));
+            ReportOperationComplete();
+            return result;
+        }
+    }
+}

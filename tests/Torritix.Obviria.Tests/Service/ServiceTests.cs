@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.ServiceModel;
+using System.Threading;
+using System.Xml.Linq;
+using Torritix.Obviria.Logger;
+using Torritix.Obviria.ServiceShell.Logger;
+using Torritix.Obviria.Update;
+using Torritix.Obviria.Update.Operations.Domain;
+using Torritix.Obviria.Update.Service;
+using Xunit;
+
+namespace Torritix.Obviria.Tests.Service
+{
+    /// <summary>The service as the start hosts it, on a free port of 127.0.0.1; one host serves all the tests of the class.</summary>
+    public sealed class ServiceHostFixture : IDisposable
+    {
+        private readonly List<ServiceHost> _hosts;
+        private readonly ChannelFactory<IUpdate> _factory;
+
+        public ServiceHostFixture()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            _hosts = Program.Open(port);
+            var binding = new BasicHttpBinding { TransferMode = TransferMode.Streamed, MaxReceivedMessageSize = int.MaxValue };
+            _factory = new ChannelFactory<IUpdate>(binding, $"http://127.0.0.1:{port}/Update");
+            Service = _factory.CreateChannel();
+        }
+
+        public IUpdate Service { get; }
+
+        public void Dispose()
+        {
+            _factory.Close();
+            _hosts.ForEach(host => host.Close());
+        }
+    }
+
+    /// <summary>The service called through a WCF client, as a client program calls it.</summary>
+    public class ServiceTests : TestFolder, IClassFixture<ServiceHostFixture>
+    {
+        private static readonly ApplicationInfo Client = new ApplicationInfo(App, "1.0");
+        private readonly IUpdate _service;
+
+        public ServiceTests(ServiceHostFixture host)
+        {
+            _service = host.Service;
+        }
+
+        /// <summary>Waits for the current operation to end, as a client polls it, and gets its last progress.</summary>
+        private OperationProgress WaitForEnd()
+        {
+            OperationProgress progress;
+            var deadline = DateTime.UtcNow.AddMinutes(2);
+            while (!(progress = _service.GetCurrentOperationProgress()).IsCompleted && DateTime.UtcNow < deadline)
+            {
+                Thread.Sleep(100);
+            }
+
+            return progress;
+        }
+
+        private T Result<T>(Guid operationId) where T : OperationResult
+        {
+            OperationProgress progress = WaitForEnd();
+            Assert.True(progress.IsCompleted && !progress.IsFaulted && progress.OperationId == operationId);
+            Assert.Equal(1f, progress.Completion);
+            return Assert.IsType<T>(_service.GetOperationResult(operationId));
+        }
+
+        private static string[] Messages(Stream log) => XDocument.Load(log).Root.Elements("Record").Select(record => (string)record.Attribute("Message")).ToArray();
+
+        [Fact]
+        public void ClientChecksForUpdatesAppliesOneAndReadsTheActivityLog()
+        {
+            PublishPackages(Package(1, device: Dev("108431")) + Package(2, device: Dev("104523")));
+
+            List<TorritixUpdatePackageInfo> updates = Result<ApplicableUpdatesData>(_service.GetApplicableUpdatesData(Client)).ApplicableUpdates;
+            Assert.Equal(new[] { "R1", "R2" }, updates.Select(update => update.ReleaseId).OrderBy(id => id));
+
+            Guid apply = _service.ApplyUpdates(Client, updates.Where(update => update.ReleaseId == "R2").ToList());
+            UpdateComponentApplyResult result = Assert.Single(Result<UpdatesApplyResult>(apply).UpdateComponentApplyResultList);
+            Assert.Equal("R2 Succeeded", $"{result.UpdateComponent.ReleaseId} {result.Code}");
+            Assert.Equal(ProgressStage.Applying, _service.GetCurrentOperationProgress().Stage);
+            Assert.Contains("Install Update: R2 (Application)", Messages(_service.GetActivityLog(Client, TimeRange.All(), Language.English)));
+        }
+
+        [Fact]
+        public void AStartWhileAnOperationRunsIsRefusedAndACancelledOperationReportsIt()
+        {
+            // The package lies on a server that takes the request and never answers, so the apply waits in its download.
+            var server = new TcpListener(IPAddress.Loopback, 0);
+            server.Start();
+            Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(Component(1, "1.0", "", "Applicability='Catalog' Size='1'"), baseLocation: $"http://127.0.0.1:{((IPEndPoint)server.LocalEndpoint).Port}/"));
+            List<TorritixUpdatePackageInfo> updates = Result<ApplicableUpdatesData>(_service.GetApplicableUpdatesData(Client)).ApplicableUpdates;
+
+            Guid apply = _service.ApplyUpdates(Client, updates);
+            TcpClient request = server.AcceptTcpClientAsync().Result;
+            var refusal = Assert.Throws<FaultException<ExceptionDetail>>(() => _service.GetApplicableUpdatesData(Client));
+            Assert.Equal(typeof(UpdateOperationException).FullName, refusal.Detail.Type);
+
+            _service.CancelCurrentOperation(Client);
+            OperationProgress progress = WaitForEnd();
+            request.Close();
+            server.Stop();
+            Assert.Equal($"True True {apply}", $"{progress.IsCanceled} {progress.IsCancellationRequested} {progress.OperationId}");
+            Assert.Throws<FaultException<ExceptionDetail>>(() => _service.GetOperationResult(apply));
+        }
+
+        [Fact]
+        public void LogCallsReadTheRecordsOfTheApplicationAndTimeAndIsvLockCallsChangeTheList()
+        {
+            ILog log = LogManager.GetLogger(typeof(ServiceTests));
+            log.ActivityNormal(App, "Checking for updates");
+            Thread.Sleep(50);
+            DateTime from = DateTime.UtcNow;
+            log.ActivityNormal("Other", "Checking for updates");
+            log.ActivityNormal(App, "Install Update: R1 (Driver)", new LogPropertyDictionary { { "Type", "Install" } });
+            DateTime lastCheck = DateTime.UtcNow;
+            log.ActivityNormal(App, "Checking for updates");
+
+            Assert.Equal(new[] { "Install Update: R1 (Driver)", "Checking for updates" }, Messages(_service.GetActivityLog(Client, TimeRange.Range(from, DateTime.UtcNow), Language.English)));
+            Assert.Equal(new[] { "Install Update: R1 (Driver)" }, Messages(_service.GetUpdateHistory(Client)));
+            Assert.InRange(_service.GetLastCheck(Client), lastCheck, DateTime.UtcNow);
+            using (var zip = new System.IO.Compression.ZipArchive(_service.GetActivityLog(Client, TimeRange.All(), Language.English, LogFormat.Xml, PackageType.Zipped)))
+            {
+                Assert.Equal(3, Messages(zip.GetEntry("ActivityLog.xml").Open()).Length);
+            }
+
+            IgnoreList.AddIsvLock("104523", "High Definition Audio");
+            IgnoreList.AddIsvLock("108431", "Wireless LAN Adapter");
+            _service.UnlockISVComponent(_service.GetISVLocks().First(isvLock => isvLock.Id == "104523"));
+            Assert.Equal("108431 Wireless LAN Adapter", string.Join(",", _service.GetISVLocks().Select(isvLock => $"{isvLock.Id} {isvLock.Name}")));
+            _service.UnlockAllISVComponents();
+            Assert.Empty(_service.GetISVLocks());
+        }
+    }
+}
