@@ -49,12 +49,6 @@ namespace Torritix.Obviria.Update
         {
         }
 
-        /// <summary>Constructor.</summary>
-        public ISVCertification(String name)
-        {
-            this.Name = name;
-        }
-
         /// <summary>Gets or sets the name of the certifying vendor.</summary>
         [DataMember(Name = "Name")]
         public String Name

@@ -130,9 +130,7 @@ namespace Torritix.Obviria.Update.Operations
         /// <summary>The records as an XML document, zipped on request.</summary>
         private static Stream Package(string name, IEnumerable<ActivityRecord> records, PackageType packageType)
         {
-            var document = new XElement("ActivityLog", records.Select(record => new XElement("Record",
-                new XAttribute("Time", record.Time), new XAttribute("Application", record.ApplicationName), new XAttribute("Level", record.Level), new XAttribute("Message", record.Message),
-                record.Properties.Select(property => new XElement("Property", new XAttribute("Name", property.Key), new XAttribute("Value", property.Value))))));
+            var document = new XElement("ActivityLog", records.Select(record => record.ToXml()));
             var stream = new MemoryStream();
             if (packageType == PackageType.Zipped)
             {

@@ -1,7 +1,7 @@
+using System.ServiceModel;
+
 namespace Torritix.Obviria.WindowsManagement
 {
-    using System.ServiceModel;
-
     /// <summary>Serves the WMI data of the system enclosure.</summary>
     [ServiceContract]
     public interface IWin32_SystemEnclosure

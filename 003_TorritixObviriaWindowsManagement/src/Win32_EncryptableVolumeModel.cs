@@ -1,8 +1,8 @@
+using System;
+using System.Runtime.Serialization;
+
 namespace Torritix.Obviria.WindowsManagement
 {
-    using System;
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// One volume that BitLocker can protect, as the WMI class Win32_EncryptableVolume describes it.
     /// An Is...Null flag is true when WMI holds no value for its property.

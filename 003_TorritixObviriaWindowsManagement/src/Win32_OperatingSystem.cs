@@ -5,7 +5,7 @@ using Torritix.Obviria.Logger;
 namespace Torritix.Obviria.WindowsManagement
 {
     /// <summary>
-    /// Service for the the operating system contract. It returns a single operating-system model.
+    /// Service for the operating system contract. It returns a single operating-system model.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
     internal class Win32_OperatingSystem : IWin32_OperatingSystem

@@ -5,7 +5,7 @@ using Torritix.Obviria.Logger;
 namespace Torritix.Obviria.WindowsManagement
 {
     /// <summary>
-    /// Service for the the system enclosure contract. It returns a single enclosure model.
+    /// Service for the system enclosure contract. It returns a single enclosure model.
     /// </summary>
     [ServiceBehavior(InstanceContextMode = InstanceContextMode.Single)]
     internal class Win32_SystemEnclosure : IWin32_SystemEnclosure

@@ -1,8 +1,8 @@
+using System;
+using System.Runtime.Serialization;
+
 namespace Torritix.Obviria.WindowsManagement
 {
-    using System;
-    using System.Runtime.Serialization;
-
     /// <summary>
     /// The system enclosure (the chassis), as the WMI class Win32_SystemEnclosure describes it. An
     /// Is...Null flag is true when WMI holds no value for its property, which then keeps its default.

@@ -26,12 +26,12 @@ component() {
     cp "$dup" "$site/pkgs/$5"
     echo "<SoftwareComponent Identifier='00000000-0000-0000-0000-00000000000$1' ReleaseId='$2' Name='$3' VendorVersion='$4' TorritixVersion='A0$1' ReleaseDate='2026-10-0$1' ManifestPath='pkgs/$5' Size='$size' HashValue='$sha' HashAlgorithm='Sha256' ComponentType='$6' Criticality='Recommended' $8><SupportedSystems><SystemId>0A7B</SystemId></SupportedSystems><SupportedDevices>$7</SupportedDevices></SoftwareComponent>"
 }
-graphics=$(component 4 GFX01 'Intel Graphics Driver' 31.0.101.5000 Graphics_Driver.exe Driver "<Device VendorId='8086' DeviceId='9A49'/>")
+graphics=$(component 4 GFX01 'Graphics Driver' 31.0.101.5000 Graphics_Driver.exe Driver "<Device VendorId='8086' DeviceId='9A49'/>")
 requires="<Requires><Identifier>00000000-0000-0000-0000-000000000005</Identifier></Requires>"
 cat > "$site/catalog/CatalogPC.xml" <<XML
 <DupCatalogManifest BaseLocation="$url/"><SoftwareComponents>
 $(component 1 WLAN01 'Wireless LAN Driver' 23.0.0.1 WLAN_Driver.exe Driver "<Device ComponentId='108431'/>")
-$(component 2 AUDIO01 'Realtek Audio Driver' 6.0.9300.1 Audio_Driver.exe Driver "<Device ComponentId='104523'/>" | sed "s|</SupportedDevices>|</SupportedDevices>$requires|")
+$(component 2 AUDIO01 'Audio Driver' 6.0.9300.1 Audio_Driver.exe Driver "<Device ComponentId='104523'/>" | sed "s|</SupportedDevices>|</SupportedDevices>$requires|")
 $(component 3 BIOS150 'System BIOS' 1.5.0 BIOS_1.5.0.exe BIOS "<Device ComponentId='159'/>")
 $graphics
 </SoftwareComponents><Prerequisites><SoftwareComponents>
@@ -40,7 +40,7 @@ $(component 5 AUDFW01 'Audio Framework' 1.0.0 Audio_Framework.exe Application ""
 XML
 cat > "$site/catalog/CatalogIsv.xml" <<XML
 <DupCatalogManifest BaseLocation="$url/"><SoftwareComponents>
-$(component 6 AUDISV1 'Realtek Audio Driver (ISV certified)' 6.0.9400.1 Audio_Isv.exe Driver "<Device ComponentId='104523'/>")
+$(component 6 AUDISV1 'Audio Driver (ISV certified)' 6.0.9400.1 Audio_Isv.exe Driver "<Device ComponentId='104523'/>")
 </SoftwareComponents><Prerequisites><SoftwareComponents/></Prerequisites></DupCatalogManifest>
 XML
 echo "<CatalogIndex><Catalogs><CatalogIndexEntry FileName='CatalogPC.cab'><SystemIds><SystemId>0A7B</SystemId></SystemIds></CatalogIndexEntry></Catalogs></CatalogIndex>" > "$site/catalog/CatalogIndexPC.xml"

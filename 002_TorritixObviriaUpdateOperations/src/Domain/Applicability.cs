@@ -47,6 +47,13 @@ namespace Torritix.Obviria.Update.Operations.Domain
                 components = precedenceCatalog.RemoveBlackListComponents(components);
             }
 
+            // Updates that were installed are not offered again, unless the custom lists are ignored.
+            if (!config.IsCustomListsIgnored)
+            {
+                List<string> installed = IgnoreList.InstalledReleaseIds;
+                components = components.Where(component => !installed.Contains(component.SoftwareComponent.ReleaseId)).ToList();
+            }
+
             if (config.InstallDelayInDays > 0)
             {
                 components = precedenceCatalog.RemoveDelayedComponents(config.InstallDelayInDays, components, testDate, config.PrecedenceFlags.HasFlag(PrecedenceFlags.Greenlist));

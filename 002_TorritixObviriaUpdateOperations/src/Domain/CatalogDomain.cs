@@ -20,9 +20,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
         /// Whether the settings name a PDK catalog of their own instead of the vendor's: another
         /// file than the vendor's catalog, wherever it is served from.
         /// </summary>
-        public static bool IsCatalogRegistrySettingCustom => !string.Equals(PdkCatalogFileName, ServiceCfg.Catalog.PdkCatalogFileName, StringComparison.OrdinalIgnoreCase);
-
-        private static string PdkCatalogFileName => Path.GetFileName(new Uri(ServiceCfg.Catalog.PdkCatalogUri).LocalPath);
+        public static bool IsCatalogRegistrySettingCustom => !string.Equals(Path.GetFileName(new Uri(ServiceCfg.Catalog.PdkCatalogUri).LocalPath), ServiceCfg.Catalog.PdkCatalogFileName, StringComparison.OrdinalIgnoreCase);
 
         public static string GetSystemCatalog(string applicationName, ProxyInfo proxy, CancellationToken cancellationToken)
         {
@@ -50,13 +48,13 @@ namespace Torritix.Obviria.Update.Operations.Domain
         }
 
         /// <summary>
-        /// Gets the systems that the index catalog lists for the PDK catalog of the settings, or
-        /// null when it does not list that catalog.
+        /// Gets the systems that the index catalog lists for the vendor's PDK catalog, or null when
+        /// it does not list that catalog.
         /// </summary>
         public static CatalogInformation GetCatalogInformationFromIndexCatalog(string indexCatalogPath, string applicationName, ProxyInfo proxy, CancellationToken cancellationToken, bool isIndexCatalogIn5Format)
         {
             CatalogIndexEntry pdkCatalog = XmlSerialized.LoadFromFile<CatalogIndex>(indexCatalogPath).Catalogs
-                .FirstOrDefault(catalog => string.Equals(catalog.FileName, PdkCatalogFileName, StringComparison.OrdinalIgnoreCase));
+                .FirstOrDefault(catalog => string.Equals(catalog.FileName, ServiceCfg.Catalog.PdkCatalogFileName, StringComparison.OrdinalIgnoreCase));
             return pdkCatalog == null ? null : new CatalogInformation { SystemIds = pdkCatalog.SystemIds };
         }
 

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Runtime.Serialization.Json;
-using System.Text;
 using Torritix.Obviria.Configuration;
 
 namespace Torritix.Obviria.Update.Operations.Domain
@@ -43,6 +40,11 @@ namespace Torritix.Obviria.Update.Operations.Domain
         }
 
         /// <summary>
+        /// Gets the release ids of the updates remembered as installed.
+        /// </summary>
+        public static List<string> InstalledReleaseIds => new List<string>((Read<Dictionary<string, DateTime>>(InstalledUpdates) ?? new Dictionary<string, DateTime>()).Keys);
+
+        /// <summary>
         /// Remembers when an update was installed, or forgets it when it is not installed.
         /// </summary>
         public static void RememberInstalledUpdate(string releaseId, bool isInstalled, DateTime dateTime)
@@ -63,24 +65,12 @@ namespace Torritix.Obviria.Update.Operations.Domain
         private static T Read<T>(string name) where T : class
         {
             string json = SettingsStore.Get(Section, name, string.Empty);
-            if (json.Length == 0)
-            {
-                return null;
-            }
-
-            using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(json)))
-            {
-                return (T)new DataContractJsonSerializer(typeof(T)).ReadObject(stream);
-            }
+            return json.Length == 0 ? null : Updates.DeserializeJson<T>(json);
         }
 
         private static void Write<T>(string name, T value)
         {
-            using (var stream = new MemoryStream())
-            {
-                new DataContractJsonSerializer(typeof(T)).WriteObject(stream, value);
-                SettingsStore.Set(Section, name, Encoding.UTF8.GetString(stream.ToArray()));
-            }
+            SettingsStore.Set(Section, name, Updates.SerializeJson<T>(value));
         }
     }
 }

@@ -191,7 +191,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
                 : DeserializeJson<PendingInstallUpdatesData>(registryEntries);
         }
 
-        private static string SerializeJson<T>(object input)
+        internal static string SerializeJson<T>(object input)
         {
             using (var memoryStream = new MemoryStream())
             {
@@ -203,7 +203,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
             }
         }
 
-        private static T DeserializeJson<T>(string json)
+        internal static T DeserializeJson<T>(string json)
         {
             using (MemoryStream stream = new MemoryStream(Encoding.Unicode.GetBytes(json)))
             {

@@ -4,6 +4,7 @@ namespace Torritix.Obviria.Logger
     using System.IO;
     using Torritix.Obviria.Logger.ExceptionHandling;
     using Torritix.Obviria.ServiceShell.Configuration;
+    using Torritix.Obviria.ServiceShell.Logger.Exception;
 
     /// <summary>Writes messages of one part of the service to the service log.</summary>
     public interface ILog
@@ -49,12 +50,9 @@ namespace Torritix.Obviria.Logger
                     Directory.CreateDirectory(ServiceCfg.ApplicationData.LogPath);
                     File.AppendAllText(ServiceLogFile, line);
                 }
-                catch (IOException)
+                catch (Exception failure) when (LogWriteFailure.IsIgnorable(failure))
                 {
                     // A log line that cannot be written must not stop the service.
-                }
-                catch (UnauthorizedAccessException)
-                {
                 }
             }
         }

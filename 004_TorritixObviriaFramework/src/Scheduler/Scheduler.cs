@@ -12,7 +12,7 @@ namespace Torritix.Obviria.Scheduler
         ProcessPendingUpdates,
     }
 
-    /// <summary>An event that the scheduler runs once.</summary>
+    /// <summary>An event registered for one time.</summary>
     public interface IScheduledEvent
     {
         string ApplicationName { get; }
@@ -25,7 +25,7 @@ namespace Torritix.Obviria.Scheduler
     /// <summary>The scheduler's events, kept in its storage file.</summary>
     public interface IScheduler : IDisposable
     {
-        /// <summary>Registers an event that runs once at <paramref name="time"/>; null when it cannot be registered (the time has passed).</summary>
+        /// <summary>Registers an event for the one time <paramref name="time"/>; null when it cannot be registered (the time has passed).</summary>
         IScheduledEvent RegisterOneTimeEvent(string applicationName, int operationType, DateTime time);
     }
 
@@ -34,7 +34,6 @@ namespace Torritix.Obviria.Scheduler
     {
         private readonly string _storagePath;
         private readonly XDocument _storage;
-        private bool _disposed;
 
         private Scheduler(string storagePath)
         {
@@ -50,11 +49,6 @@ namespace Torritix.Obviria.Scheduler
 
         public IScheduledEvent RegisterOneTimeEvent(string applicationName, int operationType, DateTime time)
         {
-            if (_disposed)
-            {
-                throw new ObjectDisposedException(nameof(Scheduler));
-            }
-
             if (time.ToUniversalTime() <= DateTime.UtcNow)
             {
                 return null;
@@ -73,7 +67,6 @@ namespace Torritix.Obviria.Scheduler
 
         public void Dispose()
         {
-            _disposed = true;
         }
 
         private sealed class ScheduledEvent : IScheduledEvent

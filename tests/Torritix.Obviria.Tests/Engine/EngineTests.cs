@@ -67,18 +67,19 @@ namespace Torritix.Obviria.Tests.Engine
         }
 
         [Fact]
-        public void IndexCatalogTellsTheSystemsOfThePdkCatalogAndAnotherCatalogFileIsCustom()
+        public void IndexCatalogTellsTheSystemsOfTheVendorsPdkCatalogAndAnotherCatalogFileIsCustom()
         {
             SettingsStore.Set("Catalog", "PdkCatalogUri", "http://127.0.0.1/catalog/CatalogPC.cab");
             Assert.False(CatalogDomain.IsCatalogRegistrySettingCustom);
+            SettingsStore.Set("Catalog", "PdkCatalogUri", "http://127.0.0.1/catalog/Other.cab");
+            Assert.True(CatalogDomain.IsCatalogRegistrySettingCustom);
+
             Publish("IndexCatalogUri", "CatalogIndexPC.xml", "<CatalogIndex><Catalogs><CatalogIndexEntry FileName='CatalogIsv.cab'><SystemIds><SystemId>0B00</SystemId></SystemIds></CatalogIndexEntry>" +
                 "<CatalogIndexEntry FileName='CatalogPC.cab'><SystemIds><SystemId>0A7B</SystemId><SystemId>0A7C</SystemId></SystemIds></CatalogIndexEntry></Catalogs></CatalogIndex>");
-
             string index = CatalogDomain.GetIndexCatalog(App, null, CancellationToken.None);
             Assert.Equal(new[] { "0A7B", "0A7C" }, CatalogDomain.GetCatalogInformationFromIndexCatalog(index, App, null, CancellationToken.None, isIndexCatalogIn5Format: false).SystemIds);
 
-            SettingsStore.Set("Catalog", "PdkCatalogUri", "http://127.0.0.1/catalog/Other.cab");
-            Assert.True(CatalogDomain.IsCatalogRegistrySettingCustom);
+            File.WriteAllText(index, "<CatalogIndex><Catalogs><CatalogIndexEntry FileName='CatalogIsv.cab'/></Catalogs></CatalogIndex>");
             Assert.Null(CatalogDomain.GetCatalogInformationFromIndexCatalog(index, App, null, CancellationToken.None, false));
         }
 

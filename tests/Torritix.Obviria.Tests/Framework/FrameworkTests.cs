@@ -22,17 +22,8 @@ using Xunit;
 
 namespace Torritix.Obviria.Tests.Framework
 {
-    public class FrameworkTests
+    public class FrameworkTests : TestFolder
     {
-        private readonly string _root = Path.Combine(Path.GetTempPath(), "fw-" + Guid.NewGuid().ToString("N"));
-
-        public FrameworkTests()
-        {
-            Directory.CreateDirectory(_root);
-            SettingsStore.Load(Path.Combine(_root, "settings.xml"));
-            ServiceCfg.ApplicationData.RootPath = _root;
-        }
-
         private string WriteFile(string name, string text)
         {
             string path = Path.Combine(_root, name);
@@ -43,7 +34,7 @@ namespace Torritix.Obviria.Tests.Framework
         [Fact]
         public void SettingWrittenIsReadAfterReloadAndDefaultsApplyWhenAbsent()
         {
-            Assert.Equal(-1, (int)ServiceCfg.Settings.InstallDelayInDays);
+            Assert.Equal(120, (int)ServiceCfg.PendingUpdates.PendingSelfUpdateTimeOutSeconds);
             Assert.Equal(Path.Combine(_root, "Downloads"), (string)UserSettings.Configuration.Settings.General.DownloadPath);
 
             ServiceCfg.Settings.InstallDelayInDays = 20;
@@ -101,18 +92,10 @@ namespace Torritix.Obviria.Tests.Framework
             string vendorFile = WriteFile("vendor.cab", "vendor"), otherFile = WriteFile("other.exe", "other"), unsigned = WriteFile("unsigned.exe", "none");
             Func<string, string> sha256 = f => BitConverter.ToString(SHA256.Create().ComputeHash(File.ReadAllBytes(f))).Replace("-", "");
             WriteFile("trusted.txt", $"# list\n{sha256(vendorFile).ToLowerInvariant()} Torritix\n{sha256(otherFile)} Other Vendor\n");
-            Environment.SetEnvironmentVariable("STUBS_MACHINE", _root);
-            try
-            {
-                Assert.True(VerificationProvider.IsSigned(vendorFile) && VerificationProvider.IsTorritixSigned(vendorFile));
-                Assert.True(VerificationProvider.IsSigned(otherFile));
-                Assert.False(VerificationProvider.IsTorritixSigned(otherFile));
-                Assert.False(VerificationProvider.IsSigned(unsigned) || VerificationProvider.IsTorritixSigned(unsigned));
-            }
-            finally
-            {
-                Environment.SetEnvironmentVariable("STUBS_MACHINE", null);
-            }
+            Assert.True(VerificationProvider.IsSigned(vendorFile) && VerificationProvider.IsTorritixSigned(vendorFile));
+            Assert.True(VerificationProvider.IsSigned(otherFile));
+            Assert.False(VerificationProvider.IsTorritixSigned(otherFile));
+            Assert.False(VerificationProvider.IsSigned(unsigned) || VerificationProvider.IsTorritixSigned(unsigned));
         }
 
         [Fact]

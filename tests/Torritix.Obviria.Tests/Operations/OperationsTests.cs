@@ -243,9 +243,7 @@ namespace Torritix.Obviria.Tests.Operations
 
             Assert.Equal(new[] { "R6 InvalidChecksum", "R7 MissingDependency", "R3 Succeeded", "R8 Succeeded", "R9 Succeeded", "R1 Succeeded", "R4 Succeeded" }, Codes(Apply()));
             // The installs are remembered so that they are not offered again, except the BIOS.
-            string remembered = SettingsStore.Get("IgnoreList", "InstalledUpdates", string.Empty);
-            Assert.All(new[] { "R1", "R3", "R8", "R9" }, id => Assert.Contains($"\"{id}\"", remembered));
-            Assert.DoesNotContain("\"R4\"", remembered);
+            Assert.Equal(new[] { "R4", "R6", "R7" }, ReleaseIds(Check()));
         }
 
         [Fact]

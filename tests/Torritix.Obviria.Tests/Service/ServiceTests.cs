@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Torritix.Obviria.Logger;
 using Torritix.Obviria.ServiceShell.Logger;
@@ -93,7 +94,19 @@ namespace Torritix.Obviria.Tests.Service
         }
 
         [Fact]
-        public void AStartWhileAnOperationRunsIsRefusedAndACancelledOperationReportsIt()
+        public void InventoryComesFromTheCollectorAndTheIndexCatalogTellsWhetherTheCatalogSupportsTheSystem()
+        {
+            Assert.Contains("Wireless LAN Adapter", Result<InventoryData>(_service.GetInventoryData(Client)).Inventory);
+
+            foreach (string systemId in new[] { "0A7B", "0B00" })
+            {
+                Publish("IndexCatalogUri", "CatalogIndexPC.cab", $"<CatalogIndex><Catalogs><CatalogIndexEntry FileName='CatalogPC.cab'><SystemIds><SystemId>{systemId}</SystemId></SystemIds></CatalogIndexEntry></Catalogs></CatalogIndex>");
+                Assert.Equal(systemId == "0A7B", Result<TorritixCatalogSupportData>(_service.IsTorritixCatalogSupported(Client, null)).IsSupported);
+            }
+        }
+
+        [Fact]
+        public async Task AStartWhileAnOperationRunsIsRefusedAndACancelledOperationReportsIt()
         {
             // The package lies on a server that takes the request and never answers, so the apply waits in its download.
             var server = new TcpListener(IPAddress.Loopback, 0);
@@ -102,13 +115,14 @@ namespace Torritix.Obviria.Tests.Service
             List<TorritixUpdatePackageInfo> updates = Result<ApplicableUpdatesData>(_service.GetApplicableUpdatesData(Client)).ApplicableUpdates;
 
             Guid apply = _service.ApplyUpdates(Client, updates);
-            TcpClient request = server.AcceptTcpClientAsync().Result;
+            Task<TcpClient> request = server.AcceptTcpClientAsync();
+            Assert.Same(request, await Task.WhenAny(request, Task.Delay(TimeSpan.FromMinutes(1))));
             var refusal = Assert.Throws<FaultException<ExceptionDetail>>(() => _service.GetApplicableUpdatesData(Client));
             Assert.Equal(typeof(UpdateOperationException).FullName, refusal.Detail.Type);
 
             _service.CancelCurrentOperation(Client);
             OperationProgress progress = WaitForEnd();
-            request.Close();
+            (await request).Close();
             server.Stop();
             Assert.Equal($"True True {apply}", $"{progress.IsCanceled} {progress.IsCancellationRequested} {progress.OperationId}");
             Assert.Throws<FaultException<ExceptionDetail>>(() => _service.GetOperationResult(apply));

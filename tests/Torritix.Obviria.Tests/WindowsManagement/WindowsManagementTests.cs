@@ -79,15 +79,17 @@ namespace Torritix.Obviria.Tests.WindowsManagement
                 <Property Name='DriveLetter'>C:</Property><Property Name='ProtectionStatus'>1</Property>
                 <Property Name='VolumeType'>0</Property></Instance>
                 <Instance Class='Win32_EncryptableVolume'>
-                <Property Name='DriveLetter'>D:</Property><Property Name='VolumeType'>7</Property></Instance>");
+                <Property Name='DriveLetter'>D:</Property><Property Name='VolumeType'>7</Property></Instance>
+                <Instance Class='Win32_EncryptableVolume'><Property Name='DriveLetter'>E:</Property></Instance>");
 
             Win32_EncryptableVolumeModel[] volumes = Received(new Win32_EncryptableVolume().Get());
-            Assert.Equal(2, volumes.Length);
+            Assert.Equal(3, volumes.Length);
             Assert.Equal("C:", volumes[0].DriveLetter);
             Assert.Equal(1u, volumes[0].ProtectionStatus);
             Assert.Equal(Win32_EncryptableVolumeModel.VolumeTypeValues.OperatingSystemVolume, volumes[0].VolumeType);
-            // 7 is no volume type: the model keeps Unknown.
+            // 7 is no volume type, and E: has none: the model keeps Unknown.
             Assert.Equal(Win32_EncryptableVolumeModel.VolumeTypeValues.Unknown, volumes[1].VolumeType);
+            Assert.True(volumes[2].VolumeType == Win32_EncryptableVolumeModel.VolumeTypeValues.Unknown && volumes[2].IsVolumeTypeNull);
             Assert.True(volumes[1].IsProtectionStatusNull);
 
             Win32_EncryptableVolumeModel[] selected = Received(new Win32_EncryptableVolume().Get(new[] { "ProtectionStatus" }));

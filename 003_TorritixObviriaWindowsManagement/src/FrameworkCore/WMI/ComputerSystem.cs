@@ -1,8 +1,8 @@
+using System.Collections;
+using System.Collections.Generic;
+
 namespace Torritix.Obviria.FrameworkCore.WMI
 {
-    using System.Collections;
-    using System.Collections.Generic;
-
     /// <summary>The WMI class Win32_ComputerSystem: the machine itself.</summary>
     public class ComputerSystem : WmiObject
     {

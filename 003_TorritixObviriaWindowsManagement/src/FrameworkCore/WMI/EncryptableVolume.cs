@@ -1,9 +1,9 @@
+using System.Collections;
+using System.Collections.Generic;
+using Torritix.Obviria.WindowsManagement;
+
 namespace Torritix.Obviria.FrameworkCore.WMI
 {
-    using System.Collections;
-    using System.Collections.Generic;
-    using Torritix.Obviria.WindowsManagement;
-
     /// <summary>The WMI class Win32_EncryptableVolume: a volume that BitLocker can protect.</summary>
     public class EncryptableVolume : WmiObject
     {
@@ -23,7 +23,7 @@ namespace Torritix.Obviria.FrameworkCore.WMI
         public bool IsVolumeInitializedForProtection => Get<bool>();
         public string PersistentVolumeID => Get<string>();
         public uint ProtectionStatus => Get<uint>();
-        public Win32_EncryptableVolumeModel.VolumeTypeValues VolumeType => Get<Win32_EncryptableVolumeModel.VolumeTypeValues>();
+        public Win32_EncryptableVolumeModel.VolumeTypeValues VolumeType => IsVolumeTypeNull ? Win32_EncryptableVolumeModel.VolumeTypeValues.Unknown : Get<Win32_EncryptableVolumeModel.VolumeTypeValues>();
         public bool IsConversionStatusNull => IsNull();
         public bool IsEncryptionMethodNull => IsNull();
         public bool IsIsVolumeInitializedForProtectionNull => IsNull();

@@ -1,10 +1,10 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Torritix.Obviria.WindowsManagement;
+
 namespace Torritix.Obviria.FrameworkCore.WMI
 {
-    using System;
-    using System.Collections;
-    using System.Collections.Generic;
-    using Torritix.Obviria.WindowsManagement;
-
     /// <summary>The WMI class Win32_OperatingSystem: the operating system the machine runs.</summary>
     public class OperatingSystem : WmiObject
     {

@@ -1,9 +1,9 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
 namespace Torritix.Obviria.FrameworkCore.WMI
 {
-    using System;
-    using System.Collections;
-    using System.Collections.Generic;
-
     /// <summary>The WMI class Win32_SystemEnclosure: the machine's chassis.</summary>
     public class SystemEnclosure : WmiObject
     {

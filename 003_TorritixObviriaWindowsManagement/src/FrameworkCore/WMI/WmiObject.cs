@@ -1,12 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Stubs.Wmi;
+
 namespace Torritix.Obviria.FrameworkCore.WMI
 {
-    using System;
-    using System.Collections.Generic;
-    using System.Globalization;
-    using System.Linq;
-    using System.Runtime.CompilerServices;
-    using Stubs.Wmi;
-
     /// <summary>
     /// One instance of a WMI class. Each property reads the value WMI holds under its own name,
     /// converted to the property's type: numbers, booleans and enums from their text, arrays item by

@@ -39,6 +39,18 @@ namespace Torritix.Obviria.ServiceShell.Logger
 
         /// <summary>Gets the record's properties, each value as text.</summary>
         public IDictionary<string, string> Properties { get; internal set; }
+
+        /// <summary>Gets the record as the activity log keeps it: a Record element with its Property elements.</summary>
+        public XElement ToXml()
+        {
+            return new XElement(
+                "Record",
+                new XAttribute("Time", Time.ToString("o", CultureInfo.InvariantCulture)),
+                new XAttribute("Application", ApplicationName),
+                new XAttribute("Level", Level),
+                new XAttribute("Message", Message),
+                Properties.Select(p => new XElement("Property", new XAttribute("Name", p.Key), new XAttribute("Value", p.Value))));
+        }
     }
 
     /// <summary>Writes the activity records, one line of XML each, to the activity log under the log folder.</summary>
@@ -130,13 +142,14 @@ namespace Torritix.Obviria.ServiceShell.Logger
 
         internal static void Append(ActivityLevel level, string applicationName, string message, LogPropertyDictionary properties)
         {
-            var element = new XElement(
-                "Record",
-                new XAttribute("Time", DateTime.UtcNow.ToString("o", CultureInfo.InvariantCulture)),
-                new XAttribute("Application", applicationName ?? string.Empty),
-                new XAttribute("Level", level),
-                new XAttribute("Message", message ?? string.Empty),
-                (properties ?? new LogPropertyDictionary()).Select(p => new XElement("Property", new XAttribute("Name", p.Key), new XAttribute("Value", Convert.ToString(p.Value, CultureInfo.InvariantCulture) ?? string.Empty))));
+            XElement element = new ActivityRecord
+            {
+                Time = DateTime.UtcNow,
+                ApplicationName = applicationName ?? string.Empty,
+                Level = level,
+                Message = message ?? string.Empty,
+                Properties = (properties ?? new LogPropertyDictionary()).ToDictionary(p => p.Key, p => Convert.ToString(p.Value, CultureInfo.InvariantCulture) ?? string.Empty),
+            }.ToXml();
             lock (FileLock)
             {
                 try
