@@ -217,8 +217,8 @@ namespace Torritix.Obviria.Update.Operations
                     byte action = data[3];
                     byte notInstalled = data[2];
                     int installed = data[0] & 0xFF;
-                    isRebootRequired = (action & 0x80) == 0; // DPINST_RETURN_CODE_RESTART_REQUIRED = 0x80000000,
-                    isCompleted = (action & 0x40) == 0x40;            // DPINST_RETURN_CODE_ABORT = 0x40000000,
+                    isRebootRequired = (action & 0x80) == 0x80; // DPINST_RETURN_CODE_RESTART_REQUIRED = 0x80000000,
+                    isCompleted = (action & 0x40) == 0;               // DPINST_RETURN_CODE_ABORT = 0x40000000,
                     isInstalled = installed > 0;
                     Logger.Debug(string.Format("{0} exit with [{1}]. Action [{2}] Installed [{3}] Not-installed [{4}]", driverInfo.DeviceDescription, exitCode, action, installed, notInstalled));
                     // Throws if DPInst wrote no log; the catch below then logs it but the flags

@@ -91,9 +91,26 @@ namespace Torritix.Obviria.Update.Operations
 
         public List<ISVComponent> GetISVLocks() => IgnoreList.IsvLocks;
 
-        public void UnlockISVComponent(ISVComponent isvComponent) => IgnoreList.RemoveIsvLock(isvComponent.Id);
+        public void UnlockISVComponent(ISVComponent isvComponent)
+        {
+            IgnoreList.RemoveIsvLock(isvComponent.Id);
+            ClearApplicabilityCaches();
+        }
 
-        public void UnlockAllISVComponents() => IgnoreList.RemoveAllIsvLocks();
+        public void UnlockAllISVComponents()
+        {
+            IgnoreList.RemoveAllIsvLocks();
+            ClearApplicabilityCaches();
+        }
+
+        /// <summary>
+        /// The locks changed: both applicability caches are cleared, as ApplyIsvUpdateOperation does.
+        /// </summary>
+        private static void ClearApplicabilityCaches()
+        {
+            ApplicabilityCachesManager.GetCacheInstance(CacheCatalogType.Isv)?.ClearCache();
+            ApplicabilityCachesManager.GetCacheInstance(CacheCatalogType.Pdk)?.ClearCache();
+        }
 
         public Stream GetActivityLog(ApplicationInfo applicationInfo, TimeRange timeRange, Language language, LogFormat logFormat = LogFormat.Xml, PackageType packageType = PackageType.Plain)
             => Package("ActivityLog.xml", ActivityLog.Read(applicationInfo.Name, timeRange), packageType);

@@ -200,11 +200,10 @@ namespace Torritix.Obviria.Update.Operations.Domain
         /// <returns>returns the base url</returns>
         private static Uri GetBaseLocationUri(Common.ClientCatalogType catalogType)
 		{
-			// Uses the cached path when present; a null path runs the lookup, while an empty
-			// string from an earlier lookup is kept.
+			// Uses the cached path when present; a null or empty path runs the lookup again.
 			string catalogPath = (catalogType == Common.ClientCatalogType.Isv
-				? _isvCatalogPath ?? GetIsvCatalogPath(catalogType) 
-				: _pdkCatalogPath ?? GetPdkCatalogPath(catalogType));
+				? String.IsNullOrEmpty(_isvCatalogPath) ? GetIsvCatalogPath(catalogType) : _isvCatalogPath
+				: String.IsNullOrEmpty(_pdkCatalogPath) ? GetPdkCatalogPath(catalogType) : _pdkCatalogPath);
 
             // Null or empty paths give a null URI instead of an attempt to read a catalog.
             if (String.IsNullOrEmpty(catalogPath))
@@ -261,8 +260,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
         /// <returns>returns the configured Isv catalog path</returns>
         private static string GetIsvCatalogPath(Common.ClientCatalogType catalogType)
 		{
-			// Any non-Isv kind stores an empty string, which later makes GetBaseLocationUri return
-			// null for Isv lookups.
+			// Any non-Isv kind stores an empty string.
 			_isvCatalogPath = catalogType == Common.ClientCatalogType.Isv ? CatalogDomain.GetIsvCatalog(_appName, _proxy, _cancellationToken) : string.Empty;
 
 			return _isvCatalogPath;

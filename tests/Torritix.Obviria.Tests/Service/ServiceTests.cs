@@ -76,6 +76,13 @@ namespace Torritix.Obviria.Tests.Service
             return Assert.IsType<T>(_service.GetOperationResult(operationId));
         }
 
+        /// <summary>Checks for updates as the client does before it applies them.</summary>
+        private List<TorritixUpdatePackageInfo> Check() => Result<ApplicableUpdatesData>(_service.GetApplicableUpdatesData(Client)).ApplicableUpdates;
+
+        private static string[] Codes(IEnumerable<UpdateComponentApplyResult> results) => results.Select(result => $"{result.UpdateComponent.ReleaseId} {result.Code}").ToArray();
+
+        private static IEnumerable<string> ReleaseIds(IEnumerable<TorritixUpdatePackageInfo> packages) => packages.Select(package => package.ReleaseId).OrderBy(id => id);
+
         private static string[] Messages(Stream log) => XDocument.Load(log).Root.Elements("Record").Select(record => (string)record.Attribute("Message")).ToArray();
 
         [Fact]
@@ -91,6 +98,40 @@ namespace Torritix.Obviria.Tests.Service
             Assert.Equal("R2 Succeeded", $"{result.UpdateComponent.ReleaseId} {result.Code}");
             Assert.Equal(ProgressStage.Applying, _service.GetCurrentOperationProgress().Stage);
             Assert.Contains("Install Update: R2 (Application)", Messages(_service.GetActivityLog(Client, TimeRange.All(), Language.English)));
+        }
+
+        [Fact]
+        public void IsvCheckGivesTheDevicesWithTheirIsvUpdatesAndTheMandatoryCheckAfterItTheHiddenListUpdates()
+        {
+            Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(Component(1, "23.0", Dev("108431"))));
+            Publish("PrecedenceCatalogUri", "PrecedenceCatalog.cab", Precedence(hidden: Component(5, "7.1", Dev("104523")) + Component(6, "1.0", Dev("159"))));
+            Publish("IsvCatalogUri", "CatalogIsv.cab", Catalog(Component(2, "23.0", Dev("108431")) + Component(3, "23.1", Dev("108431")) + Component(4, "1.0", Dev("104523"))));
+
+            IsvDevice device = Assert.Single(Result<ApplicableIsvUpdatesData>(_service.GetApplicableISVUpdatesData(Client)).ApplicableIsvDevices);
+            Assert.Equal(("108431", "Wireless LAN Adapter"), (device.ComponentId, device.Name));
+            Assert.Equal(new[] { "R2", "R3" }, ReleaseIds(device.Updates));
+
+            // The mandatory updates lie at the base location of the vendor's catalog.
+            TorritixUpdatePackageInfo mandatory = Assert.Single(Result<ApplicableUpdatesData>(_service.GetMandatoryUpdatesData(Client)).ApplicableUpdates);
+            Assert.Equal(("R5", new Uri("http://127.0.0.1/catalog/pkgs/u5.exe")), (mandatory.ReleaseId, mandatory.DownloadUri));
+        }
+
+        [Fact]
+        public void IsvApplyLocksTheInstalledDeviceWhoseUpdatesTheCheckLeavesOutUntilItIsUnlocked()
+        {
+            Publish("IsvCatalogUri", "CatalogIsv.cab", Catalog(Package(1, device: Dev("108431")) + Package(2, exitCode: 1, device: Dev("104523")), baseLocation: PackagesBase));
+            Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(Component(3, "23.0", Dev("108431"))));
+            List<IsvDevice> devices = Result<ApplicableIsvUpdatesData>(_service.GetApplicableISVUpdatesData(Client)).ApplicableIsvDevices;
+
+            ISVUpdatesApplyResult result = Result<ISVUpdatesApplyResult>(_service.ApplyAndLockISVUpdates(Client, devices));
+            Assert.Equal(new[] { "R1 Succeeded", "R2 Failed" }, Codes(result.ISVUpdateComponentApplyResultList));
+            // Only the device whose update was installed is locked against other updates.
+            ISVComponent isvLock = Assert.Single(_service.GetISVLocks());
+            Assert.Equal(("108431", "Wireless LAN Adapter"), (isvLock.Id, isvLock.Name));
+            Assert.Empty(Check());
+
+            _service.UnlockISVComponent(isvLock);
+            Assert.Equal("R3", Assert.Single(Check()).ReleaseId);
         }
 
         [Fact]
