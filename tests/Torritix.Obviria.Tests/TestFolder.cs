@@ -1,9 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Torritix.Obviria.Configuration;
 using Torritix.Obviria.Execution;
 using Torritix.Obviria.ServiceShell.Configuration;
+using Torritix.Obviria.Logger;
+using Torritix.Obviria.Update;
 using Torritix.Obviria.Update.Operations.Domain;
 
 namespace Torritix.Obviria.Tests
@@ -15,6 +19,7 @@ namespace Torritix.Obviria.Tests
     public abstract class TestFolder : IDisposable
     {
         protected const string App = "Torritix Update";
+        protected static readonly ApplicationInfo Client = new ApplicationInfo(App, "1.0");
         private const string MachineInventory = @"<Inventory SystemId='0A7B' Model='Obviria 7420'><Devices>
             <Device Name='Wireless LAN Adapter' ComponentId='108431' Version='22.190.0.4'/>
             <Device Name='High Definition Audio' ComponentId='104523' Version='6.0.9225.1'/>
@@ -53,6 +58,14 @@ namespace Torritix.Obviria.Tests
             Directory.SetCurrentDirectory(_currentDirectory);
             Directory.Delete(_root, true);
         }
+
+        protected static string ServiceLog => File.ReadAllText(LogManager.ServiceLogFile);
+
+        protected static string[] EnteredStages(string log) => Regex.Matches(log, @"Enter stage \[(\w+)\]").Cast<Match>().Select(match => match.Groups[1].Value).ToArray();
+
+        protected static string[] Codes(IEnumerable<UpdateComponentApplyResult> results) => results.Select(result => $"{result.UpdateComponent.ReleaseId} {result.Code}").ToArray();
+
+        protected static IEnumerable<string> ReleaseIds(IEnumerable<TorritixUpdatePackageInfo> packages) => packages.Select(package => package.ReleaseId).OrderBy(id => id);
 
         protected string InventoryFile => Path.Combine(_root, "inventory.xml");
 

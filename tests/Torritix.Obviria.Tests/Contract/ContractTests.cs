@@ -41,51 +41,9 @@ namespace Torritix.Obviria.Tests.Contract
         [Fact]
         public void SortOrderPutsApplicationsFirstAndBiosLast()
         {
-            var order = new[] { ComponentType.Bios, ComponentType.Firmware, ComponentType.IsvDriver, ComponentType.Application2, ComponentType.Undefined, ComponentType.Driver, ComponentType.Application }
-                .Select(t => Package(Guid.NewGuid(), t)).OrderBy(p => p.SortOrder).Select(p => p.SortOrder);
-            Assert.Equal(new[] { 0, 1, 1, 2, 2, 3, 4 }, order);
-        }
-
-        [Fact]
-        public void DependencyMutatorsAppendAndReplace()
-        {
-            var package = Package(Guid.NewGuid());
-            var root = Guid.NewGuid();
-            package.AddRoots(new List<Guid> { root });
-            package.AddRequiredBy(new List<Guid> { root });
-            package.AddRequiredBy(new List<Guid> { root });
-            package.HasChildren(true);
-            package.HasParent(true);
-            package.HasRebootRequirement(true);
-            Assert.Equal(new[] { root }, package.Dependencies.Roots);
-            Assert.Equal(new[] { root, root }, package.Dependencies.RequiredBy);
-            Assert.True(package.HasDependency && package.IsDependency && package.IsRebootRequiredToContinue);
-
-            package.AddDependencyGraph(new UpdateDependency(new List<Guid> { root }, null, null));
-            Assert.Equal(new[] { root }, package.Dependencies.Requires);
-            Assert.Null(package.Dependencies.Roots);
-            Assert.Throws<NullReferenceException>(() => package.AddRoots(new List<Guid>()));
-            Assert.Throws<NullReferenceException>(() => new TorritixUpdatePackageInfo().AddRequiredBy(new List<Guid>()));
-        }
-
-        [Fact]
-        public void TimeRangeKeepsUtcAndConvertsTheRest()
-        {
-            var last = TimeRange.Last(TimeSpan.FromHours(1));
-            Assert.Equal(TimeSpan.FromHours(1), last.To - last.From);
-            Assert.Equal(DateTimeKind.Utc, last.To.Kind);
-
-            var local = new DateTime(2026, 5, 1, 12, 0, 0, DateTimeKind.Local);
-            var unspecified = new DateTime(2026, 5, 1, 12, 0, 0, DateTimeKind.Unspecified);
-            var utc = new DateTime(2026, 5, 1, 12, 0, 0, DateTimeKind.Utc);
-            var range = TimeRange.Range(local, utc);
-            Assert.Equal(local.ToUniversalTime(), range.From);
-            Assert.Equal(utc, range.To);
-            Assert.Equal(unspecified.ToUniversalTime(), TimeRange.Range(unspecified, utc).From);
-
-            var all = TimeRange.All();
-            Assert.Equal(DateTime.MinValue, all.From);
-            Assert.Equal(DateTime.MaxValue, all.To);
+            var types = new[] { ComponentType.Bios, ComponentType.Firmware, ComponentType.IsvDriver, ComponentType.Application2, ComponentType.Undefined, ComponentType.Driver, ComponentType.Application };
+            Assert.Equal("Undefined 0, Application2 1, Application 1, IsvDriver 2, Driver 2, Firmware 3, Bios 4",
+                string.Join(", ", types.Select(type => Package(Guid.NewGuid(), type)).OrderBy(package => package.SortOrder).Select(package => $"{package.ComponentType} {package.SortOrder}")));
         }
 
         [Fact]

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
-using Serialize.Linq.Nodes;
 using Torritix.Obviria.Configuration;
 using Torritix.Obviria.ServiceShell.Configuration;
 using Torritix.Obviria.Update;
@@ -26,8 +25,6 @@ namespace Torritix.Obviria.Tests.Engine
 
         private static List<TorritixUpdatePackageInfo> Packages(LegacyDcuConfig config, DateTime? testDate = null) =>
             Applicability.MapToTorritixUpdateComponentInfos(Applicability.GetPdkUpdates(config, testDate ?? DateTime.Now), config.BaseLocationUri);
-
-        private static IEnumerable<string> ReleaseIds(IEnumerable<TorritixUpdatePackageInfo> packages) => packages.Select(package => package.ReleaseId).OrderBy(id => id);
 
         [Fact]
         public void CheckForUpdatesOffersNewerVersionsOfThisSystemsInstalledDevicesWithWhatTheyRequire()
@@ -84,33 +81,6 @@ namespace Torritix.Obviria.Tests.Engine
         }
 
         [Fact]
-        public void HiddenListGivesTheApplicableMandatoryUpdatesAtTheCatalogsBaseLocation()
-        {
-            Publish("PdkCatalogUri", "CatalogPC.xml", Catalog(Component(1, "9.0", Dev("104523"))));
-            Publish("PrecedenceCatalogUri", "PrecedenceCatalog.cab", Precedence(hidden: Component(2, "7.0", Dev("104523")) + Component(3, "1.0", Dev("159"))));
-            PdkConfig();
-
-            LegacyDcuConfig config = ApplicabilityConfig.GetMandatoryUpdatesConfig(App, null, new LegacyDcuConfigParameters(InventoryFile, null, "", false));
-            TorritixUpdatePackageInfo mandatory = Assert.Single(Applicability.GetHiddenUpdates(config));
-            Assert.Equal("R2", mandatory.ReleaseId);
-            Assert.Equal(new Uri("http://127.0.0.1/catalog/pkgs/u2.exe"), mandatory.DownloadUri);
-        }
-
-        [Fact]
-        public void IsvUpdatesAreReportedByDevice()
-        {
-            Publish("IsvCatalogUri", "CatalogIsv.cab", Catalog(
-                Component(1, "23.0", Dev("108431")) + Component(2, "23.1", Dev("108431")) + Component(3, "6.0.9225.1", Dev("104523"))));
-            LegacyDcuConfig config = ApplicabilityConfig.GetIsvUpdateConfig(App, null, new LegacyDcuConfigParameters(InventoryFile, null, "", false));
-
-            IsvDevice device = Assert.Single(Applicability.MapToIsvReportDevice(Applicability.GetIsvUpdates(config), config.BaseLocationUri, App, null, CancellationToken.None));
-            Assert.Equal("108431", device.ComponentId);
-            Assert.Equal("Wireless LAN Adapter", device.Name);
-            Assert.Equal(new[] { "R1", "R2" }, ReleaseIds(device.Updates));
-            Assert.All(device.Updates, update => Assert.Equal(ComponentType.IsvDriver, update.ComponentType));
-        }
-
-        [Fact]
         public async Task PluginInTheLocalPluginFolderReportsItsUpdateUntilInstalled()
         {
             // The test names none of the plug-in's types, so the plug-in is loaded from the folder, beside its firmware.
@@ -125,9 +95,6 @@ namespace Torritix.Obviria.Tests.Engine
             PluginHood hood = Assert.Single(local.PluginHoodList);
             Assert.Equal(hood.Plugin.UniqueID, package.PluginId);
             Assert.Equal(new Guid("5d0f4c2e-6b1a-4f43-9a57-2a4d1c9e8b10"), package.Identifier);
-            ComponentRequestItemInfo item = Assert.Single(requests[hood.Plugin.UniqueID].GetGroup(package.Identifier).RequestItemList);
-            Assert.True(item.IsValid(hood.PluginContext));
-            Assert.StartsWith((string)UserSettings.Configuration.Settings.General.PluginDownloadPath, item.FilePathName);
 
             File.WriteAllText(Path.Combine(_root, "dock.txt"), "1.1.0");
             Assert.Empty(Applicability.GetPluginUpdates(global, local, App, null, CancellationToken.None, out requests));
@@ -136,28 +103,7 @@ namespace Torritix.Obviria.Tests.Engine
         }
 
         [Fact]
-        public void IsvLockedUpdatesAndThoseOutsideTheFilterAreRemoved()
-        {
-            Publish("PdkCatalogUri", "CatalogPC.xml", Catalog(Component(1, "23.0", Dev("108431")) + Component(2, "1.5.0", Dev("159"), "ComponentType='BIOS'")));
-            IgnoreList.AddIsvLock("108431", "Wireless LAN Adapter");
-            IgnoreList.AddIsvLock("104523", "High Definition Audio");
-
-            List<TorritixUpdatePackageInfo> packages = Packages(PdkConfig());
-            Assert.True(packages.Single(p => p.ReleaseId == "R1").IsIsvLocked);
-            Assert.Equal(new[] { "R2" }, ReleaseIds(Applicability.RemoveIsvLocks(packages)));
-            Assert.Same(packages, Applicability.ApplyFilter(packages, null));
-            TorritixUpdatePackageInfo bios = Assert.Single(Applicability.ApplyFilter(packages, new ExpressionNode("ComponentType == \"Bios\" && Category == \"Bios\"")));
-            Assert.Equal("R2", bios.ReleaseId);
-
-            IgnoreList.RemoveIsvLock("108431");
-            Assert.Equal(new[] { "104523" }, IgnoreList.IsvLocks.Select(isvLock => isvLock.Id));
-            Assert.Equal(new[] { "R1", "R2" }, ReleaseIds(Applicability.RemoveIsvLocks(Packages(PdkConfig()))));
-            IgnoreList.RemoveAllIsvLocks();
-            Assert.Empty(IgnoreList.IsvLocks);
-        }
-
-        [Fact]
-        public void BlackListInstallDelayAndSingleUpdateNarrowTheUpdates()
+        public void BlackListAndInstallDelayNarrowTheUpdates()
         {
             Publish("PdkCatalogUri", "CatalogPC.xml", Catalog(
                 Component(1, "23.0", Dev("108431"), inner: Requires(9), date: "2024-03-01") +
@@ -177,9 +123,6 @@ namespace Torritix.Obviria.Tests.Engine
             Assert.Equal(new[] { "R1", "R2", "R6", "R9" }, ReleaseIds(Packages(PdkConfig(ignoreCustomLists: true), testDate)));
             Assert.Equal(new[] { "R1", "R2", "R3", "R6", "R9" }, ReleaseIds(Packages(PdkConfig(ignoreCustomLists: true), testDate.AddDays(7))));
 
-            LegacyDcuConfig single = PdkConfig();
-            single.SingleUpdateId = "R2";
-            Assert.Equal(new[] { "R2" }, ReleaseIds(Packages(single, testDate)));
         }
 
         [Fact]

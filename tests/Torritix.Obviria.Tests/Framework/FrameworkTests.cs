@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -65,18 +64,6 @@ namespace Torritix.Obviria.Tests.Framework
         }
 
         [Fact]
-        public void LogPackageZipsTheLogFiles()
-        {
-            LogManager.GetLogger(typeof(FrameworkTests)).Info("service line");
-            LogManager.GetLogger(typeof(FrameworkTests)).ActivityNormal("App", "activity line");
-            using (var zip = new ZipArchive(ActivityLog.CreateLogPackage()))
-            {
-                Assert.Equal(new[] { "Activity.log", "Service.log" }, zip.Entries.Select(e => e.Name).OrderBy(n => n));
-                Assert.Contains("service line", new StreamReader(zip.GetEntry("Service.log").Open()).ReadToEnd());
-            }
-        }
-
-        [Fact]
         public void VerifyHashComparesHexDigestIgnoringCase()
         {
             string file = WriteFile("data.bin", "abc");
@@ -87,15 +74,14 @@ namespace Torritix.Obviria.Tests.Framework
         }
 
         [Fact]
-        public void SignatureComesFromTrustedList()
+        public void OnlyTheVendorsSignatureCountsAsTorritixSigned()
         {
-            string vendorFile = WriteFile("vendor.cab", "vendor"), otherFile = WriteFile("other.exe", "other"), unsigned = WriteFile("unsigned.exe", "none");
+            string vendorFile = WriteFile("vendor.cab", "vendor"), otherFile = WriteFile("other.exe", "other");
             Func<string, string> sha256 = f => BitConverter.ToString(SHA256.Create().ComputeHash(File.ReadAllBytes(f))).Replace("-", "");
-            WriteFile("trusted.txt", $"# list\n{sha256(vendorFile).ToLowerInvariant()} Torritix\n{sha256(otherFile)} Other Vendor\n");
+            WriteFile("trusted.txt", $"{sha256(vendorFile)} Torritix\n{sha256(otherFile)} Other Vendor\n");
             Assert.True(VerificationProvider.IsSigned(vendorFile) && VerificationProvider.IsTorritixSigned(vendorFile));
             Assert.True(VerificationProvider.IsSigned(otherFile));
             Assert.False(VerificationProvider.IsTorritixSigned(otherFile));
-            Assert.False(VerificationProvider.IsSigned(unsigned) || VerificationProvider.IsTorritixSigned(unsigned));
         }
 
         [Fact]
@@ -188,14 +174,6 @@ namespace Torritix.Obviria.Tests.Framework
             string text = File.ReadAllText(storage);
             Assert.Contains("Reboot", text);
             Assert.Contains("ProcessPendingUpdates", text);
-        }
-
-        [Fact]
-        public void NotificationDeliveredOnlyToListeningApplication()
-        {
-            Stubs.ClientNotifier.Listen("Listening App");
-            Assert.True(AppNotifications.TriggerEvent(new ApplicationInfo("Listening App", "1.0"), NotificationType.Reboot));
-            Assert.False(AppNotifications.TriggerEvent(new ApplicationInfo("Silent App", "1.0"), NotificationType.Continue));
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -8,46 +9,57 @@ using System.ServiceModel;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using Serialize.Linq.Nodes;
+using Torritix.Obviria.Execution;
 using Torritix.Obviria.Logger;
+using Torritix.Obviria.ServiceShell.Configuration;
 using Torritix.Obviria.ServiceShell.Logger;
 using Torritix.Obviria.Update;
 using Torritix.Obviria.Update.Operations.Domain;
 using Torritix.Obviria.Update.Service;
+using Torritix.Obviria.UserSettings.Configuration;
 using Xunit;
 
 namespace Torritix.Obviria.Tests.Service
 {
-    /// <summary>The service as the start hosts it, on a free port of 127.0.0.1; one host serves all the tests of the class.</summary>
+    /// <summary>The services as the start hosts them, on a free port of 127.0.0.1; one host serves all the tests of a class.</summary>
     public sealed class ServiceHostFixture : IDisposable
     {
         private readonly List<ServiceHost> _hosts;
-        private readonly ChannelFactory<IUpdate> _factory;
+        private readonly List<ChannelFactory> _factories = new List<ChannelFactory>();
+        private readonly int _port;
 
         public ServiceHostFixture()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            _port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            _hosts = Program.Open(port);
-            var binding = new BasicHttpBinding { TransferMode = TransferMode.Streamed, MaxReceivedMessageSize = int.MaxValue };
-            _factory = new ChannelFactory<IUpdate>(binding, $"http://127.0.0.1:{port}/Update");
-            Service = _factory.CreateChannel();
+            _hosts = Program.Open(_port);
+            Service = Channel<IUpdate>("Update", TransferMode.Streamed);
         }
 
         public IUpdate Service { get; }
 
+        /// <summary>A WCF client of the service hosted under the name.</summary>
+        public T Channel<T>(string name, TransferMode transferMode = TransferMode.Buffered)
+        {
+            var binding = new BasicHttpBinding { TransferMode = transferMode, MaxReceivedMessageSize = int.MaxValue };
+            var factory = new ChannelFactory<T>(binding, $"http://127.0.0.1:{_port}/{name}");
+            _factories.Add(factory);
+            return factory.CreateChannel();
+        }
+
         public void Dispose()
         {
-            _factory.Close();
+            _factories.ForEach(factory => factory.Abort());
             _hosts.ForEach(host => host.Close());
         }
     }
 
-    /// <summary>The service called through a WCF client, as a client program calls it.</summary>
+    /// <summary>Each IUpdate call made through a WCF client, as a client program makes it, on what each test writes.</summary>
     public class ServiceTests : TestFolder, IClassFixture<ServiceHostFixture>
     {
-        private static readonly ApplicationInfo Client = new ApplicationInfo(App, "1.0");
         private readonly IUpdate _service;
 
         public ServiceTests(ServiceHostFixture host)
@@ -77,27 +89,41 @@ namespace Torritix.Obviria.Tests.Service
         }
 
         /// <summary>Checks for updates as the client does before it applies them.</summary>
-        private List<TorritixUpdatePackageInfo> Check() => Result<ApplicableUpdatesData>(_service.GetApplicableUpdatesData(Client)).ApplicableUpdates;
+        private List<TorritixUpdatePackageInfo> Check(ExpressionNode filter = null) => Result<ApplicableUpdatesData>(_service.GetApplicableUpdatesData(Client, filter)).ApplicableUpdates;
 
-        private static string[] Codes(IEnumerable<UpdateComponentApplyResult> results) => results.Select(result => $"{result.UpdateComponent.ReleaseId} {result.Code}").ToArray();
-
-        private static IEnumerable<string> ReleaseIds(IEnumerable<TorritixUpdatePackageInfo> packages) => packages.Select(package => package.ReleaseId).OrderBy(id => id);
+        private List<UpdateComponentApplyResult> Apply(List<TorritixUpdatePackageInfo> updates) =>
+            Result<UpdatesApplyResult>(_service.ApplyUpdates(Client, updates)).UpdateComponentApplyResultList;
 
         private static string[] Messages(Stream log) => XDocument.Load(log).Root.Elements("Record").Select(record => (string)record.Attribute("Message")).ToArray();
 
-        [Fact]
-        public void ClientChecksForUpdatesAppliesOneAndReadsTheActivityLog()
+        /// <summary>A catalog for this system: WLAN and audio drivers, a BIOS and a black-listed update; the audio device is ISV-locked.</summary>
+        private void PublishCheckCatalog()
         {
-            PublishPackages(Package(1, device: Dev("108431")) + Package(2, device: Dev("104523")));
+            Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(
+                Component(1, "23.0", Dev("108431")) + Component(2, "1.5.0", Dev("159"), "ComponentType='BIOS'") +
+                Component(3, "7.0", Dev("104523")) + Component(4, "1.0", "", "Applicability='Catalog'")));
+            Publish("PrecedenceCatalogUri", "PrecedenceCatalog.cab", Precedence(black: Listed(4)));
+            IgnoreList.AddIsvLock("104523", "High Definition Audio");
+        }
 
-            List<TorritixUpdatePackageInfo> updates = Result<ApplicableUpdatesData>(_service.GetApplicableUpdatesData(Client)).ApplicableUpdates;
-            Assert.Equal(new[] { "R1", "R2" }, updates.Select(update => update.ReleaseId).OrderBy(id => id));
+        [Fact]
+        public void CheckGivesTheApplicableUpdatesLessIsvLockedBlackListedAndFilteredOnes()
+        {
+            PublishCheckCatalog();
 
-            Guid apply = _service.ApplyUpdates(Client, updates.Where(update => update.ReleaseId == "R2").ToList());
-            UpdateComponentApplyResult result = Assert.Single(Result<UpdatesApplyResult>(apply).UpdateComponentApplyResultList);
-            Assert.Equal("R2 Succeeded", $"{result.UpdateComponent.ReleaseId} {result.Code}");
-            Assert.Equal(ProgressStage.Applying, _service.GetCurrentOperationProgress().Stage);
-            Assert.Contains("Install Update: R2 (Application)", Messages(_service.GetActivityLog(Client, TimeRange.All(), Language.English)));
+            TorritixUpdatePackageInfo update = Assert.Single(Check(new ExpressionNode("Category != \"Bios\"")));
+            Assert.Equal(("R1", new Uri("http://127.0.0.1/catalog/pkgs/u1.exe")), (update.ReleaseId, update.DownloadUri));
+            Assert.Contains(ActivityLog.Read(App, TimeRange.All()), record => record.Message == "Checking for updates");
+        }
+
+        [Fact]
+        public void IsvIgnoreCheckKeepsIsvLockedAndBlackListedUpdates()
+        {
+            PublishCheckCatalog();
+
+            List<TorritixUpdatePackageInfo> updates = Result<ApplicableUpdatesData>(_service.GetApplicableUpdatesIncludeIsvIgnoreData(Client)).ApplicableUpdates;
+            Assert.Equal(new[] { "R1", "R2", "R3", "R4" }, ReleaseIds(updates));
+            Assert.True(updates.Single(update => update.ReleaseId == "R3").IsIsvLocked);
         }
 
         [Fact]
@@ -114,6 +140,77 @@ namespace Torritix.Obviria.Tests.Service
             // The mandatory updates lie at the base location of the vendor's catalog.
             TorritixUpdatePackageInfo mandatory = Assert.Single(Result<ApplicableUpdatesData>(_service.GetMandatoryUpdatesData(Client)).ApplicableUpdates);
             Assert.Equal(("R5", new Uri("http://127.0.0.1/catalog/pkgs/u5.exe")), (mandatory.ReleaseId, mandatory.DownloadUri));
+        }
+
+        [Fact]
+        public void DownloadFetchesAndVerifiesThePackagesIntoTheDownloadFolder()
+        {
+            PublishPackages(Package(1) + Package(2));
+
+            List<UpdateComponentDownloadResult> results = Result<UpdatesDownloadResult>(_service.DownloadUpdates(Client, Check())).UpdateComponentDownloadResultList;
+            Assert.Equal(2, results.Count);
+            Assert.All(results, result =>
+            {
+                Assert.Equal(DownloadResultCode.Succeeded, result.Code);
+                string name = Path.GetFileName(result.UpdateComponent.File);
+                Assert.Equal(Path.Combine(Settings.General.DownloadPath, name), result.UpdateComponent.File);
+                Assert.Equal(File.ReadAllBytes(Path.Combine(Vendor, "pkgs", name)), File.ReadAllBytes(result.UpdateComponent.File));
+            });
+        }
+
+        [Fact]
+        public void ApplyInstallsTheChosenPackagesAndPluginUpdatesThroughItsStages()
+        {
+            PublishPackages(Package(1) + Package(2) + Package(3));
+            // A plug-in of this machine offers the dock's firmware.
+            AddDockPlugin();
+            List<TorritixUpdatePackageInfo> updates = Check().Where(update => update.ReleaseId != "R3").ToList();
+            int logStart = ServiceLog.Length;
+
+            Assert.Equal(new[] { "5d0f4c2e-6b1a-4f43-9a57-2a4d1c9e8b10 Succeeded", "R1 Succeeded", "R2 Succeeded" }, Codes(Apply(updates)));
+            Assert.Equal("1.1.0", File.ReadAllText(Path.Combine(_root, "dock.txt")));
+
+            // Each package ran silently with its log, its downloaded file is gone and a restore point was made.
+            Assert.StartsWith("/s /f /l=", File.ReadAllText(Path.Combine(_root, "torritix", "updatepackage", "log", "u1.txt")).Split(new[] { ' ' }, 4)[3]);
+            Assert.False(File.Exists(Path.Combine(_root, "torritix", "updatepackage", "log", "u3.txt")));
+            Assert.Empty(Directory.GetFiles(Settings.General.DownloadPath));
+            Assert.Contains("Torritix Client Management Service", File.ReadAllText(Path.Combine(_root, "restorepoints.txt")));
+
+            Assert.Equal(new[] { "Scanning", "Downloading", "CreatingSystemRestore", "Applying" }, EnteredStages(ServiceLog.Substring(logStart)));
+            OperationProgress progress = _service.GetCurrentOperationProgress();
+            Assert.Equal((ProgressStage.Applying, 3, 3, 1f, "Update 2"), (progress.Stage, progress.CurrentItem, progress.TotalItem, progress.StageCompletion, progress.ItemName));
+        }
+
+        [Fact]
+        public void DriverRestoreInstallsTheDriversOfThisSystemsDriverPackage()
+        {
+            // The driver package: a signed cab of the manifest and the drivers' folders, listed for this system in the
+            // signed driver pack catalog.
+            string drivers = Directory.CreateDirectory(Path.Combine(_root, "drivers", "wlan")).Parent.FullName;
+            File.WriteAllText(Path.Combine(drivers, "wlan", "wlan.inf"), "driver");
+            File.WriteAllText(Path.Combine(drivers, "Manifest.xml"), "<DriverLibraryManifest Timestamp='2024-03-01T10:00:00'><Models><Model>Obviria 7420</Model></Models><DriverReleases>" +
+                "<ReleaseDriverInfo ReleaseID='W1' DeviceDescription='Wireless LAN Adapter' Path='wlan'><SupportedDevices>" + Dev("108431") + "</SupportedDevices></ReleaseDriverInfo>" +
+                "<ReleaseDriverInfo ReleaseID='G1' DeviceDescription='Graphics' Path='gfx'><SupportedDevices><Device VendorId='8086' DeviceId='9A49'/></SupportedDevices></ReleaseDriverInfo>" +
+                "<ReleaseDriverInfo ReleaseID='X1' DeviceDescription='Absent' Path='absent'><SupportedDevices>" + Dev("999") + "</SupportedDevices></ReleaseDriverInfo></DriverReleases></DriverLibraryManifest>");
+            string cab = Path.Combine(Directory.CreateDirectory(Vendor).FullName, "0A7B.cab");
+            ExecutionFactory.CreateExecution("gcab", $"-c \"{cab}\" Manifest.xml wlan/wlan.inf", workingDirectory: drivers).Start();
+            Trust(cab);
+            Publish("DriverPackCatalogUri", "DriverPackCatalog.cab", "<DriverLibraryCatalogManifest BaseLocation='127.0.0.1/drivers'><DriverPackages>" +
+                $"<DriverPackage Path='{new Uri(cab).AbsoluteUri}' ReleaseID='D2' Md5HashValue='{Hash(cab, "MD5")}'><SupportedSystems><SystemId>0A7B</SystemId></SupportedSystems></DriverPackage>" +
+                "</DriverPackages></DriverLibraryCatalogManifest>");
+            Trust(Path.Combine(Vendor, "DriverPackCatalog.cab"));
+            Settings.AdvancedDriverRestore.IsAdvancedDriverRestoreEnabled = true;
+
+            DriverRestoreApplyResult result = Result<DriverRestoreApplyResult>(_service.ApplyDriverRestore(Client));
+
+            // One result per driver of this system's devices; without the DPInst resource none is installed.
+            Assert.Equal(new[] { "Wireless LAN Adapter", "Graphics" }, result.InstallResults.Select(driver => driver.DeviceName));
+            Assert.All(result.InstallResults, driver => Assert.False(driver.IsInstalled || driver.IsRebootRequired));
+            Assert.Equal(new DateTime(2024, 3, 1, 10, 0, 0), result.TimeStamp);
+            Assert.Equal(new[] { "Scanning", "CheckingForUpdates", "Downloading", "ValidatingAdrCab", "ExtractingAdrCab", "CreatingSystemRestore", "Applying" }, EnteredStages(ServiceLog));
+            Assert.Contains("Torritix Client Management Service", File.ReadAllText(Path.Combine(_root, "restorepoints.txt")));
+            Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(ServiceCfg.ApplicationData.TempPath, "ADR_working")));
+            Assert.False(Settings.AdvancedDriverRestore.IsAdvancedDriverRestoreEnabled);
         }
 
         [Fact]
@@ -135,6 +232,15 @@ namespace Torritix.Obviria.Tests.Service
         }
 
         [Fact]
+        public void UpdatesAfterARebootWaitOnThePendingList()
+        {
+            PublishPackages(Package(1, inner: Requires(9)), Package(9, exitCode: 2, attributes: "IsRebootRequiredToContinue='true'"));
+
+            Assert.Equal(new[] { "R9 RequiresReboot", "R1 WaitingForReboot" }, Codes(Apply(Check())));
+            Assert.Equal(new[] { "R1" }, _service.GetPendingInstallUpdates(Client).PendingInstallUpdates.Select(update => update.ReleaseId));
+        }
+
+        [Fact]
         public void InventoryComesFromTheCollectorAndTheIndexCatalogTellsWhetherTheCatalogSupportsTheSystem()
         {
             Assert.Contains("Wireless LAN Adapter", Result<InventoryData>(_service.GetInventoryData(Client)).Inventory);
@@ -147,15 +253,14 @@ namespace Torritix.Obviria.Tests.Service
         }
 
         [Fact]
-        public async Task AStartWhileAnOperationRunsIsRefusedAndACancelledOperationReportsIt()
+        public async Task AStartWhileAnOperationRunsIsRefusedAndACancelledApplyStopsInItsDownload()
         {
             // The package lies on a server that takes the request and never answers, so the apply waits in its download.
             var server = new TcpListener(IPAddress.Loopback, 0);
             server.Start();
             Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(Component(1, "1.0", "", "Applicability='Catalog' Size='1'"), baseLocation: $"http://127.0.0.1:{((IPEndPoint)server.LocalEndpoint).Port}/"));
-            List<TorritixUpdatePackageInfo> updates = Result<ApplicableUpdatesData>(_service.GetApplicableUpdatesData(Client)).ApplicableUpdates;
 
-            Guid apply = _service.ApplyUpdates(Client, updates);
+            Guid apply = _service.ApplyUpdates(Client, Check());
             Task<TcpClient> request = server.AcceptTcpClientAsync();
             Assert.Same(request, await Task.WhenAny(request, Task.Delay(TimeSpan.FromMinutes(1))));
             var refusal = Assert.Throws<FaultException<ExceptionDetail>>(() => _service.GetApplicableUpdatesData(Client));
@@ -165,12 +270,13 @@ namespace Torritix.Obviria.Tests.Service
             OperationProgress progress = WaitForEnd();
             (await request).Close();
             server.Stop();
-            Assert.Equal($"True True {apply}", $"{progress.IsCanceled} {progress.IsCancellationRequested} {progress.OperationId}");
+            Assert.Equal($"True True {apply} Downloading", $"{progress.IsCanceled} {progress.IsCancellationRequested} {progress.OperationId} {progress.Stage}");
             Assert.Throws<FaultException<ExceptionDetail>>(() => _service.GetOperationResult(apply));
+            Assert.False(File.Exists(Path.Combine(_root, "restorepoints.txt")));
         }
 
         [Fact]
-        public void LogCallsReadTheRecordsOfTheApplicationAndTimeAndIsvLockCallsChangeTheList()
+        public void LogCallsReadTheRecordsOfTheApplicationAndTime()
         {
             ILog log = LogManager.GetLogger(typeof(ServiceTests));
             log.ActivityNormal(App, "Checking for updates");
@@ -184,11 +290,27 @@ namespace Torritix.Obviria.Tests.Service
             Assert.Equal(new[] { "Install Update: R1 (Driver)", "Checking for updates" }, Messages(_service.GetActivityLog(Client, TimeRange.Range(from, DateTime.UtcNow), Language.English)));
             Assert.Equal(new[] { "Install Update: R1 (Driver)" }, Messages(_service.GetUpdateHistory(Client)));
             Assert.InRange(_service.GetLastCheck(Client), lastCheck, DateTime.UtcNow);
-            using (var zip = new System.IO.Compression.ZipArchive(_service.GetActivityLog(Client, TimeRange.All(), Language.English, LogFormat.Xml, PackageType.Zipped)))
+            using (var zip = new ZipArchive(_service.GetActivityLog(Client, TimeRange.All(), Language.English, LogFormat.Xml, PackageType.Zipped)))
             {
                 Assert.Equal(3, Messages(zip.GetEntry("ActivityLog.xml").Open()).Length);
             }
+        }
 
+        [Fact]
+        public void LogPackageZipsTheLogFiles()
+        {
+            LogManager.GetLogger(typeof(ServiceTests)).Info("service line");
+            LogManager.GetLogger(typeof(ServiceTests)).ActivityNormal(App, "activity line");
+            using (var zip = new ZipArchive(_service.GetLogPackage()))
+            {
+                Assert.Equal(new[] { "Activity.log", "Service.log" }, zip.Entries.Select(entry => entry.Name).OrderBy(name => name));
+                Assert.Contains("service line", new StreamReader(zip.GetEntry("Service.log").Open()).ReadToEnd());
+            }
+        }
+
+        [Fact]
+        public void IsvLockCallsListAndRemoveTheLocks()
+        {
             IgnoreList.AddIsvLock("104523", "High Definition Audio");
             IgnoreList.AddIsvLock("108431", "Wireless LAN Adapter");
             _service.UnlockISVComponent(_service.GetISVLocks().First(isvLock => isvLock.Id == "104523"));

@@ -1,25 +1,33 @@
 using System;
 using System.IO;
-using System.Runtime.Serialization;
 using Torritix.Obviria.Configuration;
 using Torritix.Obviria.ServiceShell.Configuration;
+using Torritix.Obviria.Tests.Service;
 using Torritix.Obviria.WindowsManagement;
 using Xunit;
 
 namespace Torritix.Obviria.Tests.WindowsManagement
 {
-    /// <summary>The four WMI services as the host calls them, on a stand-in machine each test describes.</summary>
-    public class WindowsManagementTests : IDisposable
+    /// <summary>The four WMI services called through WCF clients as the start hosts them, on a stand-in machine each test describes.</summary>
+    public class WindowsManagementTests : IDisposable, IClassFixture<ServiceHostFixture>
     {
         private readonly string _folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         private readonly string _machine = Environment.GetEnvironmentVariable("STUBS_MACHINE");
+        private readonly IWin32_BIOS _bios;
+        private readonly IWin32_EncryptableVolume _volumes;
+        private readonly IWin32_OperatingSystem _system;
+        private readonly IWin32_SystemEnclosure _enclosure;
 
-        public WindowsManagementTests()
+        public WindowsManagementTests(ServiceHostFixture host)
         {
             Directory.CreateDirectory(_folder);
             SettingsStore.Load(Path.Combine(_folder, "settings.xml"));
             ServiceCfg.ApplicationData.RootPath = _folder;
             Environment.SetEnvironmentVariable("STUBS_MACHINE", _folder);
+            _bios = host.Channel<IWin32_BIOS>("Win32_BIOS");
+            _volumes = host.Channel<IWin32_EncryptableVolume>("Win32_EncryptableVolume");
+            _system = host.Channel<IWin32_OperatingSystem>("Win32_OperatingSystem");
+            _enclosure = host.Channel<IWin32_SystemEnclosure>("Win32_SystemEnclosure");
         }
 
         public void Dispose()
@@ -29,18 +37,6 @@ namespace Torritix.Obviria.Tests.WindowsManagement
         }
 
         private void Wmi(string instances) => File.WriteAllText(Path.Combine(_folder, "wmi.xml"), "<Wmi>" + instances + "</Wmi>");
-
-        /// <summary>Sends the answer through the contract's serializer, as a client receives it.</summary>
-        private static T Received<T>(T answer)
-        {
-            var serializer = new DataContractSerializer(typeof(T));
-            using (var stream = new MemoryStream())
-            {
-                serializer.WriteObject(stream, answer);
-                stream.Position = 0;
-                return (T)serializer.ReadObject(stream);
-            }
-        }
 
         [Fact]
         public void BiosServiceReturnsTheMachinesBios()
@@ -53,7 +49,7 @@ namespace Torritix.Obviria.Tests.WindowsManagement
                 <Property Name='PrimaryBIOS' Null='true'/>
                 <Property Name='ReleaseDate'>20240312103000.250000-300</Property></Instance>");
 
-            Win32_BIOSModel bios = Received(new Win32_BIOS().Get());
+            Win32_BIOSModel bios = _bios.Get();
             Assert.Equal("Torritix Inc.", bios.Manufacturer);
             Assert.Equal(new[] { "TRTX - 1072009", "1.4.2" }, bios.BIOSVersion);
             // 99 is no BIOS characteristic: it is dropped, the others kept in order.
@@ -64,7 +60,7 @@ namespace Torritix.Obviria.Tests.WindowsManagement
             Assert.True(bios.IsInstallDateNull);
             Assert.Equal(new DateTimeOffset(2024, 3, 12, 10, 30, 0, 250, TimeSpan.FromHours(-5)).LocalDateTime, bios.ReleaseDate);
 
-            Win32_BIOSModel selected = Received(new Win32_BIOS().Get(new[] { "Manufacturer", "SMBIOSMajorVersion" }));
+            Win32_BIOSModel selected = _bios.Get(new[] { "Manufacturer", "SMBIOSMajorVersion" });
             Assert.Equal("Torritix Inc.", selected.Manufacturer);
             Assert.Equal(3, selected.SMBIOSMajorVersion);
             Assert.Null(selected.BIOSVersion);
@@ -82,7 +78,7 @@ namespace Torritix.Obviria.Tests.WindowsManagement
                 <Property Name='DriveLetter'>D:</Property><Property Name='VolumeType'>7</Property></Instance>
                 <Instance Class='Win32_EncryptableVolume'><Property Name='DriveLetter'>E:</Property></Instance>");
 
-            Win32_EncryptableVolumeModel[] volumes = Received(new Win32_EncryptableVolume().Get());
+            Win32_EncryptableVolumeModel[] volumes = _volumes.Get();
             Assert.Equal(3, volumes.Length);
             Assert.Equal("C:", volumes[0].DriveLetter);
             Assert.Equal(1u, volumes[0].ProtectionStatus);
@@ -92,7 +88,7 @@ namespace Torritix.Obviria.Tests.WindowsManagement
             Assert.True(volumes[2].VolumeType == Win32_EncryptableVolumeModel.VolumeTypeValues.Unknown && volumes[2].IsVolumeTypeNull);
             Assert.True(volumes[1].IsProtectionStatusNull);
 
-            Win32_EncryptableVolumeModel[] selected = Received(new Win32_EncryptableVolume().Get(new[] { "ProtectionStatus" }));
+            Win32_EncryptableVolumeModel[] selected = _volumes.Get(new[] { "ProtectionStatus" });
             Assert.Equal(1u, selected[0].ProtectionStatus);
             Assert.Null(selected[0].DriveLetter);
             Assert.True(selected[1].IsProtectionStatusNull);
@@ -109,7 +105,7 @@ namespace Torritix.Obviria.Tests.WindowsManagement
                 <Property Name='MUILanguages'><Item>en-US</Item><Item>de-DE</Item></Property>
                 <Property Name='LastBootUpTime'>20260101080000.000000+060</Property></Instance>");
 
-            Win32_OperatingSystemModel system = Received(new Win32_OperatingSystem().Get());
+            Win32_OperatingSystemModel system = _system.Get();
             Assert.Equal("Microsoft Windows 11 Pro", system.Caption);
             Assert.Equal(Win32_OperatingSystemModel.OSTypeValues.WINNT, system.OSType);
             Assert.Equal(Win32_OperatingSystemModel.ProductTypeValues.WorkStation, system.ProductType);
@@ -118,7 +114,7 @@ namespace Torritix.Obviria.Tests.WindowsManagement
             Assert.Equal(new DateTimeOffset(2026, 1, 1, 7, 0, 0, TimeSpan.Zero).LocalDateTime, system.LastBootUpTime);
             Assert.True(system.IsCurrentTimeZoneNull);
 
-            Win32_OperatingSystemModel selected = Received(new Win32_OperatingSystem().Get(new[] { "Caption" }));
+            Win32_OperatingSystemModel selected = _system.Get(new[] { "Caption" });
             Assert.Equal("Microsoft Windows 11 Pro", selected.Caption);
             Assert.Equal(Win32_OperatingSystemModel.OSTypeValues.Unknown, selected.OSType);
             Assert.Null(selected.MUILanguages);
@@ -133,7 +129,7 @@ namespace Torritix.Obviria.Tests.WindowsManagement
                 <Property Name='SecurityStatus'>3</Property>
                 <Property Name='Height'>1.5</Property></Instance>");
 
-            Win32_SystemEnclosureModel enclosure = Received(new Win32_SystemEnclosure().Get());
+            Win32_SystemEnclosureModel enclosure = _enclosure.Get();
             Assert.Equal("7QX4KD3", enclosure.SerialNumber);
             Assert.Equal(new[] { Win32_SystemEnclosureModel.ChassisTypesValues.Notebook }, enclosure.ChassisTypes);
             Assert.Equal(Win32_SystemEnclosureModel.SecurityStatusValues.None, enclosure.SecurityStatus);
@@ -141,7 +137,7 @@ namespace Torritix.Obviria.Tests.WindowsManagement
             Assert.True(enclosure.IsSecurityBreachNull);
             Assert.Equal(Win32_SystemEnclosureModel.SecurityBreachValues.NoValue, enclosure.SecurityBreach);
 
-            Win32_SystemEnclosureModel selected = Received(new Win32_SystemEnclosure().Get(new[] { "ChassisTypes" }));
+            Win32_SystemEnclosureModel selected = _enclosure.Get(new[] { "ChassisTypes" });
             Assert.Equal(new[] { Win32_SystemEnclosureModel.ChassisTypesValues.Notebook }, selected.ChassisTypes);
             Assert.Null(selected.SerialNumber);
         }
@@ -151,10 +147,10 @@ namespace Torritix.Obviria.Tests.WindowsManagement
         {
             Wmi("<Instance Class='Win32_Battery'><Property Name='BatteryStatus'>2</Property></Instance>");
 
-            Assert.Null(Received(new Win32_BIOS().Get()).Manufacturer);
-            Assert.Empty(Received(new Win32_EncryptableVolume().Get(new[] { "DriveLetter" })));
-            Assert.Null(Received(new Win32_OperatingSystem().Get()).Caption);
-            Win32_SystemEnclosureModel enclosure = Received(new Win32_SystemEnclosure().Get());
+            Assert.Null(_bios.Get().Manufacturer);
+            Assert.Empty(_volumes.Get(new[] { "DriveLetter" }));
+            Assert.Null(_system.Get().Caption);
+            Win32_SystemEnclosureModel enclosure = _enclosure.Get();
             Assert.Null(enclosure.ChassisTypes);
             Assert.False(enclosure.IsSecurityBreachNull);
         }
