@@ -48,13 +48,5 @@ namespace Torritix.Obviria.Update
         public ISVCertification()
         {
         }
-
-        /// <summary>Gets or sets the name of the certifying vendor.</summary>
-        [DataMember(Name = "Name")]
-        public String Name
-        {
-            get;
-            protected set;
-        }
     }
 }

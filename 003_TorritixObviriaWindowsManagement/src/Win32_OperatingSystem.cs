@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.ServiceModel;
 
 using Torritix.Obviria.Logger;
@@ -14,12 +16,29 @@ namespace Torritix.Obviria.WindowsManagement
 
         public Win32_OperatingSystemModel Get()
         {
-            return SingleInstance.Get<FrameworkCore.WMI.OperatingSystem, Win32_OperatingSystemModel>(FrameworkCore.WMI.OperatingSystem.GetInstances, source => new Win32_OperatingSystemModelFinal(source), _Logger);
+            try
+            {
+                // Single() throws unless WMI returns exactly one instance; the catch then gives an empty model.
+                return new Win32_OperatingSystemModelFinal(FrameworkCore.WMI.OperatingSystem.GetInstances().Cast<FrameworkCore.WMI.OperatingSystem>().Single());
+            }
+            catch (Exception ex)
+            {
+                _Logger.Error(ex.ToString(), ex);
+                return new Win32_OperatingSystemModel();
+            }
         }
 
         public Win32_OperatingSystemModel Get(string[] selectedProperties)
         {
-            return SingleInstance.Get<FrameworkCore.WMI.OperatingSystem, Win32_OperatingSystemModel>(FrameworkCore.WMI.OperatingSystem.GetInstances, source => new Win32_OperatingSystemModelFinal(source, selectedProperties), _Logger);
+            try
+            {
+                return new Win32_OperatingSystemModelFinal(FrameworkCore.WMI.OperatingSystem.GetInstances().Cast<FrameworkCore.WMI.OperatingSystem>().Single(), selectedProperties);
+            }
+            catch (Exception ex)
+            {
+                _Logger.Error(ex.ToString(), ex);
+                return new Win32_OperatingSystemModel();
+            }
         }
     }
 }

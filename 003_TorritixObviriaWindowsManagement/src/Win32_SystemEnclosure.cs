@@ -1,3 +1,5 @@
+using System;
+using System.Linq;
 using System.ServiceModel;
 
 using Torritix.Obviria.Logger;
@@ -14,12 +16,29 @@ namespace Torritix.Obviria.WindowsManagement
 
         public Win32_SystemEnclosureModel Get()
         {
-            return SingleInstance.Get<FrameworkCore.WMI.SystemEnclosure, Win32_SystemEnclosureModel>(FrameworkCore.WMI.SystemEnclosure.GetInstances, source => new Win32_SystemEnclosureModelFinal(source), _Logger);
+            try
+            {
+                // Single() throws unless WMI returns exactly one instance; the catch then gives an empty model.
+                return new Win32_SystemEnclosureModelFinal(FrameworkCore.WMI.SystemEnclosure.GetInstances().Cast<FrameworkCore.WMI.SystemEnclosure>().Single());
+            }
+            catch (Exception ex)
+            {
+                _Logger.Error(ex.ToString(), ex);
+                return new Win32_SystemEnclosureModel();
+            }
         }
 
         public Win32_SystemEnclosureModel Get(string[] selectedProperties)
         {
-            return SingleInstance.Get<FrameworkCore.WMI.SystemEnclosure, Win32_SystemEnclosureModel>(FrameworkCore.WMI.SystemEnclosure.GetInstances, source => new Win32_SystemEnclosureModelFinal(source, selectedProperties), _Logger);
+            try
+            {
+                return new Win32_SystemEnclosureModelFinal(FrameworkCore.WMI.SystemEnclosure.GetInstances().Cast<FrameworkCore.WMI.SystemEnclosure>().Single(), selectedProperties);
+            }
+            catch (Exception ex)
+            {
+                _Logger.Error(ex.ToString(), ex);
+                return new Win32_SystemEnclosureModel();
+            }
         }
     }
 }

@@ -53,7 +53,6 @@ namespace Stubs.SamplePlugin
             }
 
             File.WriteAllText(Machine.File("dock.txt"), FirmwareVersion);
-            progress.Report(new UpdateProgressInfo { Completion = 1 });
             return Task.FromResult(new UpdateResponse(false));
         }
     }

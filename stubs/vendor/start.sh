@@ -12,7 +12,7 @@ repo=$(cd "$(dirname "$0")/../.." && pwd); bin=bin/Debug/net48
 site=$out/site; url=http://127.0.0.1:$port
 rm -rf "$site" "$out/machine"; mkdir -p "$site/catalog" "$site/pkgs" "$site/drivers/pack/wlan" "$site/drivers/pack/audio" "$site/plugins" "$out/machine" "$out/data"
 cp "$repo/stubs/machine/"* "$out/machine/"
-cp "$repo/stubs/InventoryCollector/$bin/InventoryCollector.exe" "$site/catalog/InvColPC.exe"
+cp "$repo/stubs/InventoryCollector/$bin/InventoryCollector.exe" "$site/catalog/InventoryCollector.exe"
 cp "$repo/stubs/SamplePlugin/$bin/SamplePlugin.dll" "$site/plugins/"
 echo "Dock firmware 1.1.0" > "$site/plugins/DockFirmware.bin"
 dup=$repo/stubs/Dup/$bin/Dup.exe; size=$(stat -c %s "$dup"); sha=$(sha256sum "$dup" | cut -c1-64)
@@ -28,7 +28,7 @@ component() {
 }
 graphics=$(component 4 GFX01 'Graphics Driver' 31.0.101.5000 Graphics_Driver.exe Driver "<Device VendorId='8086' DeviceId='9A49'/>")
 requires="<Requires><Identifier>00000000-0000-0000-0000-000000000005</Identifier></Requires>"
-cat > "$site/catalog/CatalogPC.xml" <<XML
+cat > "$site/catalog/Catalog.xml" <<XML
 <DupCatalogManifest BaseLocation="$url/"><SoftwareComponents>
 $(component 1 WLAN01 'Wireless LAN Driver' 23.0.0.1 WLAN_Driver.exe Driver "<Device ComponentId='108431'/>")
 $(component 2 AUDIO01 'Audio Driver' 6.0.9300.1 Audio_Driver.exe Driver "<Device ComponentId='104523'/>" | sed "s|</SupportedDevices>|</SupportedDevices>$requires|")
@@ -43,9 +43,9 @@ cat > "$site/catalog/CatalogIsv.xml" <<XML
 $(component 6 AUDISV1 'Audio Driver (ISV certified)' 6.0.9400.1 Audio_Isv.exe Driver "<Device ComponentId='104523'/>")
 </SoftwareComponents><Prerequisites><SoftwareComponents/></Prerequisites></DupCatalogManifest>
 XML
-echo "<CatalogIndex><Catalogs><CatalogIndexEntry FileName='CatalogPC.cab'><SystemIds><SystemId>0A7B</SystemId></SystemIds></CatalogIndexEntry></Catalogs></CatalogIndex>" > "$site/catalog/CatalogIndexPC.xml"
+echo "<CatalogIndex><Catalogs><CatalogIndexEntry FileName='Catalog.cab'><SystemIds><SystemId>0A7B</SystemId></SystemIds></CatalogIndexEntry></Catalogs></CatalogIndex>" > "$site/catalog/CatalogIndex.xml"
 echo "<PresedenceCatalog><GreenList><PriorityUpdates/></GreenList><BlackList><DemotedUpdates/></BlackList><HiddenList><MandatoryUpdates>$graphics</MandatoryUpdates></HiddenList></PresedenceCatalog>" > "$site/catalog/PrecedenceCatalog.xml"
-for name in CatalogPC CatalogIsv CatalogIndexPC PrecedenceCatalog; do cab "$site/catalog/$name.cab" "$name.xml"; done
+for name in Catalog CatalogIsv CatalogIndex PrecedenceCatalog; do cab "$site/catalog/$name.cab" "$name.xml"; done
 
 # The driver package of this system: its manifest and the drivers' folders in a signed cab.
 echo "[Version]" > "$site/drivers/pack/wlan/wlan.inf"; echo "[Version]" > "$site/drivers/pack/audio/audio.inf"
@@ -71,11 +71,11 @@ cat > "$out/settings.xml" <<XML
   <ApplicationData><RootPath>$out/data</RootPath></ApplicationData>
   <Settings><InstallDelayInDays>0</InstallDelayInDays></Settings>
   <Catalog>
-    <PdkCatalogUri>$url/catalog/CatalogPC.cab</PdkCatalogUri>
+    <PdkCatalogUri>$url/catalog/Catalog.cab</PdkCatalogUri>
     <IsvCatalogUri>$url/catalog/CatalogIsv.cab</IsvCatalogUri>
-    <IndexCatalogUri>$url/catalog/CatalogIndexPC.cab</IndexCatalogUri>
+    <IndexCatalogUri>$url/catalog/CatalogIndex.cab</IndexCatalogUri>
     <PrecedenceCatalogUri>$url/catalog/PrecedenceCatalog.cab</PrecedenceCatalogUri>
-    <InventoryCollectorUri>$url/catalog/InvColPC.exe</InventoryCollectorUri>
+    <InventoryCollectorUri>$url/catalog/InventoryCollector.exe</InventoryCollectorUri>
     <DriverPackCatalogUri>$url/catalog/DriverPackCatalog.CAB</DriverPackCatalogUri>
   </Catalog>
   <Plugin><GlobalPluginPath>$site/plugins</GlobalPluginPath></Plugin>

@@ -20,10 +20,10 @@ namespace Torritix.Obviria.Tests
     {
         protected const string App = "Torritix Update";
         protected static readonly ApplicationInfo Client = new ApplicationInfo(App, "1.0");
-        private const string MachineInventory = @"<Inventory SystemId='0A7B' Model='Obviria 7420'><Devices>
+        private const string MachineInventory = @"<Inventory SystemId='0A7B'><Devices>
             <Device Name='Wireless LAN Adapter' ComponentId='108431' Version='22.190.0.4'/>
             <Device Name='High Definition Audio' ComponentId='104523' Version='6.0.9225.1'/>
-            <Device Name='Graphics' VendorId='8086' DeviceId='9A49' SubVendorId='1028' SubDeviceId='0A7B' Version='30.0.101.1340'/>
+            <Device Name='Graphics' VendorId='8086' DeviceId='9A49' SubVendorId='AB12' SubDeviceId='0A7B' Version='30.0.101.1340'/>
             <Device Name='System BIOS' ComponentId='159' Version='1.4.2'/></Devices></Inventory>";
 
         protected readonly string _root = Path.Combine(Path.GetTempPath(), "test-" + Guid.NewGuid().ToString("N"));
@@ -34,7 +34,7 @@ namespace Torritix.Obviria.Tests
         {
             Directory.CreateDirectory(_root);
             SettingsStore.Load(Path.Combine(_root, "settings.xml"));
-            ServiceCfg.ApplicationData.RootPath = _root;
+            SettingsStore.Set("ApplicationData", "RootPath", _root);
             ServiceCfg.Settings.InstallDelayInDays = 0;
             // Every catalog address points into the test's vendor folder, empty until a test publishes a catalog.
             foreach (string setting in new[] { "PdkCatalogUri", "IsvCatalogUri", "IndexCatalogUri", "PrecedenceCatalogUri" })
@@ -157,6 +157,6 @@ namespace Torritix.Obviria.Tests
         }
 
         protected void PublishPackages(string components, string prerequisites = "") =>
-            Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(components, prerequisites, PackagesBase));
+            Publish("PdkCatalogUri", "Catalog.cab", Catalog(components, prerequisites, PackagesBase));
     }
 }

@@ -45,20 +45,12 @@ namespace Torritix.Obviria.Update.Operations.Domain
         public static List<string> InstalledReleaseIds => new List<string>((Read<Dictionary<string, DateTime>>(InstalledUpdates) ?? new Dictionary<string, DateTime>()).Keys);
 
         /// <summary>
-        /// Remembers when an update was installed, or forgets it when it is not installed.
+        /// Remembers when an update was installed.
         /// </summary>
         public static void RememberInstalledUpdate(string releaseId, bool isInstalled, DateTime dateTime)
         {
             Dictionary<string, DateTime> installedUpdates = Read<Dictionary<string, DateTime>>(InstalledUpdates) ?? new Dictionary<string, DateTime>();
-            if (isInstalled)
-            {
-                installedUpdates[releaseId] = dateTime;
-            }
-            else
-            {
-                installedUpdates.Remove(releaseId);
-            }
-
+            installedUpdates[releaseId] = dateTime;
             Write(InstalledUpdates, installedUpdates);
         }
 

@@ -15,8 +15,6 @@ namespace Torritix.Obviria.Logger
 
         void Info(object message);
 
-        void Info(object message, Exception exception);
-
         void Warn(object message);
 
         void Warn(object message, Exception exception);
@@ -71,8 +69,6 @@ namespace Torritix.Obviria.Logger
             public void Debug(object message, Exception exception) => Write("DEBUG", _name, message, exception);
 
             public void Info(object message) => Write("INFO", _name, message, null);
-
-            public void Info(object message, Exception exception) => Write("INFO", _name, message, exception);
 
             public void Warn(object message) => Write("WARN", _name, message, null);
 

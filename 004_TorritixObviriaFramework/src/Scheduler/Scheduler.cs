@@ -15,11 +15,6 @@ namespace Torritix.Obviria.Scheduler
     /// <summary>An event registered for one time.</summary>
     public interface IScheduledEvent
     {
-        string ApplicationName { get; }
-
-        int OperationType { get; }
-
-        DateTime Time { get; }
     }
 
     /// <summary>The scheduler's events, kept in its storage file.</summary>
@@ -54,15 +49,14 @@ namespace Torritix.Obviria.Scheduler
                 return null;
             }
 
-            var scheduledEvent = new ScheduledEvent { ApplicationName = applicationName, OperationType = operationType, Time = time.ToUniversalTime() };
             _storage.Root.Add(new XElement(
                 "Event",
                 new XAttribute("Application", applicationName),
                 new XAttribute("OperationType", (OperationType)operationType),
-                new XAttribute("Time", scheduledEvent.Time.ToString("o", CultureInfo.InvariantCulture))));
+                new XAttribute("Time", time.ToUniversalTime().ToString("o", CultureInfo.InvariantCulture))));
             Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_storagePath)));
             _storage.Save(_storagePath);
-            return scheduledEvent;
+            return new ScheduledEvent();
         }
 
         public void Dispose()
@@ -71,11 +65,6 @@ namespace Torritix.Obviria.Scheduler
 
         private sealed class ScheduledEvent : IScheduledEvent
         {
-            public string ApplicationName { get; set; }
-
-            public int OperationType { get; set; }
-
-            public DateTime Time { get; set; }
         }
     }
 }

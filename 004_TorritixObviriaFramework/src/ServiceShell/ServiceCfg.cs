@@ -15,14 +15,12 @@ namespace Torritix.Obviria.ServiceShell.Configuration
             private const string Section = nameof(ApplicationData);
 
             /// <summary>Gets the data root; every other path defaults under it.</summary>
-            public static ConfigValue<string> RootPath
-            {
-                get => SettingsStore.Get(Section, nameof(RootPath), Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Torritix", "Update"));
-                set => SettingsStore.Set(Section, nameof(RootPath), (string)value);
-            }
+            public static ConfigValue<string> RootPath => SettingsStore.Get(Section, nameof(RootPath), Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "Torritix", "Update"));
 
+            /// <summary>Gets the folder of the service's temporary files.</summary>
             public static ConfigValue<string> TempPath => SettingsStore.Get(Section, nameof(TempPath), Path.Combine(RootPath, "Temp"));
 
+            /// <summary>Gets the folder of the service's logs.</summary>
             public static ConfigValue<string> LogPath => SettingsStore.Get(Section, nameof(LogPath), Path.Combine(RootPath, "Logs"));
         }
 
@@ -56,12 +54,14 @@ namespace Torritix.Obviria.ServiceShell.Configuration
             /// <summary>Gets the application in whose name the service schedules its own events.</summary>
             public static ApplicationInfo AppInfo { get; } = new ApplicationInfo("Torritix Update Scheduler", typeof(ServiceCfg).Assembly.GetName().Version.ToString());
 
+            /// <summary>Gets or sets the state of the automatic update.</summary>
             public static ConfigValue<AutoUpdateState> CurrentUpdateState
             {
                 get => SettingsStore.Get(Section, nameof(CurrentUpdateState), AutoUpdateState.Idle);
                 set => SettingsStore.Set(Section, nameof(CurrentUpdateState), (AutoUpdateState)value);
             }
 
+            /// <summary>Gets or sets whether the service started its own update.</summary>
             public static ConfigValue<bool> SelfUpdateTriggered
             {
                 get => SettingsStore.Get(Section, nameof(SelfUpdateTriggered), false);
@@ -79,11 +79,14 @@ namespace Torritix.Obviria.ServiceShell.Configuration
             }
         }
 
+        /// <summary>The demo mode, in which the service installs its demo packages.</summary>
         public static class DemoMode
         {
+            /// <summary>Gets whether the demo mode is on.</summary>
             public static ConfigValue<bool> IsEnabled => SettingsStore.Get(nameof(DemoMode), nameof(IsEnabled), false);
         }
 
+        /// <summary>What the service keeps for telemetry.</summary>
         public static class Eventing
         {
             /// <summary>Gets or sets the last BIOS update, as JSON, kept for telemetry.</summary>
@@ -94,12 +97,14 @@ namespace Torritix.Obviria.ServiceShell.Configuration
             }
         }
 
+        /// <summary>The applicability check.</summary>
         public static class Applicability
         {
             /// <summary>Gets how many seconds the applicability cache stays valid.</summary>
             public static ConfigValue<int> CacheTimeoutPeriod => SettingsStore.Get(nameof(Applicability), nameof(CacheTimeoutPeriod), 3600);
         }
 
+        /// <summary>The update settings of the service.</summary>
         public static class Settings
         {
             /// <summary>Gets or sets the days an update waits after its release; -1 means unset.</summary>
@@ -116,15 +121,19 @@ namespace Torritix.Obviria.ServiceShell.Configuration
             private const string Section = nameof(Catalog);
 
             /// <summary>The file name of the vendor's PDK catalog, which a mirror of the vendor's site keeps.</summary>
-            public const string PdkCatalogFileName = "CatalogPC.cab";
+            public const string PdkCatalogFileName = "Catalog.cab";
 
+            /// <summary>Gets the address of the PDK catalog.</summary>
             public static ConfigValue<string> PdkCatalogUri => SettingsStore.Get(Section, nameof(PdkCatalogUri), "https://downloads.vendor.example/catalog/" + PdkCatalogFileName);
 
+            /// <summary>Gets the address of the ISV catalog.</summary>
             public static ConfigValue<string> IsvCatalogUri => SettingsStore.Get(Section, nameof(IsvCatalogUri), "https://downloads.vendor.example/catalog/CatalogIsv.cab");
 
-            public static ConfigValue<string> IndexCatalogUri => SettingsStore.Get(Section, nameof(IndexCatalogUri), "https://downloads.vendor.example/catalog/CatalogIndexPC.cab");
+            /// <summary>Gets the address of the index catalog.</summary>
+            public static ConfigValue<string> IndexCatalogUri => SettingsStore.Get(Section, nameof(IndexCatalogUri), "https://downloads.vendor.example/catalog/CatalogIndex.cab");
 
-            public static ConfigValue<string> InventoryCollectorUri => SettingsStore.Get(Section, nameof(InventoryCollectorUri), "https://downloads.vendor.example/catalog/InvColPC.exe");
+            /// <summary>Gets the address of the inventory collector.</summary>
+            public static ConfigValue<string> InventoryCollectorUri => SettingsStore.Get(Section, nameof(InventoryCollectorUri), "https://downloads.vendor.example/catalog/InventoryCollector.exe");
         }
     }
 }

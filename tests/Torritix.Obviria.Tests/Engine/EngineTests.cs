@@ -29,7 +29,7 @@ namespace Torritix.Obviria.Tests.Engine
         [Fact]
         public void CheckForUpdatesOffersNewerVersionsOfThisSystemsInstalledDevicesWithWhatTheyRequire()
         {
-            Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(
+            Publish("PdkCatalogUri", "Catalog.cab", Catalog(
                 Component(1, "22.200.0.1", Dev("108431"), inner: Requires(9)) +
                 Component(2, "6.0.9225.1", Dev("104523")) +
                 Component(3, "1.3.0", Dev("159")) +
@@ -66,13 +66,13 @@ namespace Torritix.Obviria.Tests.Engine
         [Fact]
         public void IndexCatalogTellsTheSystemsOfTheVendorsPdkCatalogAndAnotherCatalogFileIsCustom()
         {
-            SettingsStore.Set("Catalog", "PdkCatalogUri", "http://127.0.0.1/catalog/CatalogPC.cab");
+            SettingsStore.Set("Catalog", "PdkCatalogUri", "http://127.0.0.1/catalog/Catalog.cab");
             Assert.False(CatalogDomain.IsCatalogRegistrySettingCustom);
             SettingsStore.Set("Catalog", "PdkCatalogUri", "http://127.0.0.1/catalog/Other.cab");
             Assert.True(CatalogDomain.IsCatalogRegistrySettingCustom);
 
-            Publish("IndexCatalogUri", "CatalogIndexPC.xml", "<CatalogIndex><Catalogs><CatalogIndexEntry FileName='CatalogIsv.cab'><SystemIds><SystemId>0B00</SystemId></SystemIds></CatalogIndexEntry>" +
-                "<CatalogIndexEntry FileName='CatalogPC.cab'><SystemIds><SystemId>0A7B</SystemId><SystemId>0A7C</SystemId></SystemIds></CatalogIndexEntry></Catalogs></CatalogIndex>");
+            Publish("IndexCatalogUri", "CatalogIndex.xml", "<CatalogIndex><Catalogs><CatalogIndexEntry FileName='CatalogIsv.cab'><SystemIds><SystemId>0B00</SystemId></SystemIds></CatalogIndexEntry>" +
+                "<CatalogIndexEntry FileName='Catalog.cab'><SystemIds><SystemId>0A7B</SystemId><SystemId>0A7C</SystemId></SystemIds></CatalogIndexEntry></Catalogs></CatalogIndex>");
             string index = CatalogDomain.GetIndexCatalog(App, null, CancellationToken.None);
             Assert.Equal(new[] { "0A7B", "0A7C" }, CatalogDomain.GetCatalogInformationFromIndexCatalog(index, App, null, CancellationToken.None, isIndexCatalogIn5Format: false).SystemIds);
 
@@ -105,7 +105,7 @@ namespace Torritix.Obviria.Tests.Engine
         [Fact]
         public void BlackListAndInstallDelayNarrowTheUpdates()
         {
-            Publish("PdkCatalogUri", "CatalogPC.xml", Catalog(
+            Publish("PdkCatalogUri", "Catalog.xml", Catalog(
                 Component(1, "23.0", Dev("108431"), inner: Requires(9), date: "2024-03-01") +
                 Component(2, "1.5.0", Dev("159"), date: "2024-03-09") +
                 Component(3, "7.0", Dev("104523"), date: "2024-03-08") +
@@ -171,7 +171,7 @@ namespace Torritix.Obviria.Tests.Engine
                 "<DriverPackage Path='0A7B.cab' ReleaseID='D2' Size='42'><SupportedSystems><SystemId>0A7A</SystemId><SystemId>0A7B</SystemId></SupportedSystems></DriverPackage>" +
                 "</DriverPackages></DriverLibraryCatalogManifest>");
             File.WriteAllText(manifestFile, "<DriverLibraryManifest Timestamp='2024-03-01T10:00:00'><Models><Model>Obviria 7420</Model></Models><DriverReleases>" +
-                "<ReleaseDriverInfo ReleaseID='W1' Path='wlan'><SupportedDevices><Device VendorId='8086' DeviceId='9A49' SubVendorId='1028'/></SupportedDevices></ReleaseDriverInfo>" +
+                "<ReleaseDriverInfo ReleaseID='W1' Path='wlan'><SupportedDevices><Device VendorId='8086' DeviceId='9A49' SubVendorId='AB12'/></SupportedDevices></ReleaseDriverInfo>" +
                 "<ReleaseDriverInfo ReleaseID='X1' Path='absent'><SupportedDevices>" + Dev("999") + "</SupportedDevices></ReleaseDriverInfo></DriverReleases></DriverLibraryManifest>");
             var inventory = XmlSerialized.LoadFromFile<Inventory>(InventoryFile);
 

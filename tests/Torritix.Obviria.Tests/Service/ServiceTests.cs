@@ -99,7 +99,7 @@ namespace Torritix.Obviria.Tests.Service
         /// <summary>A catalog for this system: WLAN and audio drivers, a BIOS and a black-listed update; the audio device is ISV-locked.</summary>
         private void PublishCheckCatalog()
         {
-            Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(
+            Publish("PdkCatalogUri", "Catalog.cab", Catalog(
                 Component(1, "23.0", Dev("108431")) + Component(2, "1.5.0", Dev("159"), "ComponentType='BIOS'") +
                 Component(3, "7.0", Dev("104523")) + Component(4, "1.0", "", "Applicability='Catalog'")));
             Publish("PrecedenceCatalogUri", "PrecedenceCatalog.cab", Precedence(black: Listed(4)));
@@ -129,7 +129,7 @@ namespace Torritix.Obviria.Tests.Service
         [Fact]
         public void IsvCheckGivesTheDevicesWithTheirIsvUpdatesAndTheMandatoryCheckAfterItTheHiddenListUpdates()
         {
-            Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(Component(1, "23.0", Dev("108431"))));
+            Publish("PdkCatalogUri", "Catalog.cab", Catalog(Component(1, "23.0", Dev("108431"))));
             Publish("PrecedenceCatalogUri", "PrecedenceCatalog.cab", Precedence(hidden: Component(5, "7.1", Dev("104523")) + Component(6, "1.0", Dev("159"))));
             Publish("IsvCatalogUri", "CatalogIsv.cab", Catalog(Component(2, "23.0", Dev("108431")) + Component(3, "23.1", Dev("108431")) + Component(4, "1.0", Dev("104523"))));
 
@@ -217,7 +217,7 @@ namespace Torritix.Obviria.Tests.Service
         public void IsvApplyLocksTheInstalledDeviceWhoseUpdatesTheCheckLeavesOutUntilItIsUnlocked()
         {
             Publish("IsvCatalogUri", "CatalogIsv.cab", Catalog(Package(1, device: Dev("108431")) + Package(2, exitCode: 1, device: Dev("104523")), baseLocation: PackagesBase));
-            Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(Component(3, "23.0", Dev("108431"))));
+            Publish("PdkCatalogUri", "Catalog.cab", Catalog(Component(3, "23.0", Dev("108431"))));
             List<IsvDevice> devices = Result<ApplicableIsvUpdatesData>(_service.GetApplicableISVUpdatesData(Client)).ApplicableIsvDevices;
 
             ISVUpdatesApplyResult result = Result<ISVUpdatesApplyResult>(_service.ApplyAndLockISVUpdates(Client, devices));
@@ -247,7 +247,7 @@ namespace Torritix.Obviria.Tests.Service
 
             foreach (string systemId in new[] { "0A7B", "0B00" })
             {
-                Publish("IndexCatalogUri", "CatalogIndexPC.cab", $"<CatalogIndex><Catalogs><CatalogIndexEntry FileName='CatalogPC.cab'><SystemIds><SystemId>{systemId}</SystemId></SystemIds></CatalogIndexEntry></Catalogs></CatalogIndex>");
+                Publish("IndexCatalogUri", "CatalogIndex.cab", $"<CatalogIndex><Catalogs><CatalogIndexEntry FileName='Catalog.cab'><SystemIds><SystemId>{systemId}</SystemId></SystemIds></CatalogIndexEntry></Catalogs></CatalogIndex>");
                 Assert.Equal(systemId == "0A7B", Result<TorritixCatalogSupportData>(_service.IsTorritixCatalogSupported(Client, null)).IsSupported);
             }
         }
@@ -258,7 +258,7 @@ namespace Torritix.Obviria.Tests.Service
             // The package lies on a server that takes the request and never answers, so the apply waits in its download.
             var server = new TcpListener(IPAddress.Loopback, 0);
             server.Start();
-            Publish("PdkCatalogUri", "CatalogPC.cab", Catalog(Component(1, "1.0", "", "Applicability='Catalog' Size='1'"), baseLocation: $"http://127.0.0.1:{((IPEndPoint)server.LocalEndpoint).Port}/"));
+            Publish("PdkCatalogUri", "Catalog.cab", Catalog(Component(1, "1.0", "", "Applicability='Catalog' Size='1'"), baseLocation: $"http://127.0.0.1:{((IPEndPoint)server.LocalEndpoint).Port}/"));
 
             Guid apply = _service.ApplyUpdates(Client, Check());
             Task<TcpClient> request = server.AcceptTcpClientAsync();

@@ -22,7 +22,7 @@ namespace Torritix.Obviria.Tests.WindowsManagement
         {
             Directory.CreateDirectory(_folder);
             SettingsStore.Load(Path.Combine(_folder, "settings.xml"));
-            ServiceCfg.ApplicationData.RootPath = _folder;
+            SettingsStore.Set("ApplicationData", "RootPath", _folder);
             Environment.SetEnvironmentVariable("STUBS_MACHINE", _folder);
             _bios = host.Channel<IWin32_BIOS>("Win32_BIOS");
             _volumes = host.Channel<IWin32_EncryptableVolume>("Win32_EncryptableVolume");
@@ -43,7 +43,7 @@ namespace Torritix.Obviria.Tests.WindowsManagement
         {
             Wmi(@"<Instance Class='Win32_BIOS'>
                 <Property Name='Manufacturer'>Torritix Inc.</Property>
-                <Property Name='BIOSVersion'><Item>TRTX - 1072009</Item><Item>1.4.2</Item></Property>
+                <Property Name='BIOSVersion'><Item>Obviria BIOS 1.4.2</Item><Item>1.4.2</Item></Property>
                 <Property Name='BiosCharacteristics'><Item>7</Item><Item>99</Item><Item>9</Item></Property>
                 <Property Name='SMBIOSMajorVersion'>3</Property>
                 <Property Name='PrimaryBIOS' Null='true'/>
@@ -51,7 +51,7 @@ namespace Torritix.Obviria.Tests.WindowsManagement
 
             Win32_BIOSModel bios = _bios.Get();
             Assert.Equal("Torritix Inc.", bios.Manufacturer);
-            Assert.Equal(new[] { "TRTX - 1072009", "1.4.2" }, bios.BIOSVersion);
+            Assert.Equal(new[] { "Obviria BIOS 1.4.2", "1.4.2" }, bios.BIOSVersion);
             // 99 is no BIOS characteristic: it is dropped, the others kept in order.
             Assert.Equal(new[] { Win32_BIOSModel.BiosCharacteristicsValues.PCISupported, Win32_BIOSModel.BiosCharacteristicsValues.PlugAndPlaySupported }, bios.BiosCharacteristics);
             Assert.Equal(3, bios.SMBIOSMajorVersion);
@@ -124,13 +124,13 @@ namespace Torritix.Obviria.Tests.WindowsManagement
         public void SystemEnclosureServiceReturnsTheMachinesEnclosure()
         {
             Wmi(@"<Instance Class='Win32_SystemEnclosure'>
-                <Property Name='SerialNumber'>7QX4KD3</Property>
+                <Property Name='SerialNumber'>OBV0742SN1</Property>
                 <Property Name='ChassisTypes'><Item>10</Item><Item>99</Item></Property>
                 <Property Name='SecurityStatus'>3</Property>
                 <Property Name='Height'>1.5</Property></Instance>");
 
             Win32_SystemEnclosureModel enclosure = _enclosure.Get();
-            Assert.Equal("7QX4KD3", enclosure.SerialNumber);
+            Assert.Equal("OBV0742SN1", enclosure.SerialNumber);
             Assert.Equal(new[] { Win32_SystemEnclosureModel.ChassisTypesValues.Notebook }, enclosure.ChassisTypes);
             Assert.Equal(Win32_SystemEnclosureModel.SecurityStatusValues.None, enclosure.SecurityStatus);
             Assert.Equal(1.5f, enclosure.Height);

@@ -11,9 +11,11 @@ namespace Torritix.Obviria.Update.XmlModels.ADR
     /// </summary>
     public class DriverLibraryCatalogManifest
     {
+        /// <summary>The address the package paths are relative to, without its scheme.</summary>
         [XmlAttribute]
         public string BaseLocation { get; set; }
 
+        /// <summary>The driver packages of the catalog.</summary>
         public List<DriverPackage> DriverPackages { get; set; } = new List<DriverPackage>();
 
         /// <summary>
@@ -25,29 +27,38 @@ namespace Torritix.Obviria.Update.XmlModels.ADR
         }
     }
 
+    /// <summary>One driver package and the systems it is for.</summary>
     public class DriverPackage
     {
+        /// <summary>The package file's address.</summary>
         [XmlAttribute]
         public string Path { get; set; }
 
+        /// <summary>The release id of the package.</summary>
         [XmlAttribute]
         public string ReleaseID { get; set; }
 
+        /// <summary>The package file's name.</summary>
         [XmlAttribute]
         public string DriverCabFileName { get; set; }
 
+        /// <summary>The vendor's revision of the package.</summary>
         [XmlAttribute]
         public string TorritixVersion { get; set; }
 
+        /// <summary>The date the package was released.</summary>
         [XmlAttribute]
         public string ReleaseDate { get; set; }
 
+        /// <summary>The package file's size in bytes.</summary>
         [XmlAttribute]
         public long Size { get; set; }
 
+        /// <summary>The package file's MD5 hash, as hex digits.</summary>
         [XmlAttribute]
         public string Md5HashValue { get; set; }
 
+        /// <summary>The ids of the systems the package is for.</summary>
         [XmlArrayItem("SystemId")]
         public List<string> SupportedSystems { get; set; } = new List<string>();
     }

@@ -12,12 +12,15 @@ namespace Torritix.Obviria.Update.XmlModels.ADR
     /// </summary>
     public class DriverLibraryManifest
     {
+        /// <summary>When the package was built.</summary>
         [XmlAttribute]
         public DateTime Timestamp { get; set; }
 
+        /// <summary>The models the package is for.</summary>
         [XmlArrayItem("Model")]
         public List<string> Models { get; set; } = new List<string>();
 
+        /// <summary>The driver releases of the package.</summary>
         public List<ReleaseDriverInfo> DriverReleases { get; set; } = new List<ReleaseDriverInfo>();
 
         /// <summary>
@@ -39,20 +42,26 @@ namespace Torritix.Obviria.Update.XmlModels.ADR
         }
     }
 
+    /// <summary>One driver release of a driver package and the devices it is for.</summary>
     public class ReleaseDriverInfo
     {
+        /// <summary>The name of the device the driver is for.</summary>
         [XmlAttribute]
         public string DeviceDescription { get; set; }
 
+        /// <summary>The release id of the driver.</summary>
         [XmlAttribute]
         public string ReleaseID { get; set; }
 
+        /// <summary>The kind of release.</summary>
         [XmlAttribute]
         public string ReleaseType { get; set; }
 
+        /// <summary>The driver's version.</summary>
         [XmlAttribute]
         public string VendorVersion { get; set; }
 
+        /// <summary>The driver's category.</summary>
         [XmlAttribute]
         public string Category { get; set; }
 
@@ -60,9 +69,11 @@ namespace Torritix.Obviria.Update.XmlModels.ADR
         [XmlAttribute]
         public string Path { get; set; }
 
+        /// <summary>The full path of the driver's folder, set when the releases are chosen.</summary>
         [XmlIgnore]
         public string DriverFilePath { get; set; }
 
+        /// <summary>The devices the driver is for.</summary>
         [XmlArrayItem("Device")]
         public List<Device> SupportedDevices { get; set; } = new List<Device>();
     }

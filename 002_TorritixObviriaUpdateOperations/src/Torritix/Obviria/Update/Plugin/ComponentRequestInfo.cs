@@ -11,21 +11,26 @@ namespace Torritix.Obviria.Update.Plugin
     /// </summary>
     public class ComponentRequestInfo
     {
+        /// <summary>Creates the offer of the groups.</summary>
         public ComponentRequestInfo(List<ComponentRequestGroupInfo> groups)
         {
             Groups = groups;
         }
 
+        /// <summary>One group of files for each update.</summary>
         public List<ComponentRequestGroupInfo> Groups { get; }
 
+        /// <summary>Gets the group of the update with the identifier, or null.</summary>
         public ComponentRequestGroupInfo GetGroup(Guid identifier)
         {
             return Groups.FirstOrDefault(group => group.UniqueID == identifier);
         }
     }
 
+    /// <summary>One update a plug-in offers, with its files.</summary>
     public class ComponentRequestGroupInfo
     {
+        /// <summary>Creates the update's group.</summary>
         public ComponentRequestGroupInfo(Guid uniqueID, string name, string description, string version, List<ComponentRequestItemInfo> requestItemList)
         {
             UniqueID = uniqueID;
@@ -35,14 +40,19 @@ namespace Torritix.Obviria.Update.Plugin
             RequestItemList = requestItemList;
         }
 
+        /// <summary>The update's identifier.</summary>
         public Guid UniqueID { get; }
 
+        /// <summary>The update's name.</summary>
         public string Name { get; }
 
+        /// <summary>The update's description.</summary>
         public string Description { get; }
 
+        /// <summary>The version the update installs.</summary>
         public string Version { get; }
 
+        /// <summary>The files of the update.</summary>
         public List<ComponentRequestItemInfo> RequestItemList { get; }
     }
 
@@ -51,6 +61,7 @@ namespace Torritix.Obviria.Update.Plugin
     /// </summary>
     public class ComponentRequestItemInfo
     {
+        /// <summary>Creates the file's entry.</summary>
         public ComponentRequestItemInfo(Uri requestUri, string filePathName, HashInfo hash)
         {
             RequestUri = requestUri;
@@ -58,10 +69,13 @@ namespace Torritix.Obviria.Update.Plugin
             Hash = hash;
         }
 
+        /// <summary>Where the file is downloaded from.</summary>
         public Uri RequestUri { get; }
 
+        /// <summary>Where the file is downloaded to.</summary>
         public string FilePathName { get; }
 
+        /// <summary>The hash the file must have.</summary>
         public HashInfo Hash { get; }
 
         /// <summary>
@@ -81,16 +95,20 @@ namespace Torritix.Obviria.Update.Plugin
         }
     }
 
+    /// <summary>A hash and its algorithm.</summary>
     public class HashInfo
     {
+        /// <summary>Creates the hash.</summary>
         public HashInfo(HashAlgorithmName algorithmName, byte[] data)
         {
             AlgorithmName = algorithmName;
             Data = data;
         }
 
+        /// <summary>The hash algorithm.</summary>
         public HashAlgorithmName AlgorithmName { get; }
 
+        /// <summary>The hash's bytes.</summary>
         public byte[] Data { get; }
     }
 }

@@ -10,6 +10,7 @@ namespace Torritix.Obviria.Update.Plugin
     /// </summary>
     public interface IUpdatePlugin
     {
+        /// <summary>The plug-in's own id, which its updates carry.</summary>
         Guid UniqueID { get; }
 
         /// <summary>
@@ -24,20 +25,22 @@ namespace Torritix.Obviria.Update.Plugin
         Task<UpdateResponse> UpdateAsync(ResponseInfo responseInfo, IProgress<UpdateProgressInfo> progress, CancellationToken cancellationToken);
     }
 
+    /// <summary>What a plug-in's install tells the host.</summary>
     public class UpdateResponse
     {
+        /// <summary>Creates the response.</summary>
         public UpdateResponse(bool rebootSystem)
         {
             RebootSystem = rebootSystem;
         }
 
+        /// <summary>Whether the system must restart to finish the install.</summary>
         public bool RebootSystem { get; }
     }
 
+    /// <summary>A progress report of a plug-in's install.</summary>
     public class UpdateProgressInfo
     {
-        /// <summary>The share of the install done, from 0 to 1.</summary>
-        public float Completion { get; set; }
     }
 
     /// <summary>

@@ -23,6 +23,7 @@ namespace Torritix.Obviria.Update.Plugin
         private List<PluginHood> _pluginHoodList = new List<PluginHood>();
         private Task _loading = Task.FromResult(0);
 
+        /// <summary>Creates the manager of the group's plug-ins; none is loaded until LoadAsync.</summary>
         public PluginManager(PluginGroup group)
         {
             _group = group;
@@ -49,11 +50,13 @@ namespace Torritix.Obviria.Update.Plugin
             }
         }
 
+        /// <summary>Starts loading the plug-ins of the group's folder.</summary>
         public Task LoadAsync(CancellationToken cancellationToken)
         {
             return _loading = Task.Run(() => _pluginHoodList = Load(GetPluginPath(_group), cancellationToken));
         }
 
+        /// <summary>Forgets the loaded plug-ins once the load has ended.</summary>
         public Task UnloadAsync()
         {
             return _loading.ContinueWith(loading => _pluginHoodList = new List<PluginHood>());
@@ -92,14 +95,17 @@ namespace Torritix.Obviria.Update.Plugin
     /// </summary>
     public class PluginHood
     {
+        /// <summary>Creates the plug-in's hood with its context.</summary>
         public PluginHood(IUpdatePlugin plugin)
         {
             Plugin = plugin;
             PluginContext = new PluginContext(Path.Combine(Settings.General.PluginDownloadPath, plugin.UniqueID.ToString()));
         }
 
+        /// <summary>The plug-in.</summary>
         public IUpdatePlugin Plugin { get; }
 
+        /// <summary>The context the host hands the plug-in.</summary>
         public PluginContext PluginContext { get; }
     }
 }
