@@ -5,8 +5,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Torritix.Obviria.Configuration;
 using Torritix.Obviria.Execution;
-using Torritix.Obviria.ServiceShell.Configuration;
 using Torritix.Obviria.Logger;
+using Torritix.Obviria.ServiceShell.Configuration;
 using Torritix.Obviria.Update;
 using Torritix.Obviria.Update.Operations.Domain;
 

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Torritix.Obviria.Configuration;
-using Torritix.Obviria.ServiceShell.Configuration;
 using Torritix.Obviria.Tests.Service;
 using Torritix.Obviria.WindowsManagement;
 using Xunit;
