@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using Torritix.Obviria.Configuration;
 using Torritix.Obviria.Execution;
@@ -72,6 +74,16 @@ namespace Torritix.Obviria.Tests
         protected string Vendor => Path.Combine(_root, "vendor");
 
         protected static string BinFolder => Path.GetDirectoryName(new Uri(typeof(TestFolder).Assembly.CodeBase).LocalPath);
+
+        /// <summary>A port of 127.0.0.1 that nothing listens on.</summary>
+        internal static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
 
         protected static string Id(int n) => $"00000000-0000-0000-0000-{n:D12}";
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -110,10 +109,7 @@ namespace Torritix.Obviria.Tests.Framework
             Assert.Equal("file content", File.ReadAllText(local));
             Assert.False(FileTransfer.Download(new Uri(Path.Combine(_root, "absent.txt")), Path.Combine(_root, "absent.copy"), null, CancellationToken.None));
 
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            string prefix = $"http://127.0.0.1:{((IPEndPoint)port.LocalEndpoint).Port}/";
-            port.Stop();
+            string prefix = $"http://127.0.0.1:{FreePort()}/";
             byte[] body = Encoding.ASCII.GetBytes(new string('x', 300000));
             using (var listener = new HttpListener())
             {

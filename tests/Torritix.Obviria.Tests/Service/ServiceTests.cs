@@ -31,10 +31,7 @@ namespace Torritix.Obviria.Tests.Service
 
         public ServiceHostFixture()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            _port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
+            _port = TestFolder.FreePort();
             _hosts = Program.Open(_port);
             Service = Channel<IUpdate>("Update", TransferMode.Streamed);
         }

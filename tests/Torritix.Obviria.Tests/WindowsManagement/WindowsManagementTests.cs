@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Torritix.Obviria.Configuration;
 using Torritix.Obviria.Tests.Service;
 using Torritix.Obviria.WindowsManagement;
 using Xunit;
@@ -8,10 +7,8 @@ using Xunit;
 namespace Torritix.Obviria.Tests.WindowsManagement
 {
     /// <summary>The four WMI services called through WCF clients as the start hosts them, on a stand-in machine each test describes.</summary>
-    public class WindowsManagementTests : IDisposable, IClassFixture<ServiceHostFixture>
+    public class WindowsManagementTests : TestFolder, IClassFixture<ServiceHostFixture>
     {
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-        private readonly string _machine = Environment.GetEnvironmentVariable("STUBS_MACHINE");
         private readonly IWin32_BIOS _bios;
         private readonly IWin32_EncryptableVolume _volumes;
         private readonly IWin32_OperatingSystem _system;
@@ -19,23 +16,13 @@ namespace Torritix.Obviria.Tests.WindowsManagement
 
         public WindowsManagementTests(ServiceHostFixture host)
         {
-            Directory.CreateDirectory(_folder);
-            SettingsStore.Load(Path.Combine(_folder, "settings.xml"));
-            SettingsStore.Set("ApplicationData", "RootPath", _folder);
-            Environment.SetEnvironmentVariable("STUBS_MACHINE", _folder);
             _bios = host.Channel<IWin32_BIOS>("Win32_BIOS");
             _volumes = host.Channel<IWin32_EncryptableVolume>("Win32_EncryptableVolume");
             _system = host.Channel<IWin32_OperatingSystem>("Win32_OperatingSystem");
             _enclosure = host.Channel<IWin32_SystemEnclosure>("Win32_SystemEnclosure");
         }
 
-        public void Dispose()
-        {
-            Environment.SetEnvironmentVariable("STUBS_MACHINE", _machine);
-            Directory.Delete(_folder, true);
-        }
-
-        private void Wmi(string instances) => File.WriteAllText(Path.Combine(_folder, "wmi.xml"), "<Wmi>" + instances + "</Wmi>");
+        private void Wmi(string instances) => File.WriteAllText(Path.Combine(_root, "wmi.xml"), "<Wmi>" + instances + "</Wmi>");
 
         [Fact]
         public void BiosServiceReturnsTheMachinesBios()
