@@ -13,7 +13,7 @@ namespace Torritix.Obviria.Update.Operations
         NoError = 0,
         DownloadError = 1,
         FileSizeError = 2,
-        HashError = 3,
-        SignatureError = 4
+        HashError = 4,
+        SignatureError = 8
     }
 }

@@ -198,7 +198,7 @@ namespace Torritix.Obviria.Update.Operations
                 {
                     AbortWithException(new SystemNotSupportedException("Advanced Driver Restore: System not supported."), CleanUpWorkingFolder);
                 }
-                Logger.Debug(string.Format("Driver cab found at [{0}]", _driverCabSourceLocation));
+                Logger.Debug(string.Format("Driver cab found at [{0}]", driverPackage.Path));
                 ExitStage(ProgressStage.CheckingForUpdates);
 
                 // BaseLocation in the catalog has no scheme, so https is added before the package

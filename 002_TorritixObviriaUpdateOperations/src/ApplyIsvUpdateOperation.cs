@@ -124,6 +124,8 @@ namespace Torritix.Obviria.Update.Operations
             
             ReportOperationComplete();
 
+            // The devices that failed validation are reported with their first update as not applicable.
+            isvApplyResults.AddRange(components.SelectMany(device => device.Updates.Take(1)).Select(update => new ISVUpdateComponentApplyResult(ApplyResultCode.NotApplicable, update)));
             var updatesApplyResult = new ISVUpdatesApplyResult(isvApplyResults);
             return updatesApplyResult;
         }

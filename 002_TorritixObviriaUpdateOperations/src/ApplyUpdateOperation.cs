@@ -51,7 +51,7 @@ namespace Torritix.Obviria.Update.Operations {
 
             Logger.Info($"Updates [{_updateComponents.Count}] received to process");
             // Only the validated updates go on to download. The invalid ones are returned through
-            // the out list and are only counted in the log here.
+            // the out list and are reported as not applicable in the result.
             List<TorritixUpdatePackageInfo> updates = ValidatePdkUpdates(_applicationName, _updateComponents, _globalPluginManager, null,
                                                                     cancellationToken, out var invalidUpdateComponentApplyResultList);
             Logger.Info($"Valid Updates [{updates.Count}]");
@@ -208,6 +208,7 @@ namespace Torritix.Obviria.Update.Operations {
 
             ReportOperationComplete();
 
+            updatesApplyResult.UpdateComponentApplyResultList.AddRange(invalidUpdateComponentApplyResultList.Select(update => new UpdateComponentApplyResult(ApplyResultCode.NotApplicable, update)));
             return updatesApplyResult;
         }
     }

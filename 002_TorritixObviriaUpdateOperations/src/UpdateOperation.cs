@@ -891,11 +891,10 @@ namespace Torritix.Obviria.Update.Operations
 					GetDependencyUpdatesForCurrentRun(update, updatePackages, ref updatesByOneleafNode, ref installOrderCounter);
 					if (updatesByOneleafNode != null && updatesByOneleafNode.Count > 0)
 					{
-						// Concat followed by ToDictionary throws ArgumentException when a
-						// dependent package was already added through an earlier leaf, or is
-						// itself a leaf. This happens when two leaves share a parent.
+						// A dependent package already added through an earlier leaf, as when two
+						// leaves share a parent, keeps the order it was given first.
 						dependencyInstallOrder =
-							dependencyInstallOrder.Concat(updatesByOneleafNode)
+							dependencyInstallOrder.Concat(updatesByOneleafNode.Where(updatePkg => !dependencyInstallOrder.ContainsKey(updatePkg.Key)))
 							                      .ToDictionary(updatePkg => updatePkg.Key,
 							                                    updateInstallOrder => updateInstallOrder.Value);
 					}
@@ -984,8 +983,8 @@ namespace Torritix.Obviria.Update.Operations
 							List<ResponseItemInfo> itemList = new List<ResponseItemInfo>();
 
 							// The dictionary indexer throws KeyNotFoundException when the plug-in
-							// has no request info. The outer catch only logs it, so the rest of
-							// this plug-in's packages are skipped without any result.
+							// has no request info. The outer catch logs it and reports the rest
+							// of this plug-in's packages as failed.
 							ComponentRequestGroupInfo group = pdkcachedata.ComponentRequestInfoDictionary[package.PluginId.Value].GetGroup(package.Identifier);
 
 							foreach (ComponentRequestItemInfo itemInfo in group.RequestItemList)
@@ -1077,6 +1076,8 @@ namespace Torritix.Obviria.Update.Operations
 						Logger.Info(string.Format("### Exception of type {0} was thrown ###{1}{2}",
 						                          exception.GetType()
 						                                   .FullName, Environment.NewLine, exception));
+						results.AddRange(packages.Where(item => item.PluginId.Equals(pluginHood.Plugin.UniqueID) && !results.Any(result => result.UpdateComponent == item))
+						                         .Select(item => new UpdateComponentApplyResult(ApplyResultCode.Failed, item)));
 					}
 				}
 			}
@@ -1234,8 +1235,7 @@ namespace Torritix.Obviria.Update.Operations
 	                    DownloadResultCode opResult = DownloadResultCode.Failed;
 
 						Logger.Info(string.Format("Verifying package check sum: {0}", path));
-						// An exception during hash verification is only logged. It sets no error
-						// flag, so the package can still pass if its size and signature are fine.
+						// An exception during hash verification counts as an invalid check sum.
 						try
 						{
 							if (package.HashValue == null ||
@@ -1250,6 +1250,8 @@ namespace Torritix.Obviria.Update.Operations
 						catch (Exception exception)
 						{
 							Logger.Error(string.Format("Error verifying Package '{0}', [{1}]", package.Name, exception.StackTrace));
+							err |= UpdateOperationFileErrors.HashError;
+							opResult = DownloadResultCode.InvalidChecksum;
 						}
 
 						Logger.Info(string.Format("Verifying package signature: {0}", path));

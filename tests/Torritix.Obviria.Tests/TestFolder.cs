@@ -89,7 +89,7 @@ namespace Torritix.Obviria.Tests
 
         protected static string Dev(string componentId) => $"<Device ComponentId='{componentId}'/>";
 
-        protected static string Requires(int n) => $"<Requires><Identifier>{Id(n)}</Identifier></Requires>";
+        protected static string Requires(params int[] ns) => $"<Requires>{string.Concat(ns.Select(n => $"<Identifier>{Id(n)}</Identifier>"))}</Requires>";
 
         protected static string Component(int n, string version, string device, string attributes = "", string inner = "", string system = "0A7B", string date = "2024-03-01") =>
             $"<SoftwareComponent Identifier='{Id(n)}' ReleaseId='R{n}' Name='Update {n}' VendorVersion='{version}' ReleaseDate='{date}' ManifestPath='pkgs/u{n}.exe' {attributes}>" +

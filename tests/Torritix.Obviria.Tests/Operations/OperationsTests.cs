@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Xml.Linq;
+using Torritix.Obviria.Configuration;
 using Torritix.Obviria.ServiceShell.Configuration;
 using Torritix.Obviria.ServiceShell.Logger;
 using Torritix.Obviria.ServiceShell.Notifications;
@@ -60,9 +61,13 @@ namespace Torritix.Obviria.Tests.Operations
         [Fact]
         public void DownloadSizeHashSignatureAndMissingFileFailuresGiveTheirApplyCodes()
         {
-            PublishPackages(Package(1) + Package(2, sizeError: 1) + Package(3, hash: BadHash) + Package(4, signed: false) + Component(5, "1.0", "", "Applicability='Catalog' Size='1'"));
+            PublishPackages(Package(1) + Package(2, sizeError: 1) + Package(3, hash: BadHash) + Package(4, signed: false) + Component(5, "1.0", "", "Applicability='Catalog' Size='1'") +
+                Package(6, sizeError: 1, hash: BadHash));
+            SettingsStore.Set("General", "UserConsent", true);
 
-            Assert.Equal(new[] { "R2 Failed", "R3 InvalidChecksum", "R4 InvalidDigitalSignature", "R5 FileNotFound", "R1 Succeeded" }, Codes(Apply()));
+            Assert.Equal(new[] { "R2 Failed", "R3 InvalidChecksum", "R4 InvalidDigitalSignature", "R5 FileNotFound", "R6 InvalidChecksum", "R1 Succeeded" }, Codes(Apply()));
+            // The telemetry event of a failed download names each check that failed.
+            Assert.Contains("\"error\":\"FileSizeError, HashError\"", File.ReadLines(Path.Combine(Settings.General.TelemetryHoldingDirectory, "TelemetryEvents.txt")).Single(line => line.Contains("DownloadFailed") && line.Contains("u6.exe")));
             // The files that failed a check are deleted as well as the installed one.
             Assert.Empty(Directory.GetFiles(Settings.General.DownloadPath));
         }
@@ -84,9 +89,9 @@ namespace Torritix.Obviria.Tests.Operations
         public void DependenciesInstallInOrderAfterTheOthersAndBeforeTheBiosAndAMissingDependencyIsRefused()
         {
             PublishPackages(Package(4, attributes: "ComponentType='BIOS'") + Package(1, inner: Requires(9)) + Package(3) + Package(7, inner: Requires(6)),
-                Package(9, inner: Requires(8)) + Package(8) + Package(6, hash: BadHash));
+                Package(9, inner: Requires(8, 5)) + Package(8) + Package(5) + Package(6, hash: BadHash));
 
-            Assert.Equal(new[] { "R6 InvalidChecksum", "R7 MissingDependency", "R3 Succeeded", "R8 Succeeded", "R9 Succeeded", "R1 Succeeded", "R4 Succeeded" }, Codes(Apply()));
+            Assert.Equal(new[] { "R6 InvalidChecksum", "R7 MissingDependency", "R3 Succeeded", "R5 Succeeded", "R8 Succeeded", "R9 Succeeded", "R1 Succeeded", "R4 Succeeded" }, Codes(Apply()));
             // The installs are remembered so that they are not offered again, except the BIOS.
             Assert.Equal(new[] { "R4", "R6", "R7" }, ReleaseIds(Check()));
         }

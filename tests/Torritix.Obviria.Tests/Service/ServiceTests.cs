@@ -176,6 +176,9 @@ namespace Torritix.Obviria.Tests.Service
             Assert.Equal(new[] { "Scanning", "Downloading", "CreatingSystemRestore", "Applying" }, EnteredStages(ServiceLog.Substring(logStart)));
             OperationProgress progress = _service.GetCurrentOperationProgress();
             Assert.Equal((ProgressStage.Applying, 3, 3, 1f, "Update 2"), (progress.Stage, progress.CurrentItem, progress.TotalItem, progress.StageCompletion, progress.ItemName));
+
+            // Sent again, the installed updates are no longer applicable and are reported so.
+            Assert.Equal(new[] { "R1 NotApplicable", "R2 NotApplicable", "5d0f4c2e-6b1a-4f43-9a57-2a4d1c9e8b10 NotApplicable" }, Codes(Apply(updates)));
         }
 
         [Fact]
@@ -213,7 +216,8 @@ namespace Torritix.Obviria.Tests.Service
         [Fact]
         public void IsvApplyLocksTheInstalledDeviceWhoseUpdatesTheCheckLeavesOutUntilItIsUnlocked()
         {
-            Publish("IsvCatalogUri", "CatalogIsv.cab", Catalog(Package(1, device: Dev("108431")) + Package(2, exitCode: 1, device: Dev("104523")), baseLocation: PackagesBase));
+            string wlan = Package(1, device: Dev("108431"));
+            Publish("IsvCatalogUri", "CatalogIsv.cab", Catalog(wlan + Package(2, exitCode: 1, device: Dev("104523")), baseLocation: PackagesBase));
             Publish("PdkCatalogUri", "Catalog.cab", Catalog(Component(3, "23.0", Dev("108431"))));
             List<IsvDevice> devices = Result<ApplicableIsvUpdatesData>(_service.GetApplicableISVUpdatesData(Client)).ApplicableIsvDevices;
 
@@ -226,6 +230,10 @@ namespace Torritix.Obviria.Tests.Service
 
             _service.UnlockISVComponent(isvLock);
             Assert.Equal("R3", Assert.Single(Check()).ReleaseId);
+
+            // A device that the ISV catalog no longer lists is reported as not applicable when sent again.
+            Publish("IsvCatalogUri", "CatalogIsv.cab", Catalog(wlan, baseLocation: PackagesBase));
+            Assert.Equal(new[] { "R1 Succeeded", "R2 NotApplicable" }, Codes(Result<ISVUpdatesApplyResult>(_service.ApplyAndLockISVUpdates(Client, devices)).ISVUpdateComponentApplyResultList));
         }
 
         [Fact]
