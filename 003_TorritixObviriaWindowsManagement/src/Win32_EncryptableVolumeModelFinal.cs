@@ -169,14 +169,12 @@ namespace Torritix.Obviria.WindowsManagement
 		/// </summary>
 		public Win32_EncryptableVolumeModelFinal(Torritix.Obviria.FrameworkCore.WMI.EncryptableVolume source, string[] selectedProperties) : base()
 		{
+			// Set once before the loop, so VolumeType stays Unknown unless it is selected.
+			this.VolumeType = Win32_EncryptableVolumeModel.VolumeTypeValues.Unknown;
 		    foreach (string selectedProperty in selectedProperties)
 		    {
 			try
 			{
-				// Runs on every pass, before the switch, so VolumeType is reset to Unknown for
-				// each selected name and keeps a copied value only when "VolumeType" is the last
-				// name in the array.
-				this.VolumeType = Win32_EncryptableVolumeModel.VolumeTypeValues.Unknown;
 				switch (selectedProperty)
 				{
 					case "ConversionStatus":

@@ -3,6 +3,7 @@ namespace Torritix.Obviria.WindowsManagement
     using Torritix.Obviria.FrameworkCore.WMI;
     using System;
     using System.ComponentModel;
+    using System.Linq;
     using System.Runtime.Serialization;
     using Torritix.Obviria.Logger;
 
@@ -794,7 +795,7 @@ namespace Torritix.Obviria.WindowsManagement
             try
             {
                 // An undefined value leaves SmallBusinessServer in place.
-                if (Enum.IsDefined(typeof(OSProductSuiteValues), (Int32)source.OSProductSuite) == true)
+                if (((Int32)source.OSProductSuite & ~Enum.GetValues(typeof(OSProductSuiteValues)).Cast<Int32>().Aggregate((all, flag) => all | flag)) == 0)
                 {
                     OSProductSuite = source.OSProductSuite;
                 }
@@ -952,10 +953,9 @@ namespace Torritix.Obviria.WindowsManagement
 
             try
             {
-                // Enum.IsDefined accepts only single named values. A number made by combining
-                // several named members is not itself a named member, so it is logged and
-                // SEMAILBOX stays.
-                if (Enum.IsDefined(typeof(SuiteMaskValues), (Int32)source.SuiteMask) == true)
+                // Any combination of the named bits is kept. A value with a bit that no member
+                // names is logged and SEMAILBOX stays.
+                if (((Int32)source.SuiteMask & ~Enum.GetValues(typeof(SuiteMaskValues)).Cast<Int32>().Aggregate((all, flag) => all | flag)) == 0)
                 {
                     SuiteMask = source.SuiteMask;
                 }
@@ -1266,7 +1266,7 @@ namespace Torritix.Obviria.WindowsManagement
                             IsOSProductSuiteNull = source.IsOSProductSuiteNull;
                             // A rejected value leaves SmallBusinessServer in place while
                             // IsOSProductSuiteNull still reflects the source.
-                            if (Enum.IsDefined(typeof(OSProductSuiteValues), (Int32)source.OSProductSuite) == true)
+                            if (((Int32)source.OSProductSuite & ~Enum.GetValues(typeof(OSProductSuiteValues)).Cast<Int32>().Aggregate((all, flag) => all | flag)) == 0)
                             {
                                 OSProductSuite = source.OSProductSuite;
                             }
@@ -1345,9 +1345,9 @@ namespace Torritix.Obviria.WindowsManagement
                             break;
                         case "SuiteMask":
                             IsSuiteMaskNull = source.IsSuiteMaskNull;
-                            // A combined-flag value is not a named member, so it is rejected here,
-                            // and SEMAILBOX stays beside the copied IsSuiteMaskNull.
-                            if (Enum.IsDefined(typeof(SuiteMaskValues), (Int32)source.SuiteMask) == true)
+                            // A value with a bit that no member names is rejected here, and
+                            // SEMAILBOX stays beside the copied IsSuiteMaskNull.
+                            if (((Int32)source.SuiteMask & ~Enum.GetValues(typeof(SuiteMaskValues)).Cast<Int32>().Aggregate((all, flag) => all | flag)) == 0)
                             {
                                 SuiteMask = source.SuiteMask;
                             }

@@ -74,8 +74,9 @@ namespace Torritix.Obviria.Tests.WindowsManagement
             Assert.True(volumes[2].VolumeType == Win32_EncryptableVolumeModel.VolumeTypeValues.Unknown && volumes[2].IsVolumeTypeNull);
             Assert.True(volumes[1].IsProtectionStatusNull);
 
-            Win32_EncryptableVolumeModel[] selected = _volumes.Get(new[] { "ProtectionStatus" });
+            Win32_EncryptableVolumeModel[] selected = _volumes.Get(new[] { "VolumeType", "ProtectionStatus" });
             Assert.Equal(1u, selected[0].ProtectionStatus);
+            Assert.Equal(Win32_EncryptableVolumeModel.VolumeTypeValues.OperatingSystemVolume, selected[0].VolumeType);
             Assert.Null(selected[0].DriveLetter);
             Assert.True(selected[1].IsProtectionStatusNull);
         }
@@ -87,6 +88,8 @@ namespace Torritix.Obviria.Tests.WindowsManagement
                 <Property Name='Caption'>Microsoft Windows 11 Pro</Property>
                 <Property Name='OSType'>18</Property>
                 <Property Name='ProductType'>1</Property>
+                <Property Name='SuiteMask'>272</Property>
+                <Property Name='OSProductSuite'>272</Property>
                 <Property Name='TotalVisibleMemorySize'>17179869184</Property>
                 <Property Name='MUILanguages'><Item>en-US</Item><Item>de-DE</Item></Property>
                 <Property Name='LastBootUpTime'>20260101080000.000000+060</Property></Instance>");
@@ -99,8 +102,13 @@ namespace Torritix.Obviria.Tests.WindowsManagement
             Assert.Equal(new[] { "en-US", "de-DE" }, system.MUILanguages);
             Assert.Equal(new DateTimeOffset(2026, 1, 1, 7, 0, 0, TimeSpan.Zero).LocalDateTime, system.LastBootUpTime);
             Assert.True(system.IsCurrentTimeZoneNull);
+            // The suites are bit masks: a combination of named bits is kept.
+            var suites = (Win32_OperatingSystemModel.SuiteMaskValues.TerminalServices | Win32_OperatingSystemModel.SuiteMaskValues.SingleUser,
+                Win32_OperatingSystemModel.OSProductSuiteValues.TerminalServices | Win32_OperatingSystemModel.OSProductSuiteValues.TerminalServicesSingleSession);
+            Assert.Equal(suites, (system.SuiteMask, system.OSProductSuite));
 
-            Win32_OperatingSystemModel selected = _system.Get(new[] { "Caption" });
+            Win32_OperatingSystemModel selected = _system.Get(new[] { "Caption", "SuiteMask", "OSProductSuite" });
+            Assert.Equal(suites, (selected.SuiteMask, selected.OSProductSuite));
             Assert.Equal("Microsoft Windows 11 Pro", selected.Caption);
             Assert.Equal(Win32_OperatingSystemModel.OSTypeValues.Unknown, selected.OSType);
             Assert.Null(selected.MUILanguages);
