@@ -22,6 +22,10 @@ namespace Torritix.Obviria.WindowsManagement
         /// </summary>
         private static readonly ILog _Logger = LogManager.GetLogger(typeof(Win32_OperatingSystemModelFinal));
 
+        /// <summary>Gets whether the value sets only bits that members of the flags enum name.</summary>
+        private static bool HasOnlyNamedBits(Type flagsType, Int32 value) =>
+            (value & ~Enum.GetValues(flagsType).Cast<Int32>().Aggregate((all, flag) => all | flag)) == 0;
+
         /// <summary>
         /// Fully enumerated constructor
         /// </summary>
@@ -795,7 +799,7 @@ namespace Torritix.Obviria.WindowsManagement
             try
             {
                 // An undefined value leaves SmallBusinessServer in place.
-                if (((Int32)source.OSProductSuite & ~Enum.GetValues(typeof(OSProductSuiteValues)).Cast<Int32>().Aggregate((all, flag) => all | flag)) == 0)
+                if (HasOnlyNamedBits(typeof(OSProductSuiteValues), (Int32)source.OSProductSuite))
                 {
                     OSProductSuite = source.OSProductSuite;
                 }
@@ -955,7 +959,7 @@ namespace Torritix.Obviria.WindowsManagement
             {
                 // Any combination of the named bits is kept. A value with a bit that no member
                 // names is logged and SEMAILBOX stays.
-                if (((Int32)source.SuiteMask & ~Enum.GetValues(typeof(SuiteMaskValues)).Cast<Int32>().Aggregate((all, flag) => all | flag)) == 0)
+                if (HasOnlyNamedBits(typeof(SuiteMaskValues), (Int32)source.SuiteMask))
                 {
                     SuiteMask = source.SuiteMask;
                 }
@@ -1266,7 +1270,7 @@ namespace Torritix.Obviria.WindowsManagement
                             IsOSProductSuiteNull = source.IsOSProductSuiteNull;
                             // A rejected value leaves SmallBusinessServer in place while
                             // IsOSProductSuiteNull still reflects the source.
-                            if (((Int32)source.OSProductSuite & ~Enum.GetValues(typeof(OSProductSuiteValues)).Cast<Int32>().Aggregate((all, flag) => all | flag)) == 0)
+                            if (HasOnlyNamedBits(typeof(OSProductSuiteValues), (Int32)source.OSProductSuite))
                             {
                                 OSProductSuite = source.OSProductSuite;
                             }
@@ -1347,7 +1351,7 @@ namespace Torritix.Obviria.WindowsManagement
                             IsSuiteMaskNull = source.IsSuiteMaskNull;
                             // A value with a bit that no member names is rejected here, and
                             // SEMAILBOX stays beside the copied IsSuiteMaskNull.
-                            if (((Int32)source.SuiteMask & ~Enum.GetValues(typeof(SuiteMaskValues)).Cast<Int32>().Aggregate((all, flag) => all | flag)) == 0)
+                            if (HasOnlyNamedBits(typeof(SuiteMaskValues), (Int32)source.SuiteMask))
                             {
                                 SuiteMask = source.SuiteMask;
                             }
