@@ -84,4 +84,4 @@ XML
 
 python3 -m http.server "$port" --bind 127.0.0.1 --directory "$site" > "$out/site.log" 2>&1 &
 trap 'kill $!' EXIT
-STUBS_MACHINE=$out/machine MONO_IOMAP=all mono "$repo/005_TorritixObviriaUpdateService/$bin/Torritix.Obviria.Update.Service.exe" "$out/settings.xml"
+STUBS_MACHINE=$out/machine MONO_IOMAP=all mono "$repo/Torritix.Obviria.Update.Service/$bin/Torritix.Obviria.Update.Service.exe" "$out/settings.xml"
