@@ -15,41 +15,41 @@ namespace Torritix.Obviria.Update
         /// <summary>Gets log file that contains all activity information.</summary>
         [OperationContract(Name = "GetActivityLog")]
         Stream GetActivityLog(
-            global::Torritix.Obviria.Update.ApplicationInfo applicationInfo,
-            global::Torritix.Obviria.Update.TimeRange timeRange,
-            global::Torritix.Obviria.Update.Language language,
-            global::Torritix.Obviria.Update.LogFormat logFormat = LogFormat.Xml,
-            global::Torritix.Obviria.Update.PackageType packageType = PackageType.Plain);
+            ApplicationInfo applicationInfo,
+            TimeRange timeRange,
+            Language language,
+            LogFormat logFormat = LogFormat.Xml,
+            PackageType packageType = PackageType.Plain);
 
         /// <summary>Gets package that contains all log files.</summary>
         [OperationContract(Name = "GetLogPackage")]
-        Stream GetLogPackage(global::Torritix.Obviria.Update.PackageType packageType = PackageType.Zipped);
+        Stream GetLogPackage(PackageType packageType = PackageType.Zipped);
 
         /// <summary>Returns existing inventory data.</summary>
         [OperationContract(Name = "GetInventoryData")]
-        Guid GetInventoryData(global::Torritix.Obviria.Update.ApplicationInfo applicationInfo);
+        Guid GetInventoryData(ApplicationInfo applicationInfo);
 
         /// <summary>Gets stream that contains the update history.</summary>
         [OperationContract(Name = "GetUpdateHistory")]
-        Stream GetUpdateHistory(global::Torritix.Obviria.Update.ApplicationInfo applicationInfo);
+        Stream GetUpdateHistory(ApplicationInfo applicationInfo);
 
         /// <summary>Gets the date and time of the last check for updates.</summary>
         [OperationContract(Name = "GetLastCheck")]
-        DateTime GetLastCheck(global::Torritix.Obviria.Update.ApplicationInfo applicationInfo);
+        DateTime GetLastCheck(ApplicationInfo applicationInfo);
 
         /// <summary>Gets available updates data from the catalog.</summary>
         [OperationContract(Name = "GetApplicableUpdatesData")]
         Guid GetApplicableUpdatesData(
-            global::Torritix.Obviria.Update.ApplicationInfo applicationInfo,
+            ApplicationInfo applicationInfo,
             ExpressionNode filter = null,
-            global::Torritix.Obviria.Update.ProxyInfo proxyInfo = null,
-            global::System.Uri catalogLocation = null);
+            ProxyInfo proxyInfo = null,
+            Uri catalogLocation = null);
 
         /// <summary>Gets mandatory updates data from the catalog.</summary>
         [OperationContract(Name = "GetMandatoryUpdatesData")]
         Guid GetMandatoryUpdatesData(
-            global::Torritix.Obviria.Update.ApplicationInfo applicationInfo,
-            global::Torritix.Obviria.Update.ProxyInfo proxyInfo = null);
+            ApplicationInfo applicationInfo,
+            ProxyInfo proxyInfo = null);
 
         /// <summary>Gets available updates data (including ISV updates) from the catalog.</summary>
         [OperationContract(Name = "GetApplicableUpdatesDataWithISV")]
@@ -62,13 +62,13 @@ namespace Torritix.Obviria.Update
         /// <summary>Gets available ISV updates data from the catalog.</summary>
         [OperationContract(Name = "GetApplicableISVUpdatesData")]
         Guid GetApplicableISVUpdatesData(
-            global::Torritix.Obviria.Update.ApplicationInfo applicationInfo,
-            global::Torritix.Obviria.Update.ProxyInfo proxyInfo = null);
+            ApplicationInfo applicationInfo,
+            ProxyInfo proxyInfo = null);
 
         /// <summary>Download update using Id of update.</summary>
         [OperationContract(Name = "DownloadUpdates")]
         Guid DownloadUpdates(
-            global::Torritix.Obviria.Update.ApplicationInfo applicationInfo,
+            ApplicationInfo applicationInfo,
             List<TorritixUpdatePackageInfo> updateComponents,
             ProxyInfo proxyInfo = null,
             Uri catalogLocation = null);
@@ -76,7 +76,7 @@ namespace Torritix.Obviria.Update
         /// <summary>Apply updates using Id of update.</summary>
         [OperationContract(Name = "ApplyUpdates")]
         Guid ApplyUpdates(
-            global::Torritix.Obviria.Update.ApplicationInfo applicationInfo,
+            ApplicationInfo applicationInfo,
             List<TorritixUpdatePackageInfo> updateComponents,
             Boolean rebootConsent = false,
             ProxyInfo proxyInfo = null,
@@ -100,7 +100,7 @@ namespace Torritix.Obviria.Update
 
         /// <summary>Gets determined pending updates but not yet applied.</summary>
         [OperationContract(Name = "GetPendingInstallUpdates")]
-        PendingInstallUpdatesData GetPendingInstallUpdates(global::Torritix.Obviria.Update.ApplicationInfo applicationInfo);
+        PendingInstallUpdatesData GetPendingInstallUpdates(ApplicationInfo applicationInfo);
 
         /// <summary>Get all ISV devices locked.</summary>
         [OperationContract(Name = "ISVComponent")]
@@ -121,7 +121,7 @@ namespace Torritix.Obviria.Update
         /// <summary>Gets a result of an operation that has been completed.</summary>
         /// <param name="operationId">An operation id.</param>
         [OperationContract(Name = "GetOperationResult")]
-        global::Torritix.Obviria.Update.OperationResult GetOperationResult(
+        OperationResult GetOperationResult(
             Guid operationId);
 
         /// <summary>Cancels a current operation.</summary>

@@ -28,7 +28,7 @@ namespace Torritix.Obviria.Update
             Int64 totalBytesDownload,
             Int32 currentItem,
             Int32 totalItem,
-            global::Torritix.Obviria.Update.ProgressStage stage,
+            ProgressStage stage,
             Single stageCompletion,
             Single completion,
             Boolean isCancellationRequested,
@@ -136,7 +136,7 @@ namespace Torritix.Obviria.Update
 
         /// <summary>Gets or sets progress stage.</summary>
         [DataMember(Name = "Stage")]
-        public global::Torritix.Obviria.Update.ProgressStage Stage
+        public ProgressStage Stage
         {
             get;
             protected set;

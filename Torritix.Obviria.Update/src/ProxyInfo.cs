@@ -15,7 +15,7 @@ namespace Torritix.Obviria.Update
         }
 
         /// <summary>Constructor.</summary>
-        public ProxyInfo(global::System.Uri address, String userName = null, String password = null)
+        public ProxyInfo(Uri address, String userName = null, String password = null)
         {
             this.Address = address;
             this.UserName = userName;
@@ -24,7 +24,7 @@ namespace Torritix.Obviria.Update
 
         /// <summary>Gets or sets the address of the proxy server.</summary>
         [DataMember(Name = "Address")]
-        public global::System.Uri Address
+        public Uri Address
         {
             get;
             protected set;

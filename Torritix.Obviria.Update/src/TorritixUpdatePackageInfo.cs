@@ -24,23 +24,23 @@ namespace Torritix.Obviria.Update
             String vendorVersion,
             String torritixVersion,
             String releaseDate,
-            global::Torritix.Obviria.Update.Criticality criticality,
-            global::Torritix.Obviria.Update.ComponentType componentType,
-            global::Torritix.Obviria.Update.Category category,
+            Criticality criticality,
+            ComponentType componentType,
+            Category category,
             Boolean isInventoryComponent,
             Boolean isIsvLocked,
-            global::System.Uri uri,
+            Uri uri,
             String file,
             Int64 fileSize,
             String hashValue,
-            global::Torritix.Obviria.Update.HashAlgorithm hashAlgorithm,
+            HashAlgorithm hashAlgorithm,
             String description,
-            global::Torritix.Obviria.Update.UpdateDependency dependencies,
+            UpdateDependency dependencies,
             Boolean hasDependency,
             Boolean isDependency,
             Boolean isDockUpdate,
             Boolean isRebootRequiredToContinue,
-            global::System.Uri importantInfoUrl,
+            Uri importantInfoUrl,
             String componentIdMatchingInventory = default,
             String inventoryVersion = default,
             List<String> sharedModules = default,
@@ -131,7 +131,7 @@ namespace Torritix.Obviria.Update
 
         /// <summary>Gets or sets a level of criticality of the software component.</summary>
         [DataMember(Name = "Criticality")]
-        public global::Torritix.Obviria.Update.Criticality Criticality
+        public Criticality Criticality
         {
             get;
             protected set;
@@ -139,7 +139,7 @@ namespace Torritix.Obviria.Update
 
         /// <summary>Gets or sets a type of the software component.</summary>
         [DataMember(Name = "ComponentType")]
-        public global::Torritix.Obviria.Update.ComponentType ComponentType
+        public ComponentType ComponentType
         {
             get;
             protected set;
@@ -147,7 +147,7 @@ namespace Torritix.Obviria.Update
 
         /// <summary>Gets or sets a kind of update category.</summary>
         [DataMember(Name = "Category")]
-        public global::Torritix.Obviria.Update.Category Category
+        public Category Category
         {
             get;
             protected set;
@@ -171,7 +171,7 @@ namespace Torritix.Obviria.Update
 
         /// <summary>Gets or sets a URI that specifies file location from where to download it.</summary>
         [DataMember(Name = "DownloadUri")]
-        public global::System.Uri DownloadUri
+        public Uri DownloadUri
         {
             get;
             protected set;
@@ -203,7 +203,7 @@ namespace Torritix.Obviria.Update
 
         /// <summary>Gets or sets an algorithm used to generate hash of the data file.</summary>
         [DataMember(Name = "HashAlgorithm")]
-        public global::Torritix.Obviria.Update.HashAlgorithm HashAlgorithm
+        public HashAlgorithm HashAlgorithm
         {
             get;
             protected set;
@@ -219,7 +219,7 @@ namespace Torritix.Obviria.Update
 
         /// <summary>Gets or sets a roots and requirements of the dependency.</summary>
         [DataMember(Name = "Dependencies")]
-        public global::Torritix.Obviria.Update.UpdateDependency Dependencies
+        public UpdateDependency Dependencies
         {
             get;
             protected set;
@@ -291,7 +291,7 @@ namespace Torritix.Obviria.Update
 
         /// <summary>Gets an optional url with useful information about the update.</summary>
         [DataMember(Name = "ImportantInfoUrl")]
-        public global::System.Uri ImportantInfoUrl
+        public Uri ImportantInfoUrl
         {
             get;
             protected set;
@@ -313,19 +313,19 @@ namespace Torritix.Obviria.Update
         {
             get
             {
-                if (this.ComponentType.Equals(global::Torritix.Obviria.Update.ComponentType.Application) || this.ComponentType.Equals(global::Torritix.Obviria.Update.ComponentType.Application2))
+                if (this.ComponentType.Equals(ComponentType.Application) || this.ComponentType.Equals(ComponentType.Application2))
                 {
                     return 1;
                 }
-                else if (this.ComponentType.Equals(global::Torritix.Obviria.Update.ComponentType.Driver) || this.ComponentType.Equals(global::Torritix.Obviria.Update.ComponentType.IsvDriver))
+                else if (this.ComponentType.Equals(ComponentType.Driver) || this.ComponentType.Equals(ComponentType.IsvDriver))
                 {
                     return 2;
                 }
-                else if (this.ComponentType.Equals(global::Torritix.Obviria.Update.ComponentType.Firmware))
+                else if (this.ComponentType.Equals(ComponentType.Firmware))
                 {
                     return 3;
                 }
-                else if (this.ComponentType.Equals(global::Torritix.Obviria.Update.ComponentType.Bios))
+                else if (this.ComponentType.Equals(ComponentType.Bios))
                 {
                     return 4;
                 }
