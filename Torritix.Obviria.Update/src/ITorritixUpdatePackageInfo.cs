@@ -13,9 +13,9 @@ namespace Torritix.Obviria.Update
 
         void AddRequiredBy(List<Guid> parents);
 
-        void HasChildren(bool b);
+        void HasChildren(bool hasChildren);
 
-        void HasParent(bool b);
+        void HasParent(bool hasParent);
 
         void HasRebootRequirement(bool isRebootRequired);
 

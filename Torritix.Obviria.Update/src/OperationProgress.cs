@@ -25,7 +25,7 @@ namespace Torritix.Obviria.Update
             String owner,
             String itemName,
             Int64 bytesDownloaded,
-            Int64 totalBytesDownload,
+            Int64 totalBytesToDownload,
             Int32 currentItem,
             Int32 totalItem,
             ProgressStage stage,
@@ -42,7 +42,7 @@ namespace Torritix.Obviria.Update
             this.OperationId = operationId;
             this.Owner = owner;
             this.BytesDownloaded = bytesDownloaded;
-            this.TotalBytesToDownload = totalBytesDownload;
+            this.TotalBytesToDownload = totalBytesToDownload;
             this.ItemName = itemName;
             this.CurrentItem = currentItem;
             this.TotalItem = totalItem;
@@ -103,7 +103,7 @@ namespace Torritix.Obviria.Update
         /// <summary>Gets or sets the count of items that are processed by the current stage. A value of zero means that the total count of items is unknown.
         /// This property would allow to track the count of items that are processed within an operation stage, e.g. in Download stage, 
         /// CurrentDownloadProgress is complete when BytesDownloaded equals TotalBytesToDownload, while  CurrentItem equals TotalItem. Is pending when TotalBytesToDownload is greater than BytesDownloaded, and TotalItem is greater than CurrentItem so both yet to complete.
-        /// Property helps to relate CurrentItem and TotalItem to the Stage property, for example, Stage = ProgressStage.Download and TotalItemsToBeProgressed = 20 would mean that 20 total items are downloading.</summary>
+        /// Property helps to relate CurrentItem and TotalItem to the Stage property, for example, Stage = ProgressStage.Downloading and TotalItem = 20 would mean that 20 total items are downloading.</summary>
         [DataMember(Name = "TotalItem")]
         public Int32 TotalItem
         {
@@ -124,7 +124,7 @@ namespace Torritix.Obviria.Update
         /// <summary>Gets or sets the count of bytes estimated that are expected to be downloaded in the upcoming stage. 
         /// For example, each time a new item is started to download, this value should be set to the total size in bytes of the corresponding item. 
         /// A value of zero means the total count of byres to download are unknown and Completion calculation should fall back to counting items handled.
-        /// This property would allow to relate BytesDownload to TotalBytesToDownload, for example, Stage = ProgressStage.Download and BytesToDownload = 5000000 would mean that 5000000 bytes are supposed to be downloaded.</summary>
+        /// This property would allow to relate BytesDownloaded to TotalBytesToDownload, for example, Stage = ProgressStage.Downloading and TotalBytesToDownload = 5000000 would mean that 5000000 bytes are supposed to be downloaded.</summary>
         [DataMember(Name = "TotalBytesToDownload")]
         public Int64 TotalBytesToDownload
         {

@@ -350,14 +350,14 @@ namespace Torritix.Obviria.Update
             this.Dependencies.RequiredBy.AddRange(parents);
         }
 
-        public void HasChildren(Boolean b)
+        public void HasChildren(Boolean hasChildren)
         {
-            this.HasDependency = b;
+            this.HasDependency = hasChildren;
         }
 
-        public void HasParent(Boolean b)
+        public void HasParent(Boolean hasParent)
         {
-            this.IsDependency = b;
+            this.IsDependency = hasParent;
         }
 
         public void HasRebootRequirement(Boolean isRebootRequired)
@@ -409,11 +409,11 @@ namespace Torritix.Obviria.Update
                 && other.HashAlgorithm == this.HashAlgorithm;
         }
 
-        private int CombineHashCode(params object[] objarrProperty)
+        private int CombineHashCode(params object[] properties)
         {
             // Null fields are skipped and the rest are combined with XOR, so two equal values
             // cancel out, and swapping values between fields gives the same hash.
-            return objarrProperty.Where(item => item is not null).Aggregate(0, (hash, item) => hash ^ item.GetHashCode());
+            return properties.Where(item => item is not null).Aggregate(0, (hash, item) => hash ^ item.GetHashCode());
         }
     }
 }
