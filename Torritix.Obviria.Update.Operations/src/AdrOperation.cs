@@ -14,7 +14,6 @@ using IOPath = System.IO.Path;
 using IODirectory = System.IO.Directory;
 using IOFile = System.IO.File;
 using LogException = Torritix.Obviria.ServiceShell.Logger.Exception;
-using UpdOperationStage = Torritix.Obviria.Update.ProgressStage;
 
 
 namespace Torritix.Obviria.Update.Operations
@@ -55,13 +54,13 @@ namespace Torritix.Obviria.Update.Operations
             {
                 return new StageWeight[]
                        {
-                           new StageWeight(UpdOperationStage.Scanning, 1), 
-                           new StageWeight(UpdOperationStage.CheckingForUpdates, 1), 
-                           new StageWeight(UpdOperationStage.Downloading, 4),
-                           new StageWeight(UpdOperationStage.ValidatingAdrCab, 3), 
-                           new StageWeight(UpdOperationStage.ExtractingAdrCab, 3), 
-                           new StageWeight(UpdOperationStage.CreatingSystemRestore, 2), 
-                           new StageWeight(UpdOperationStage.Applying, 3), 
+                           new StageWeight(ProgressStage.Scanning, 1), 
+                           new StageWeight(ProgressStage.CheckingForUpdates, 1), 
+                           new StageWeight(ProgressStage.Downloading, 4),
+                           new StageWeight(ProgressStage.ValidatingAdrCab, 3), 
+                           new StageWeight(ProgressStage.ExtractingAdrCab, 3), 
+                           new StageWeight(ProgressStage.CreatingSystemRestore, 2), 
+                           new StageWeight(ProgressStage.Applying, 3), 
                        };
             }
         }
@@ -132,11 +131,11 @@ namespace Torritix.Obviria.Update.Operations
             }
             else
             {
-                // Pass1 sets _driversCabLocalFilePath, which Pass2 then reads.
-                Pass1(cancellationToken);
+                // DownloadDriverCab sets _driversCabLocalFilePath, which InstallDriverCab then reads.
+                DownloadDriverCab(cancellationToken);
             }
 
-            Pass2(cancellationToken);
+            InstallDriverCab(cancellationToken);
 
             // Cleanup comes before the result is built; the installer keeps its results in memory,
             // so they survive it.
@@ -146,7 +145,7 @@ namespace Torritix.Obviria.Update.Operations
             ScheduleRebootIfNeeded(this._rebootConsent, this._driverLibraryInstaller.IsRebootRequired);
 
             // Disable setting after enabled once.
-            Settings.AdvancedDriverRestore.IsAdvancedDriverRestoreEnabled = (ConfigValue<bool>)false;
+            Settings.AdvancedDriverRestore.IsAdvancedDriverRestoreEnabled = false;
             Logger.ActivityNormal(ApplicationName, "Advanced Driver Restore installation complete.");
             ReportOperationComplete();
             return new DriverRestoreApplyResult(_driverLibraryInstaller.TimeStamp, _driverLibraryInstaller.InstallResults, _driverLibraryInstaller.IsRebootRequired);
@@ -158,7 +157,7 @@ namespace Torritix.Obviria.Update.Operations
         /// 3. Find the applicable cab location from the catalog xml
         /// 4. Download and verify the driver cab
         /// </summary>
-        private void Pass1(System.Threading.CancellationToken cancellationToken)
+        private void DownloadDriverCab(System.Threading.CancellationToken cancellationToken)
         {
             DriverPackage driverPackage = null;
 
@@ -169,7 +168,7 @@ namespace Torritix.Obviria.Update.Operations
 
                 AbortIfCanceled(cancellationToken, CleanUpWorkingFolder);
 
-                // Enter 1st Pass stage
+                // Locate the driver package
                 DriverLibraryCatalogManifest driverLibraryCatalog;
                 EnterStage(ProgressStage.CheckingForUpdates);
                 Logger.ActivityNormal(ApplicationName, "Locating system driver library...");
@@ -277,7 +276,7 @@ namespace Torritix.Obviria.Update.Operations
         /// <summary>
         /// Extract and validate.
         /// </summary>
-        private void Pass2(System.Threading.CancellationToken cancellationToken)
+        private void InstallDriverCab(System.Threading.CancellationToken cancellationToken)
         {
             AbortIfCanceled(cancellationToken, CleanUpWorkingFolder);
 
@@ -382,7 +381,7 @@ namespace Torritix.Obviria.Update.Operations
             {
                 // The folder is fixed, so leftovers from an earlier run are reused and removed by
                 // cleanup.
-                _workingDirectory = IOPath.Combine((string)ServiceCfg.ApplicationData.TempPath, ADR_SUBFOLDER_NAME);
+                _workingDirectory = IOPath.Combine(ServiceCfg.ApplicationData.TempPath, ADR_SUBFOLDER_NAME);
                 if (!IODirectory.Exists(_workingDirectory))
                 {
                     Logger.Debug(string.Format("Creating directory [{0}]", _workingDirectory));
@@ -459,13 +458,13 @@ namespace Torritix.Obviria.Update.Operations
         private void CleanUpWorkingFolder()
         {
             Logger.Debug(string.Format("Cleaning up [{0}]...", _workingDirectory));
-            var di = new System.IO.DirectoryInfo(_workingDirectory);
-            foreach (var fi in di.GetFiles())
+            var workingFolder = new System.IO.DirectoryInfo(_workingDirectory);
+            foreach (var file in workingFolder.GetFiles())
             {
                 try
                 {
-                    Logger.Debug(string.Format("deleting [{0}]", fi.FullName));
-                    fi.Delete();
+                    Logger.Debug(string.Format("deleting [{0}]", file.FullName));
+                    file.Delete();
                 }
                 catch (Exception ex)
                 {
@@ -473,12 +472,12 @@ namespace Torritix.Obviria.Update.Operations
                 }
             }
 
-            foreach (var sdi in di.GetDirectories())
+            foreach (var subfolder in workingFolder.GetDirectories())
             {
                 try
                 {
-                    Logger.Debug(string.Format("deleting [{0}]", sdi));
-                    sdi.Delete(true);
+                    Logger.Debug(string.Format("deleting [{0}]", subfolder));
+                    subfolder.Delete(true);
                 }
                 catch (Exception ex)
                 {
