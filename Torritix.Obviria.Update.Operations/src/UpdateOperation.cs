@@ -113,23 +113,23 @@ namespace Torritix.Obviria.Update.Operations
 				});
 
 			//This one should catch most if not all DUPs.
-			Regex pattern5 = new Regex("error converting following parameter", RegexOptions.Compiled | RegexOptions.IgnoreCase);
-			 var match5 = pattern5.Match(dupStdOut);
-			 if (match5.Success)
+			Regex conversionError = new Regex("error converting following parameter", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+			 var conversionErrorMatch = conversionError.Match(dupStdOut);
+			 if (conversionErrorMatch.Success)
 			 {
 				 return true;
 			 }
 
-			Regex pattern1 = new Regex("invalid option", RegexOptions.Compiled | RegexOptions.IgnoreCase);
-			var match1 = pattern1.Match(dupStdOut);
-			if (match1.Success)
+			Regex invalidOption = new Regex("invalid option", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+			var invalidOptionMatch = invalidOption.Match(dupStdOut);
+			if (invalidOptionMatch.Success)
 			{
 				return true;
 			}
 
-			Regex pattern2 = new Regex("invalid param", RegexOptions.Compiled | RegexOptions.IgnoreCase);
-			var match2 = pattern2.Match(dupStdOut);
-			if (match2.Success)
+			Regex invalidParam = new Regex("invalid param", RegexOptions.Compiled | RegexOptions.IgnoreCase);
+			var invalidParamMatch = invalidParam.Match(dupStdOut);
+			if (invalidParamMatch.Success)
 			{
 				return true;
 			}
@@ -158,8 +158,7 @@ namespace Torritix.Obviria.Update.Operations
 
 		private UpdateComponentApplyResult GetUpdateComponentApplyResult(TorritixUpdatePackageInfo package, int exitCode)
 		{
-			var result = new UpdateComponentApplyResult(GetApplyResultCode(package, exitCode), package);
-			return result;
+			return new UpdateComponentApplyResult(GetApplyResultCode(package, exitCode), package);
 		}
 
 		/// <summary>
@@ -273,15 +272,15 @@ namespace Torritix.Obviria.Update.Operations
 
 			// Every download that did not succeed is turned into an apply failure here. This way
 			// each input package gets exactly one result before installation starts.
-			var toApply = downloadResult.Where(results => results.Code != DownloadResultCode.Succeeded)
-				                       .Select(result => result).ToList();
-			if(toApply.Any())
+			var failedDownloads = downloadResult.Where(results => results.Code != DownloadResultCode.Succeeded)
+				                       .ToList();
+			if(failedDownloads.Any())
 			{
-				var message = string.Format("Package [{0}] failed to download'",toApply.Count);
+				var message = string.Format("Package [{0}] failed to download'",failedDownloads.Count);
 				Logger.Info(message);
 				Logger.ActivityNormal(ApplicationName, message);
 			}
-			foreach (var result in toApply)
+			foreach (var result in failedDownloads)
 			{
 				Logger.Info(string.Format("Package '{0}' not downloaded, skipping apply", result.UpdateComponent.Name));
                 Logger.ActivityNormal(ApplicationName, string.Format("Package '{0}' not downloaded, skipping apply", result.UpdateComponent.Name));
@@ -370,9 +369,9 @@ namespace Torritix.Obviria.Update.Operations
 				{
 					//Handle more than one package 
 					var packageProcessed = new List<TorritixUpdatePackageInfo>();
-					selfUpdatePackages.ForEach(firstSelfUpdatePackageToInstall =>
+					selfUpdatePackages.ForEach(selfUpdatePackage =>
 					{
-						message = string.Format("Installing '{0}' self update package'", firstSelfUpdatePackageToInstall.Name);
+						message = string.Format("Installing '{0}' self update package'", selfUpdatePackage.Name);
 						Logger.Info(message);
 						Logger.ActivityNormal(ApplicationName, message);
 
@@ -382,7 +381,7 @@ namespace Torritix.Obviria.Update.Operations
 						ServiceCfg.PendingUpdates.PendingInstallPackages = string.Empty;
 
 						//update the processed list
-						packageProcessed.Add(firstSelfUpdatePackageToInstall);
+						packageProcessed.Add(selfUpdatePackage);
 
 						var skippedPackages = selfUpdatePackages.Except(packageProcessed);
 
@@ -402,7 +401,7 @@ namespace Torritix.Obviria.Update.Operations
 
 						//setup install list
 						var packageToInstall = new List<TorritixUpdatePackageInfo>();
-						packageToInstall.Add(firstSelfUpdatePackageToInstall);
+						packageToInstall.Add(selfUpdatePackage);
 
 						// install the self update package
 						var result = Install(packageToInstall, cancellationToken);
@@ -524,7 +523,7 @@ namespace Torritix.Obviria.Update.Operations
 					}
 
 					//Check if any packages were skipped
-					var processedPackages = applyResults.Select(results => results)
+					var processedPackages = applyResults
 				                                     .Select(result => result.UpdateComponent)
 				                                     .ToList();
 					var skippedPackages = packages.Except(processedPackages)
@@ -749,7 +748,7 @@ namespace Torritix.Obviria.Update.Operations
 		/// <remarks>
 		/// Necessary for DUP 3.x because it does not for support ReturnCode and because it always returns 0
 		/// </remarks>
-		private UpdateComponentApplyResult Execute3XDup(TorritixUpdatePackageInfo package, out int exitcode)
+		private UpdateComponentApplyResult Execute3XDup(TorritixUpdatePackageInfo package, out int exitCode)
 		{
 			// The log path is quoted so that paths containing spaces survive as a single argument.
 			var path = $"\"{package.DefaultLogPath()}\"";
@@ -759,14 +758,14 @@ namespace Torritix.Obviria.Update.Operations
 			IExecutionOperation executeProcess = ExecutionFactory.CreateExecution(package.File, arguments, redirectOutput:true, ensureCanonicalization: true);
 			executeProcess.Start();
 
-			exitcode = executeProcess.ExitCode;
+			exitCode = executeProcess.ExitCode;
 
 			LogExecutionStatus(ApplicationName, package, executeProcess.ExitCode);
 
 			return GetUpdateComponentApplyResult(package, executeProcess.ExitCode);
 		}
 
-		private UpdateComponentApplyResult ExecuteLegacyDup(TorritixUpdatePackageInfo package, out int exitcode, int attempt)
+		private UpdateComponentApplyResult ExecuteLegacyDup(TorritixUpdatePackageInfo package, out int exitCode, int attempt)
 		{
 			var arguments = "/s ";
 			var path = $"\"{package.DefaultLogPath()}\"";
@@ -790,14 +789,14 @@ namespace Torritix.Obviria.Update.Operations
 			IExecutionOperation executeProcess = ExecutionFactory.CreateExecution(package.File, arguments, redirectOutput: true, ensureCanonicalization: true);
 			executeProcess.Start();
 
-			exitcode = executeProcess.ExitCode;
+			exitCode = executeProcess.ExitCode;
 
 			LogExecutionStatus(ApplicationName, package, executeProcess.ExitCode);
 
 			return GetUpdateComponentApplyResult(package, executeProcess.ExitCode);
 		}
 
-		private UpdateComponentApplyResult ExecuteBiosFirmwareDup(TorritixUpdatePackageInfo package, out int exitcode, int attempt)
+		private UpdateComponentApplyResult ExecuteBiosFirmwareDup(TorritixUpdatePackageInfo package, out int exitCode, int attempt)
 		{
 			var arguments = "/s /f ";
 			var path = $"\"{package.DefaultLogPath()}\"";
@@ -821,19 +820,19 @@ namespace Torritix.Obviria.Update.Operations
 			IExecutionOperation executeProcess = ExecutionFactory.CreateExecution(package.File, arguments, redirectOutput: true, ensureCanonicalization: true);
 			executeProcess.Start();
 
-			exitcode = executeProcess.ExitCode;
+			exitCode = executeProcess.ExitCode;
 			
 			// In demo mode the real exit code is replaced by 2. The package is then reported as
 			// installed with a reboot required.
 			if (ServiceCfg.DemoMode.IsEnabled)
 			{
 				Logger.Debug($"Demo Mode: Forcing exit code to 'RequiresReboot' for package of type '{package.Category}'");
-				exitcode = 2;
+				exitCode = 2;
 			}
 
-			LogExecutionStatus(ApplicationName, package, exitcode);
+			LogExecutionStatus(ApplicationName, package, exitCode);
 
-			return GetUpdateComponentApplyResult(package, exitcode);
+			return GetUpdateComponentApplyResult(package, exitCode);
 		}
 
 		/// <summary>
@@ -861,18 +860,18 @@ namespace Torritix.Obviria.Update.Operations
 			}
 
 			//Only update package that do not hold any dependency will list at the first level
-			List<TorritixUpdatePackageInfo> firstUpdates = updatePackages.Where(update => update.HasDependency || update.IsDependency)
+			List<TorritixUpdatePackageInfo> leafUpdates = updatePackages.Where(update => update.HasDependency || update.IsDependency)
 				                                             .Where(update => update.ComponentType != ComponentType.Bios)
 				                                             .ToList().Where(update => update.IsDependency)
 				                                             .Where(update => update.HasDependency == false)
 				                                             .ToList();
 
-			if (firstUpdates == null || firstUpdates.Count <= 0)
+			if (leafUpdates == null || leafUpdates.Count <= 0)
 			{
 				return dependencyInstallOrder;
 			}
 			//Process each leaf node
-			foreach (TorritixUpdatePackageInfo update in firstUpdates)
+			foreach (TorritixUpdatePackageInfo update in leafUpdates)
 			{
 				// The counter restarts at 1 for each leaf, so the dependents of two different
 				// leaves can share an order value. They are then installed in the same wave.
@@ -961,15 +960,15 @@ namespace Torritix.Obviria.Update.Operations
 			// Plug-in installs depend on the PDK cache that was filled during detection. If there
 			// is no cache data, no plug-in results are returned, and those packages end up with no
 			// apply result at all.
-			ApplicabilityCacheData pdkcachedata = Domain.ApplicabilityCachesManager.GetCacheInstance(CacheCatalogType.Pdk).GetData();
+			ApplicabilityCacheData pdkCacheData = Domain.ApplicabilityCachesManager.GetCacheInstance(CacheCatalogType.Pdk).GetData();
 
-			if (pdkcachedata != null)
+			if (pdkCacheData != null)
 			{
 				// Local plug-ins from the cache are searched along with the global ones. A plug-in
 				// present in both lists handles the same packages twice.
-				var allPluginInfo = pdkcachedata.LocalPluginManager != null
+				var allPluginInfo = pdkCacheData.LocalPluginManager != null
 					                    ? globalPluginManager.PluginHoodList.Concat(
-						                      pdkcachedata.LocalPluginManager.PluginHoodList)
+						                      pdkCacheData.LocalPluginManager.PluginHoodList)
 					                    : globalPluginManager.PluginHoodList;
 
 				foreach (PluginHood pluginHood in allPluginInfo)
@@ -985,7 +984,7 @@ namespace Torritix.Obviria.Update.Operations
 							// The dictionary indexer throws KeyNotFoundException when the plug-in
 							// has no request info. The outer catch logs it and reports the rest
 							// of this plug-in's packages as failed.
-							ComponentRequestGroupInfo group = pdkcachedata.ComponentRequestInfoDictionary[package.PluginId.Value].GetGroup(package.Identifier);
+							ComponentRequestGroupInfo group = pdkCacheData.ComponentRequestInfoDictionary[package.PluginId.Value].GetGroup(package.Identifier);
 
 							foreach (ComponentRequestItemInfo itemInfo in group.RequestItemList)
 							{
@@ -1149,14 +1148,14 @@ namespace Torritix.Obviria.Update.Operations
 					Directory.CreateDirectory(Settings.General.PluginDownloadPath);
 				}
 
-				var downloadedlList = new List<UpdateComponentDownloadResult>();
+				var downloadResults = new List<UpdateComponentDownloadResult>();
 
 				if (!packages.Any())
 				{
 					string message = "No packages to download";
 					Logger.Info(message);
 					Logger.ActivityNormal(ApplicationName, message);
-					return downloadedlList;
+					return downloadResults;
 				}
 
 				int totalPackages = packages.Count;
@@ -1196,7 +1195,7 @@ namespace Torritix.Obviria.Update.Operations
 							{
 								Logger.Warn(string.Format("Download failed '{0}' [{1}]", package.Name, package.DownloadUri.AbsoluteUri));
 								Logger.ActivityNormal(ApplicationName, string.Format("Download failed '{0}'.", package.Name));
-								downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.FileNotFound, package));
+								downloadResults.Add(new UpdateComponentDownloadResult(DownloadResultCode.FileNotFound, package));
 								err = UpdateOperationFileErrors.DownloadError;
 								
 								telemetryEventing.SendDownloadFailedEvent(err.ToString(), package.HashValue, package.File,
@@ -1275,7 +1274,7 @@ namespace Torritix.Obviria.Update.Operations
 							// Every file that fails a check is deleted, whether it was just
 							// downloaded or already existed.
 							File.Delete(path);
-							downloadedlList.Add(new UpdateComponentDownloadResult(opResult, package));
+							downloadResults.Add(new UpdateComponentDownloadResult(opResult, package));
 							telemetryEventing.SendDownloadFailedEvent(err.ToString(), package.HashValue, package.File,
 															package.FileSize.ToString(), package.ReleaseId,
 															package.DownloadUri.AbsoluteUri);
@@ -1287,14 +1286,14 @@ namespace Torritix.Obviria.Update.Operations
 							Logger.Info(string.Format("Package '{0}' [{1}] verified.", package.Name, package.File));
 							// The package is rebuilt so that its File becomes the full local path.
 							// Apply and Install run that path, not the original file name.
-							var p = new TorritixUpdatePackageInfo(package.Identifier,
+							var downloadedPackage = new TorritixUpdatePackageInfo(package.Identifier,
 								package.ReleaseId, package.Name, package.VendorVersion, package.TorritixVersion, package.ReleaseDate,
 								package.Criticality, package.ComponentType, package.Category, package.IsInventoryComponent,
 								package.IsIsvLocked, package.DownloadUri, path, package.FileSize, package.HashValue,
 								package.HashAlgorithm, package.Description,
 								package.Dependencies, package.HasDependency, package.IsDependency,
 								package.IsDockUpdate, package.IsRebootRequiredToContinue, package.ImportantInfoUrl, package.ComponentIdMatchingInventory, package.InventoryVersion, package.SharedModules, package.Certifications, package.PluginId);
-							downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.Succeeded, p));
+							downloadResults.Add(new UpdateComponentDownloadResult(DownloadResultCode.Succeeded, downloadedPackage));
 						}
 					}
 
@@ -1312,12 +1311,12 @@ namespace Torritix.Obviria.Update.Operations
 								Logger.Warn(skippedMessage);
 								Logger.ActivityNormal(ApplicationName, skippedMessage);
 
-								downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.Failed, package));
+								downloadResults.Add(new UpdateComponentDownloadResult(DownloadResultCode.Failed, package));
 							});
 					}
 					else
 					{
-						var pdkcachedata = cache.GetData();
+						var pdkCacheData = cache.GetData();
 
 						packages.Where(package => package.PluginId.HasValue)
 							.ToList()
@@ -1330,7 +1329,7 @@ namespace Torritix.Obviria.Update.Operations
 
 								ComponentRequestInfo requestInfo;
 
-								if (pdkcachedata.ComponentRequestInfoDictionary.TryGetValue(package.PluginId.Value, out requestInfo))
+								if (pdkCacheData.ComponentRequestInfoDictionary.TryGetValue(package.PluginId.Value, out requestInfo))
 								{
 									bool downloadStatus = true;
 									bool downloadVerifyStatus = true;
@@ -1346,9 +1345,9 @@ namespace Torritix.Obviria.Update.Operations
 										Logger.Info("Checking if download path is canonicalize");
 										if (!Domain.Updates.CheckPathIsCanonicalize(Settings.General.PluginDownloadPath, itemInfo.FilePathName))
 										{
-											string message2 = string.Format("Canonicalization check failed [{0}], skipping download", itemInfo.FilePathName);
-											Logger.Warn(message2);
-											Logger.ActivityNormal(ApplicationName, message2);
+											string rejectedPathMessage = string.Format("Canonicalization check failed [{0}], skipping download", itemInfo.FilePathName);
+											Logger.Warn(rejectedPathMessage);
+											Logger.ActivityNormal(ApplicationName, rejectedPathMessage);
 											downloadStatus = false;
 											break;
 										}
@@ -1359,23 +1358,23 @@ namespace Torritix.Obviria.Update.Operations
 										// again within the same pass.
 										if (File.Exists(itemInfo.FilePathName))
 										{
-											string message3 = string.Format("Plugin file '{0}' already exist, skipping download", itemInfo.FilePathName);
-											Logger.Info(message3);
-											Logger.ActivityNormal(ApplicationName, message3);
+											string existingFileMessage = string.Format("Plugin file '{0}' already exist, skipping download", itemInfo.FilePathName);
+											Logger.Info(existingFileMessage);
+											Logger.ActivityNormal(ApplicationName, existingFileMessage);
 											downloadVerifyStatus = VerifyPluginDownload(itemInfo);
 											downloadStatus = true;
 										}
 
 										if (!File.Exists(itemInfo.FilePathName))
 										{
-											string message4 = string.Format("Downloading plugin file '{0}'", itemInfo.FilePathName);
-											Logger.Info(message4);
-											Logger.ActivityNormal(ApplicationName, message4);
+											string downloadingMessage = string.Format("Downloading plugin file '{0}'", itemInfo.FilePathName);
+											Logger.Info(downloadingMessage);
+											Logger.ActivityNormal(ApplicationName, downloadingMessage);
 											if (!Domain.RemoteFile.Download(ApplicationName, itemInfo.RequestUri, itemInfo.FilePathName, _proxy, cancellationToken))
 											{
-												string message5 = string.Format("Download failed '{0}'", itemInfo.RequestUri);
-												Logger.Warn(message5);
-												Logger.ActivityNormal(ApplicationName, message5);
+												string downloadFailedMessage = string.Format("Download failed '{0}'", itemInfo.RequestUri);
+												Logger.Warn(downloadFailedMessage);
+												Logger.ActivityNormal(ApplicationName, downloadFailedMessage);
 												downloadStatus = false;
 												break;
 											}
@@ -1391,18 +1390,18 @@ namespace Torritix.Obviria.Update.Operations
 									//Make sure all downloads were successful.
 									if (downloadStatus && downloadVerifyStatus)
 									{
-										string message3 = string.Format("Downloaded {0} files for Plugin '{1}'", group.RequestItemList.Count, group.Description);
-										Logger.Info(message3);
-										Logger.ActivityNormal(ApplicationName, message3);
-										downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.Succeeded , package));
+										string downloadedMessage = string.Format("Downloaded {0} files for Plugin '{1}'", group.RequestItemList.Count, group.Description);
+										Logger.Info(downloadedMessage);
+										Logger.ActivityNormal(ApplicationName, downloadedMessage);
+										downloadResults.Add(new UpdateComponentDownloadResult(DownloadResultCode.Succeeded , package));
 									}
 									else if (!downloadVerifyStatus)
 									{
-										downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.InvalidChecksum, package));
+										downloadResults.Add(new UpdateComponentDownloadResult(DownloadResultCode.InvalidChecksum, package));
 									}
 									else
 									{
-										downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.Failed, package));
+										downloadResults.Add(new UpdateComponentDownloadResult(DownloadResultCode.Failed, package));
 									}
 
 								}
@@ -1412,13 +1411,13 @@ namespace Torritix.Obviria.Update.Operations
 									Logger.Warn(message);
 									Logger.ActivityNormal(ApplicationName, message);
 
-									downloadedlList.Add(new UpdateComponentDownloadResult(DownloadResultCode.Failed, package));
+									downloadResults.Add(new UpdateComponentDownloadResult(DownloadResultCode.Failed, package));
 								}
 							});
 						}
 				}
 
-				return downloadedlList;
+				return downloadResults;
 			}
 			catch (Exception exception)
 			{
@@ -1556,10 +1555,10 @@ namespace Torritix.Obviria.Update.Operations
 				ExitStage(ProgressStage.CheckingForUpdates, skipStageProcessing: skipStageProcessing);
 
 				//ISV are not implemented in this feature release
-				List<IsvDevice> Isvpackages = null;
+				List<IsvDevice> isvDevices = null;
 
 				//Store in the cache
-				ApplicabilityCacheData cacheData = new ApplicabilityCacheData(packages, pluginManager, pluginRequestInfo, Isvpackages);
+				ApplicabilityCacheData cacheData = new ApplicabilityCacheData(packages, pluginManager, pluginRequestInfo, isvDevices);
 				cache.SetData(cacheConfig, cacheData);
 
 			}
@@ -1696,8 +1695,7 @@ namespace Torritix.Obviria.Update.Operations
 
 		protected List<TorritixUpdatePackageInfo> GetMandatoryUpdates(LegacyDcuConfig config)
 		{
-			var components = Domain.Applicability.GetHiddenUpdates(config);
-			return components;
+			return Domain.Applicability.GetHiddenUpdates(config);
 		}
 
 		protected List<TorritixUpdatePackageInfo> GetPluginUpdates(PluginManager globalPluginManager, PluginManager localPluginManager, CancellationToken cancellationToken, out Dictionary<Guid, ComponentRequestInfo> pluginRequestInfo)
@@ -1708,10 +1706,10 @@ namespace Torritix.Obviria.Update.Operations
 		protected List<TorritixUpdatePackageInfo> ValidatePdkUpdates(string applicationName, List<TorritixUpdatePackageInfo> packages, PluginManager globalPluginManager, Uri catalogUri, CancellationToken cancellationToken, out List<TorritixUpdatePackageInfo> invalidPackages)
 		{
 			// Retrieve updates using the cached response
-			List<TorritixUpdatePackageInfo> hook = this.GetPdkUpdatesWithCaching(UpdateOperationType.GetPdkUpdates, applicationName, globalPluginManager, catalogUri, cancellationToken, skipStageProcessing: true);
+			List<TorritixUpdatePackageInfo> cachedPackages = this.GetPdkUpdatesWithCaching(UpdateOperationType.GetPdkUpdates, applicationName, globalPluginManager, catalogUri, cancellationToken, skipStageProcessing: true);
 
-			// Intersect hook with the package
-			var validPackages = hook.Intersect(packages)
+			// Intersect the cached packages with the package
+			var validPackages = cachedPackages.Intersect(packages)
 				.ToList();
 
 			// Identify the invalid packages
@@ -1724,10 +1722,10 @@ namespace Torritix.Obviria.Update.Operations
 		protected List<IsvDevice> ValidateIsvUpdates(string applicationName, List<IsvDevice> devices, CancellationToken cancellationToken, out List<IsvDevice> invalidDevices)
 		{
 			// Retrieve updates using the cached response
-			List<IsvDevice> hook = this.GetIsvUpdatesWithCaching(applicationName, cancellationToken, skipStageProcessing: true);
+			List<IsvDevice> cachedDevices = this.GetIsvUpdatesWithCaching(applicationName, cancellationToken, skipStageProcessing: true);
 
-			// Intersect the devices with hook
-			var validDevices = devices.Intersect(hook)
+			// Intersect the devices with the cached devices
+			var validDevices = devices.Intersect(cachedDevices)
 				                           .ToList();
 
 			// Identify the invalid packages
@@ -1964,27 +1962,27 @@ namespace Torritix.Obviria.Update.Operations
 
 		}
 		
-		protected void AbortIfCanceled(CancellationToken cancellationToken, Action CleanUp = null)
+		protected void AbortIfCanceled(CancellationToken cancellationToken, Action cleanUp = null)
 		{
 			if (cancellationToken.IsCancellationRequested)
 			{
 				Logger.ActivityNormal(ApplicationName, "Operation Canceled by user.");
-				if (CleanUp != null)
+				if (cleanUp != null)
 				{
-					CleanUp();
+					cleanUp();
 				}
 				cancellationToken.ThrowIfCancellationRequested();
 			}
 		}
 		
-		protected void AbortWithException(Exception ex, Action CleanUp = null)
+		protected void AbortWithException(Exception ex, Action cleanUp = null)
 		{
 
 			Logger.ActivityNormal(ApplicationName, $"Operation ended with exception: {ex.Message}");
 			Logger.Error("Operation ended with exception", ex);
-			if (CleanUp != null)
+			if (cleanUp != null)
 			{
-				CleanUp();
+				cleanUp();
 			}
 
 			// "throw ex" resets the exception's stack trace to this method.
@@ -1998,7 +1996,7 @@ namespace Torritix.Obviria.Update.Operations
 			if (isRebootNeeded)
 			{
 				#region Immediate reboot
-				RebootWaitOption rebootWait = (RebootWaitOption) Settings.Schedule.RebootWait;
+				RebootWaitOption rebootWait = Settings.Schedule.RebootWait;
 				// With no active console session there is no user to ask. The reboot is therefore
 				// scheduled 30 seconds from now, whatever the consent.
 				if (!LogonUser.AnyActiveConsoleSession)	// Consent is not needed to restart
