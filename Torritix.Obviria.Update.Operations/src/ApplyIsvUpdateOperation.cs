@@ -53,17 +53,17 @@ namespace Torritix.Obviria.Update.Operations
             AbortIfCanceled(cancellationToken);
 
             EnterStage(ProgressStage.Scanning, "Scanning Isv Updates");
-            List<IsvDevice> components;
-            List<IsvDevice> isvComponents = ValidateIsvUpdates(_applicationName, _updateComponents, cancellationToken, out components);
+            List<IsvDevice> invalidDevices;
+            List<IsvDevice> validDevices = ValidateIsvUpdates(_applicationName, _updateComponents, cancellationToken, out invalidDevices);
             // Only the first update of each component is installed, and First throws if a
             // component has no updates.
-            List<TorritixUpdatePackageInfo> fullPackageInfos = isvComponents.Select(isvComponent => isvComponent.Updates.First()).ToList();
+            List<TorritixUpdatePackageInfo> fullPackageInfos = validDevices.Select(device => device.Updates.First()).ToList();
             ExitStage(ProgressStage.Scanning);
 
             AbortIfCanceled(cancellationToken);
 
             EnterStage(ProgressStage.Downloading, "Downloading Isv Updates");
-            List<UpdateComponentDownloadResult> downloadResultes = Download(fullPackageInfos, cancellationToken);
+            List<UpdateComponentDownloadResult> downloadResults = Download(fullPackageInfos, cancellationToken);
             ExitStage(ProgressStage.Downloading);
 
             AbortIfCanceled(cancellationToken);
@@ -74,7 +74,7 @@ namespace Torritix.Obviria.Update.Operations
 
             AbortIfCanceled(cancellationToken);
             EnterStage(ProgressStage.Applying, "Applying Isv Updates");
-            var applyResult = Apply(downloadResultes, cancellationToken);
+            var applyResult = Apply(downloadResults, cancellationToken);
             var isvApplyResults = new List<ISVUpdateComponentApplyResult>();
             int successCount = 0;
             foreach (var result in applyResult.UpdateComponentApplyResultList)
@@ -85,7 +85,7 @@ namespace Torritix.Obviria.Update.Operations
                 {
                     // The installed result is matched back to its device by the release id of that
                     // device's first update.
-                    var device = isvComponents.Find(d => d.Updates[0].ReleaseId == result.UpdateComponent.ReleaseId);
+                    var device = validDevices.Find(candidate => candidate.Updates[0].ReleaseId == result.UpdateComponent.ReleaseId);
                     if (device != null)
                     {
                         IgnoreList.AddIsvLock(device.ComponentId.ToString(), device.Name);
@@ -125,9 +125,8 @@ namespace Torritix.Obviria.Update.Operations
             ReportOperationComplete();
 
             // The devices that failed validation are reported with their first update as not applicable.
-            isvApplyResults.AddRange(components.SelectMany(device => device.Updates.Take(1)).Select(update => new ISVUpdateComponentApplyResult(ApplyResultCode.NotApplicable, update)));
-            var updatesApplyResult = new ISVUpdatesApplyResult(isvApplyResults);
-            return updatesApplyResult;
+            isvApplyResults.AddRange(invalidDevices.SelectMany(device => device.Updates.Take(1)).Select(update => new ISVUpdateComponentApplyResult(ApplyResultCode.NotApplicable, update)));
+            return new ISVUpdatesApplyResult(isvApplyResults);
         }
     }
 }

@@ -82,9 +82,7 @@ namespace Torritix.Obviria.Update.Operations
             TimeSpan stageDiff;
             TimeSpan totalDiff;
             var notCompleted = true;
-            // Despite its name, this value is the absolute time at which the item is planned to
-            // end.
-            var remainingDuration = startItemDateTime + itemInfo.Duration;
+            var plannedEnd = startItemDateTime + itemInfo.Duration;
 
             do {
                 Thread.Sleep(REPORT_INTERVAL);
@@ -93,12 +91,12 @@ namespace Torritix.Obviria.Update.Operations
                 // Once the current time passes the planned end, progress is clamped to the end
                 // values and the loop stops. This keeps completion from going past the item's
                 // share.
-                if ((end = DateTime.UtcNow) < remainingDuration) {
+                if ((end = DateTime.UtcNow) < plannedEnd) {
                     stageDiff = end - startStageDateTime;
                     totalDiff = end - startDateTime;
                 } else {
-                    stageDiff = remainingDuration - startStageDateTime;
-                    totalDiff = remainingDuration - startDateTime;
+                    stageDiff = plannedEnd - startStageDateTime;
+                    totalDiff = plannedEnd - startDateTime;
                     notCompleted = false;
                 }
 

@@ -53,9 +53,9 @@ namespace Torritix.Obviria.Update.Operations {
             // Only the validated updates go on to download. The invalid ones are returned through
             // the out list and are reported as not applicable in the result.
             List<TorritixUpdatePackageInfo> updates = ValidatePdkUpdates(_applicationName, _updateComponents, _globalPluginManager, null,
-                                                                    cancellationToken, out var invalidUpdateComponentApplyResultList);
+                                                                    cancellationToken, out var invalidUpdates);
             Logger.Info($"Valid Updates [{updates.Count}]");
-            Logger.Info($"Invalid Updates [{invalidUpdateComponentApplyResultList.Count}]");
+            Logger.Info($"Invalid Updates [{invalidUpdates.Count}]");
 
             ExitStage(ProgressStage.Scanning);
 
@@ -93,7 +93,7 @@ namespace Torritix.Obviria.Update.Operations {
                                   // Installed updates without a release id, and BIOS components,
                                   // are not added to the ignore list. Only plugin-less (DUP)
                                   // entries reach this point.
-                                  if (String.IsNullOrEmpty(entry.UpdateComponent.ReleaseId)is true) {
+                                  if (String.IsNullOrEmpty(entry.UpdateComponent.ReleaseId)) {
                                       Logger.Warn($"Ignored, Remember Installed Updates: ReleaseId for {entry.UpdateComponent.Name} in Null or Empty");
                                   } else if (entry.UpdateComponent.ComponentType is ComponentType.Bios) {
                                       Logger.Info($"Ignored, Remember Installed Updates: '{entry.UpdateComponent.ReleaseId}' for '{entry.UpdateComponent.Name}' skipping for component type BIOS");
@@ -196,7 +196,7 @@ namespace Torritix.Obviria.Update.Operations {
                     updatesApplyResult.UpdateComponentApplyResultList.AddRange(newUpdateComponentApplyResultList);
                 }
 
-                SchedulePendingUpdates((int)ServiceCfg.PendingUpdates.PendingSelfUpdateTimeOutSeconds);
+                SchedulePendingUpdates(ServiceCfg.PendingUpdates.PendingSelfUpdateTimeOutSeconds);
             } else {
                 ScheduleRebootIfNeeded(_rebootConsent, pendingReboot || _selfUpdateReboot);
             }
@@ -208,7 +208,7 @@ namespace Torritix.Obviria.Update.Operations {
 
             ReportOperationComplete();
 
-            updatesApplyResult.UpdateComponentApplyResultList.AddRange(invalidUpdateComponentApplyResultList.Select(update => new UpdateComponentApplyResult(ApplyResultCode.NotApplicable, update)));
+            updatesApplyResult.UpdateComponentApplyResultList.AddRange(invalidUpdates.Select(update => new UpdateComponentApplyResult(ApplyResultCode.NotApplicable, update)));
             return updatesApplyResult;
         }
     }

@@ -131,13 +131,13 @@ namespace Torritix.Obviria.Update.Operations
         {
             foreach (var driver in Drivers)
             {
-                string allText;
-                DriverInstallResult installResult = InstallSingleDriver(driver, out allText);
+                string dpInstLog;
+                DriverInstallResult installResult = InstallSingleDriver(driver, out dpInstLog);
                 if (progress != null)
                 {
                     // IndexOf finds the first equal entry, so a driver listed twice reports the
                     // earlier index for both runs.
-                    progress(new InstallProgress(driver, Drivers.IndexOf(driver), Drivers.Count, installResult, allText));
+                    progress(new InstallProgress(driver, Drivers.IndexOf(driver), Drivers.Count, installResult, dpInstLog));
                 }
 
                 // The result is stored after the callback, so a callback that throws leaves the
@@ -179,14 +179,14 @@ namespace Torritix.Obviria.Update.Operations
 
         /// <summary>
         /// All three flags stay false when DPInst cannot be prepared, does not complete, or throws,
-        /// and allText stays null.
+        /// and dpInstLog stays null.
         /// </summary>
-        private DriverInstallResult InstallSingleDriver(ReleaseDriverInfo driverInfo, out string allText)
+        private DriverInstallResult InstallSingleDriver(ReleaseDriverInfo driverInfo, out string dpInstLog)
         {
             bool isCompleted = false;
             bool isInstalled = false;
             bool isRebootRequired = false;
-            allText = null;
+            dpInstLog = null;
 
             try
             {
@@ -204,26 +204,24 @@ namespace Torritix.Obviria.Update.Operations
                 string pathToDpInst = PrepareDpInst(driverInfo.DriverFilePath);
                 Logger.Debug(string.Format("Running Dpinst [{0}]...", pathToDpInst));
                 // The "/q" argument runs DPInst quietly so no window needs user input.
-                IExecutionOperation oper = ExecutionFactory.CreateExecution(pathToDpInst, "/q", false, true, null);
-                var async = oper.StartAsync();
-                var result = async.Result;
-                if (result == ExecutionStatus.Completed)
+                IExecutionOperation dpInst = ExecutionFactory.CreateExecution(pathToDpInst, "/q", false, true, null);
+                if (dpInst.StartAsync().Result == ExecutionStatus.Completed)
                 {
-                    var exitCode = oper.ExitCode;
+                    var exitCode = dpInst.ExitCode;
                     // The exit code is split into bytes little-endian: byte 3 holds the action
                     // flags, byte 2 the not-installed count and byte 0 the installed count.
-                    var data = BitConverter.GetBytes(exitCode);
+                    var exitCodeBytes = BitConverter.GetBytes(exitCode);
                     // Example: exit code 0x40000002 gives action 0x40 and installed 2.
-                    byte action = data[3];
-                    byte notInstalled = data[2];
-                    int installed = data[0] & 0xFF;
+                    byte action = exitCodeBytes[3];
+                    byte notInstalled = exitCodeBytes[2];
+                    int installed = exitCodeBytes[0] & 0xFF;
                     isRebootRequired = (action & 0x80) == 0x80; // DPINST_RETURN_CODE_RESTART_REQUIRED = 0x80000000,
                     isCompleted = (action & 0x40) == 0;               // DPINST_RETURN_CODE_ABORT = 0x40000000,
                     isInstalled = installed > 0;
                     Logger.Debug(string.Format("{0} exit with [{1}]. Action [{2}] Installed [{3}] Not-installed [{4}]", driverInfo.DeviceDescription, exitCode, action, installed, notInstalled));
                     // Throws if DPInst wrote no log; the catch below then logs it but the flags
                     // already set are kept.
-                    allText = File.ReadAllText(dpinstLogPath);
+                    dpInstLog = File.ReadAllText(dpinstLogPath);
                 }
             }
             catch (Exception ex)
@@ -237,7 +235,7 @@ namespace Torritix.Obviria.Update.Operations
         /// Returns the path of the written dpinst.exe, or null on any failure; the caller passes
         /// that null straight on to the launcher.
         /// </summary>
-        private string PrepareDpInst(string dst)
+        private string PrepareDpInst(string driverFolder)
         {
             try
             {
@@ -256,7 +254,7 @@ namespace Torritix.Obviria.Update.Operations
                     hashString = "93141212C4BCBAB31C4AC20488F29C78";
                 }
 
-                string dpInstPath = Path.Combine(dst, "dpinst.exe");
+                string dpInstPath = Path.Combine(driverFolder, "dpinst.exe");
                 if (!WriteEmbeddedResourceToFileSystem(dpInstResourceName, dpInstPath))
                 {
                     Logger.Error("Unable to copy DPInst.exe into working directory");
@@ -264,8 +262,7 @@ namespace Torritix.Obviria.Update.Operations
                 }
 
                 // Check dpint.exe's hash
-                var vresult = VerificationProvider.VerifyHash(dpInstPath, hashString, HashType.MD5);
-                if (!vresult)
+                if (!VerificationProvider.VerifyHash(dpInstPath, hashString, HashType.MD5))
                 {
                     Logger.Error("Unable to verify the DPinst.exe.");
                     return null;
@@ -273,10 +270,10 @@ namespace Torritix.Obviria.Update.Operations
 
                 const string dpinstXmlFileName = "DPInst.xml";
                 string dpinstXmlResourceName = string.Format("{0}.DPInst.DPInst.xml", GetType().Namespace);
-                string dpinstPath = Path.Combine(dst, dpinstXmlFileName);
+                string dpInstXmlPath = Path.Combine(driverFolder, dpinstXmlFileName);
                 // DPInst.xml is written beside dpinst.exe because DPInst reads its settings from
                 // its own folder.
-                if (!WriteEmbeddedResourceToFileSystem(dpinstXmlResourceName, dpinstPath))
+                if (!WriteEmbeddedResourceToFileSystem(dpinstXmlResourceName, dpInstXmlPath))
                 {
                     Logger.Error("Unable to copy the DPinst.xml into working directory");
                     return null;

@@ -111,9 +111,9 @@ namespace Torritix.Obviria.Update.Operations {
             var isCompleted = IsCompleted;
             // Only the first inner exception of the flattened aggregate is reported, and any
             // others are dropped.
-            var exeption = Exception?.Flatten().InnerExceptions.FirstOrDefault();
+            var exception = Exception?.Flatten().InnerExceptions.FirstOrDefault();
 
-            return progress.ToOperationProgress(id, name, cancellationRequested, isFaulted, isCanceled, isCompleted, exeption);
+            return progress.ToOperationProgress(id, name, cancellationRequested, isFaulted, isCanceled, isCompleted, exception);
         }
 
         public void Cancel() => _Cancellation.Cancel();

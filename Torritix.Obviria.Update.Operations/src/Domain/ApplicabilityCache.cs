@@ -115,7 +115,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
 		}
 
 		/// <summary>
-		/// Clear the cached combination, Set bIsCacheEmpty to 'True' to clear the Expiration time cache
+		/// Clear the cached combination, Set _IsCacheEmpty to 'True' to clear the Expiration time cache
 		/// </summary>
 		public void ClearCache()
 		{
@@ -134,7 +134,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
 		{
 			// Read on every call, so a changed setting takes effect the next time data is set or
 			// the expiry is reset.
-			int timeOutPeriod = (int)ServiceCfg.Applicability.CacheTimeoutPeriod;
+			int timeOutPeriod = ServiceCfg.Applicability.CacheTimeoutPeriod;
 			if (timeOutPeriod < 0)
 			{
 				throw new ArgumentException(string.Format("The value (which is '{0}') of the timeout period in the registry is invalid. Value cannot be negative.", timeOutPeriod));

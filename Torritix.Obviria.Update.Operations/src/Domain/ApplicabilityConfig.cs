@@ -32,7 +32,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
 		private static CancellationToken _cancellationToken;
 
 		private const string DuApplicationIdentifier = "Torritix Update";
-		private const string CyberelApplicationIdentifer = "Cyberel Update";
+		private const string CyberelApplicationIdentifier = "Cyberel Update";
 		private const string TorritixPrecisionOptimizerIdentifier = "DPO";
 
 		private static bool IsTorritixUpdate => _appName == DuApplicationIdentifier;
@@ -118,7 +118,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
 				InstallDelayInDays = GetInstallDelay(),
 				IsvCatalogFilePath = GetIsvCatalogPath(catalogType),
 				PdkCatalogFilePath = GetPdkCatalogPath(catalogType),
-				PrecedenceFlags = SetPrecendenceCapabilities(catalogType),
+				PrecedenceFlags = GetPrecedenceFlags(catalogType),
 				PrecedenceCatalogFilePath = catalogType == Common.ClientCatalogType.Pdk ? CatalogDomain.GetPrecedenceCatalog(_appName, _proxy, _cancellationToken) : string.Empty,
 				BaseLocationUri = GetBaseLocationUri(catalogType)
 			};
@@ -135,7 +135,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
 			// or lookup is needed to check the cache.
 			return new LegacyDcuConfig
 			{
-				PrecedenceFlags = SetPrecendenceCapabilities(catalogType),
+				PrecedenceFlags = GetPrecedenceFlags(catalogType),
 				CatalogType = GetCatalogType(catalogType),
 				InstallDelayInDays = GetInstallDelay(),
 				SingleUpdateId = _parameters.ForceUpdateReleaseId,
@@ -212,7 +212,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
 			}
 
             // Any error while reading the catalog here is thrown without the log entry below.
-            var pdk = CatalogDomain.GetCatalogInformationFromSystemCatalog(catalogPath);
+            var catalogInformation = CatalogDomain.GetCatalogInformationFromSystemCatalog(catalogPath);
 
 			//Try/catch is used to log that the baseLocationUri might be incorrect
 			//before the error is passed on
@@ -220,7 +220,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
 			{
 				// Reading the property may throw; the failure is logged and then rethrown
 				// unchanged.
-				return pdk.BaseLocationUri;
+				return catalogInformation.BaseLocationUri;
 			}
 			catch
 			{
@@ -234,7 +234,7 @@ namespace Torritix.Obviria.Update.Operations.Domain
         /// </summary>
         /// <param name="catalogType">type of catalog for ISV or PDK based on which the sequential call is made</param>
         /// <returns>returns the precedence flag type bitmask</returns>
-        private static Common.PrecedenceFlags SetPrecendenceCapabilities(Common.ClientCatalogType catalogType)
+        private static Common.PrecedenceFlags GetPrecedenceFlags(Common.ClientCatalogType catalogType)
 		{
 			if (catalogType == Common.ClientCatalogType.Isv)
 			{
@@ -334,10 +334,10 @@ namespace Torritix.Obviria.Update.Operations.Domain
 				// Scores 40 to 54 are 15 of 100 values, so about 15% of systems get the delay.
 				// With the default cadence of 7 the delay is 2 * 7 + 6 = 20 days; all others get
 				// 0.
-				int randomNumber = (score >= 40 && score <= 54) ? 2 * catalogCadence + 6 : 0;
+				int installDelayInDays = (score >= 40 && score <= 54) ? 2 * catalogCadence + 6 : 0;
 				// The choice is saved, so later calls return the same delay and do not pick again.
-				ServiceCfg.Settings.InstallDelayInDays = randomNumber;
-				return randomNumber;
+				ServiceCfg.Settings.InstallDelayInDays = installDelayInDays;
+				return installDelayInDays;
 			}
 		}
 	}

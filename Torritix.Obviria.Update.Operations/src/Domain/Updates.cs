@@ -224,15 +224,15 @@ namespace Torritix.Obviria.Update.Operations.Domain
                 using (var reader = new BinaryReader(currentAssembly.GetManifestResourceStream(demoPackageResourceName)))
                 using (var memoryStream = new MemoryStream())
                 {
-                    int totalBytesRead;
+                    int bytesRead;
                     do
                     {
-                        totalBytesRead = reader.Read(buffer, 0, byteCount);
-                        if (totalBytesRead > 0)
+                        bytesRead = reader.Read(buffer, 0, byteCount);
+                        if (bytesRead > 0)
                         {
-                            memoryStream.Write(buffer, 0, totalBytesRead);
+                            memoryStream.Write(buffer, 0, bytesRead);
                         }
-                    } while (totalBytesRead == byteCount);
+                    } while (bytesRead == byteCount);
 
                     File.WriteAllBytes(package.File, memoryStream.ToArray());
                 }
@@ -266,14 +266,14 @@ namespace Torritix.Obviria.Update.Operations.Domain
             return true;
         }
 
-        public static void AbortIfCanceled(string applicationName, CancellationToken cancellationToken, Action CleanUp = null)
+        public static void AbortIfCanceled(string applicationName, CancellationToken cancellationToken, Action cleanUp = null)
         {
             if(cancellationToken.IsCancellationRequested)
             {
                 _Logger.ActivityNormal(applicationName, "Operation Canceled by user.");
-                if (CleanUp != null)
+                if (cleanUp != null)
                 {
-                    CleanUp();
+                    cleanUp();
                 }
                 // Cleanup runs before the cancellation exception is thrown.
                 cancellationToken.ThrowIfCancellationRequested();

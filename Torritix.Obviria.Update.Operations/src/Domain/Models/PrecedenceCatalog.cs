@@ -68,12 +68,7 @@ namespace Torritix.Obviria.Update.Operations.Domain.Models
             }
             List<string> blackListIds = BlackList.Select(blackList => blackList.Identifier).ToList();
             IEnumerable<ComponentInfo> componentsToRemove = updateComponents.Where(update => blackListIds.Contains(update.SoftwareComponent.Identifier));
-            var result = updateComponents.Except(componentsToRemove).ToList();
-
-            List<ComponentInfo> rootRemovedNodesList = result as List<ComponentInfo>;
-
-            if (rootRemovedNodesList == null)
-                return updateComponents;
+            List<ComponentInfo> rootRemovedNodesList = updateComponents.Except(componentsToRemove).ToList();
 
             // Top-level removal alone would leave blacklisted identifiers nested under other
             // components.
@@ -92,18 +87,18 @@ namespace Torritix.Obviria.Update.Operations.Domain.Models
                                                            bool isAppConsiderGreenlist)
         {
             var delayedUpdateComponents = new List<ComponentInfo>();
-            var greenListComponents = new List<string>();
+            var greenListIds = new List<string>();
 
             if (GreenList != null && isAppConsiderGreenlist)
             {
                 // The greenlist is ignored unless the caller opts in, so then every update is
                 // subject to the delay.
-                greenListComponents = GreenList.Select(x => x.Identifier).ToList();
+                greenListIds = GreenList.Select(x => x.Identifier).ToList();
             }
 
             foreach (var component in updateComponents)
             {
-                if (!greenListComponents.Contains(component.SoftwareComponent.Identifier))
+                if (!greenListIds.Contains(component.SoftwareComponent.Identifier))
                 {
                     // Throws when the release date string cannot be parsed, which aborts the whole
                     // filter.
@@ -119,11 +114,11 @@ namespace Torritix.Obviria.Update.Operations.Domain.Models
                 }
             }
 
-            List<string> componentsToRemove = delayedUpdateComponents.Select(x => x.SoftwareComponent.Identifier).ToList();
+            List<string> delayedIds = delayedUpdateComponents.Select(x => x.SoftwareComponent.Identifier).ToList();
             List<ComponentInfo> nonDelayedComponents = updateComponents.Except(delayedUpdateComponents).ToList();
 
             // Delayed identifiers are also pruned from the trees of the kept updates.
-            DupCatalogAnalyzer.RemoveNodesStartingAtRoot(nonDelayedComponents, componentsToRemove);
+            DupCatalogAnalyzer.RemoveNodesStartingAtRoot(nonDelayedComponents, delayedIds);
 
             return nonDelayedComponents;
         }

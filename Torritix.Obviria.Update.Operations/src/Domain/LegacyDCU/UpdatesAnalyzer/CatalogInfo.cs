@@ -68,14 +68,14 @@ namespace Torritix.Obviria.Update.Operations.Domain.LegacyDCU.UpdatesAnalyzer
                 }
 
                 DupCatalogManifest isvCatalogManifest = null;
-                bool isIsvCatalogManifestValId = false;
+                bool isIsvCatalogManifestValid = false;
 
                 if (catalogType == Common.ClientCatalogType.Isv)
                 {
                     isvCatalogManifest = XmlSerialized.LoadFromFile<DupCatalogManifest>(isvCatalogPath);
                     // The null-conditional guards a null result from deserialization; in that case
                     // the manifest is rejected like one with no components.
-                    isIsvCatalogManifestValId = (isvCatalogManifest?.SoftwareComponents != null) && (isvCatalogManifest.SoftwareComponents.Count > 0);
+                    isIsvCatalogManifestValid = (isvCatalogManifest?.SoftwareComponents != null) && (isvCatalogManifest.SoftwareComponents.Count > 0);
                 }
 
                 switch (catalogType)
@@ -108,7 +108,7 @@ namespace Torritix.Obviria.Update.Operations.Domain.LegacyDCU.UpdatesAnalyzer
                         break;
 
                     case Common.ClientCatalogType.Isv:
-                        if (isIsvCatalogManifestValId)
+                        if (isIsvCatalogManifestValid)
                         {
                             // Every component from an ISV catalog is flagged so later analysis can
                             // treat vendor updates separately.
