@@ -27,7 +27,7 @@ namespace Torritix.Obviria.WindowsManagement
 			{
 			    // Single() throws unless WMI returns exactly one BIOS instance; zero or several
 			    // instances fall through to the catch.
-			    return new Win32_BIOSModelFinal(Torritix.Obviria.FrameworkCore.WMI.BIOS.GetInstances().Cast<Torritix.Obviria.FrameworkCore.WMI.BIOS>().Single());
+			    return new Win32_BIOSModelFinal(BIOS.GetInstances().Cast<BIOS>().Single());
 			}
 			catch (Exception ex)
 			{
@@ -41,7 +41,7 @@ namespace Torritix.Obviria.WindowsManagement
 		{
 			try
 			{
-			    return new Win32_BIOSModelFinal(Torritix.Obviria.FrameworkCore.WMI.BIOS.GetInstances().Cast<Torritix.Obviria.FrameworkCore.WMI.BIOS>().Single(), selectedProperties);
+			    return new Win32_BIOSModelFinal(BIOS.GetInstances().Cast<BIOS>().Single(), selectedProperties);
 			}
 			catch (Exception ex)
 			{

@@ -34,7 +34,7 @@ namespace Torritix.Obviria.WindowsManagement
 		{
 			try
 			{
-				List<BiosCharacteristicsValues> vlist = new List<BiosCharacteristicsValues>();
+				List<BiosCharacteristicsValues> characteristics = new List<BiosCharacteristicsValues>();
 				// Each flag is checked against this model's enum by its integer value; a flag with
 				// no matching member is logged and dropped instead of being cast to an undefined
 				// enum value, so the returned array can be shorter than the source list.
@@ -42,7 +42,7 @@ namespace Torritix.Obviria.WindowsManagement
 				{
 					if (Enum.IsDefined(typeof(BiosCharacteristicsValues), (int)value))
 					{
-						vlist.Add((BiosCharacteristicsValues)value);
+						characteristics.Add((BiosCharacteristicsValues)value);
 					}
 					else
 					{
@@ -51,7 +51,7 @@ namespace Torritix.Obviria.WindowsManagement
 				}
 				// Assigned only after the whole list is built, so an exception while reading the
 				// flags leaves BiosCharacteristics at its default rather than partly filled.
-				this.BiosCharacteristics = vlist.ToArray();
+				this.BiosCharacteristics = characteristics.ToArray();
 			}
 			catch (Exception exception)
 			{
@@ -430,30 +430,30 @@ namespace Torritix.Obviria.WindowsManagement
 		/// </summary>
 		public Win32_BIOSModelFinal(BIOS source, string[] selectedProperties)
 		{
-			foreach (string str in selectedProperties)
+			foreach (string selectedProperty in selectedProperties)
 			{
 				// The try wraps one field at a time, so a failure on one requested name is logged
 				// under that name and the loop moves on to the next.
 				try
 				{
-					switch (str)
+					switch (selectedProperty)
 					{
 						// Filters unknown flags the same way as the full-copy constructor, so both
 						// constructors return the same set of flags.
 						case "BiosCharacteristics":
-							List<BiosCharacteristicsValues> vlist = new List<BiosCharacteristicsValues>();
+							List<BiosCharacteristicsValues> characteristics = new List<BiosCharacteristicsValues>();
 							foreach (BIOS.BiosCharacteristicsValues value in source.BiosCharacteristics)
 							{
 								if (Enum.IsDefined(typeof(BiosCharacteristicsValues), (int)value))
 								{
-									vlist.Add((BiosCharacteristicsValues)value);
+									characteristics.Add((BiosCharacteristicsValues)value);
 								}
 								else
 								{
 									_Logger.Error("Invalid value: " + "Win32_BIOSModel.BiosCharacteristics [" + value + "]");
 								}
 							}
-							this.BiosCharacteristics = vlist.ToArray();
+							this.BiosCharacteristics = characteristics.ToArray();
 							break;
 						case "BIOSVersion":
 							this.BIOSVersion = source.BIOSVersion;
@@ -572,9 +572,8 @@ namespace Torritix.Obviria.WindowsManagement
 				{
 					// The log text is built from the requested name, so it matches the field
 					// labels used by the full-copy constructor.
-					_Logger.Error("Win32_BIOSModel." + str, exception);
+					_Logger.Error("Win32_BIOSModel." + selectedProperty, exception);
 				}
-				continue;
 			}
 		}
 	}

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Xml.Serialization;
 
-using Torritix.Obviria.FrameworkCore;
+using Torritix.Obviria.FrameworkCore.WMI;
 
 using Torritix.Obviria.Logger;
 using System.ServiceModel;
@@ -25,15 +25,15 @@ namespace Torritix.Obviria.WindowsManagement
 		{
 			try
 			{
-			    Torritix.Obviria.FrameworkCore.WMI.EncryptableVolume.EncryptableVolumeCollection collection = Torritix.Obviria.FrameworkCore.WMI.EncryptableVolume.GetInstances();
+			    EncryptableVolume.EncryptableVolumeCollection collection = EncryptableVolume.GetInstances();
 			    // The array is sized from Count, and the loop walks the enumerator exactly Count
 			    // times, so each index matches one enumerated volume.
 			    Win32_EncryptableVolumeModel[] results = new Win32_EncryptableVolumeModel[collection.Count];
-			    var e = collection.GetEnumerator();
-			    for (int i = 0; i < (int)(collection.Count); i++)
+			    var enumerator = collection.GetEnumerator();
+			    for (int i = 0; i < collection.Count; i++)
 			    {
-				    e.MoveNext();
-				    Torritix.Obviria.FrameworkCore.WMI.EncryptableVolume encryptableVolume = (Torritix.Obviria.FrameworkCore.WMI.EncryptableVolume)e.Current;
+				    enumerator.MoveNext();
+				    EncryptableVolume encryptableVolume = (EncryptableVolume)enumerator.Current;
 				    results[i] = new Win32_EncryptableVolumeModelFinal(encryptableVolume);
 			    }
 			    return results;
@@ -53,13 +53,13 @@ namespace Torritix.Obviria.WindowsManagement
 		{
 			try
 			{
-			    Torritix.Obviria.FrameworkCore.WMI.EncryptableVolume.EncryptableVolumeCollection collection = Torritix.Obviria.FrameworkCore.WMI.EncryptableVolume.GetInstances();
+			    EncryptableVolume.EncryptableVolumeCollection collection = EncryptableVolume.GetInstances();
 			    Win32_EncryptableVolumeModel[] results = new Win32_EncryptableVolumeModel[collection.Count];
-			    var e = collection.GetEnumerator();
-			    for (int i = 0; i < (int)(collection.Count); i++)
+			    var enumerator = collection.GetEnumerator();
+			    for (int i = 0; i < collection.Count; i++)
 			    {
-				    e.MoveNext();
-				    Torritix.Obviria.FrameworkCore.WMI.EncryptableVolume encryptableVolume = (Torritix.Obviria.FrameworkCore.WMI.EncryptableVolume)e.Current;
+				    enumerator.MoveNext();
+				    EncryptableVolume encryptableVolume = (EncryptableVolume)enumerator.Current;
 				    results[i] = new Win32_EncryptableVolumeModelFinal(encryptableVolume, selectedProperties);
 				}
 			    return results;

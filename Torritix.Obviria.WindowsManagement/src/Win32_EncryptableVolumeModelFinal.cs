@@ -3,7 +3,7 @@ using System.Runtime.Serialization;
 using System.ServiceModel;
 
 using Torritix.Obviria;
-using Torritix.Obviria.FrameworkCore;
+using Torritix.Obviria.FrameworkCore.WMI;
 using Torritix.Obviria.Logger;
 
 namespace Torritix.Obviria.WindowsManagement
@@ -21,7 +21,7 @@ namespace Torritix.Obviria.WindowsManagement
 	{
 		private static readonly ILog _Logger = LogManager.GetLogger(typeof(Win32_EncryptableVolumeModelFinal));
 
-		public Win32_EncryptableVolumeModelFinal(Torritix.Obviria.FrameworkCore.WMI.EncryptableVolume source) : base()
+		public Win32_EncryptableVolumeModelFinal(EncryptableVolume source) : base()
 		{
 			// Set before any copy so that VolumeType stays Unknown when the source value throws or
 			// is not a defined enum member.
@@ -167,7 +167,7 @@ namespace Torritix.Obviria.WindowsManagement
 		/// null array throws before the loop, and an empty array leaves every property at its
 		/// default.
 		/// </summary>
-		public Win32_EncryptableVolumeModelFinal(Torritix.Obviria.FrameworkCore.WMI.EncryptableVolume source, string[] selectedProperties) : base()
+		public Win32_EncryptableVolumeModelFinal(EncryptableVolume source, string[] selectedProperties) : base()
 		{
 			// Set once before the loop, so VolumeType stays Unknown unless it is selected.
 			this.VolumeType = Win32_EncryptableVolumeModel.VolumeTypeValues.Unknown;

@@ -1068,7 +1068,7 @@ namespace Torritix.Obviria.WindowsManagement
             // foreach over a null selectedProperties throws before any try block is entered, so
             // that exception leaves the constructor. An empty array leaves only the defaults. A
             // name listed twice is copied twice, and the second copy wins.
-            foreach (var item in selectedProperties)
+            foreach (var selectedProperty in selectedProperties)
             {
                 // The try block sits inside the loop, so a failure on one requested name is logged
                 // and the remaining names are still processed.
@@ -1076,7 +1076,7 @@ namespace Torritix.Obviria.WindowsManagement
                 {
                     // Names are compared by ordinal, case-sensitive string equality, so "caption"
                     // matches nothing. A name with no case is skipped silently, with no log entry.
-                    switch (item)
+                    switch (selectedProperty)
                     {
                         case "BootDevice":
                             BootDevice = source.BootDevice;
@@ -1393,7 +1393,7 @@ namespace Torritix.Obviria.WindowsManagement
                 {
                     // The requested name is appended as given. Only names that matched a case can
                     // throw inside the switch, so every logged key is a real property name.
-                    _Logger.Error("Win32_OperatingSystemModel." + item, ex);
+                    _Logger.Error("Win32_OperatingSystemModel." + selectedProperty, ex);
                 }
             }
         }

@@ -20,8 +20,8 @@ namespace Torritix.Obviria.WindowsManagement
 
         public Win32_SystemEnclosureModelFinal(SystemEnclosure source)
         {
-            this.SecurityBreach = 0;
-            this.SecurityStatus = 0;
+            this.SecurityBreach = SecurityBreachValues.NoValue;
+            this.SecurityStatus = SecurityStatusValues.NoValue;
             // Every field gets its own try block so a single property that throws while being read
             // from the source is logged under its model name and the remaining fields are still
             // copied. The object is therefore always built, possibly with some fields left at
@@ -36,7 +36,7 @@ namespace Torritix.Obviria.WindowsManagement
             // shorter than the source one: a source of three entries with one undefined gives an
             // array of two. If the source collection itself is null, the foreach throws and the
             // outer catch logs it, which leaves ChassisTypes unset.
-            try { System.Collections.Generic.List<Win32_SystemEnclosureModel.ChassisTypesValues> list = new System.Collections.Generic.List<Win32_SystemEnclosureModel.ChassisTypesValues>(); foreach(SystemEnclosure.ChassisTypesValues val in source.ChassisTypes) { if (Enum.IsDefined(typeof(Win32_SystemEnclosureModel.ChassisTypesValues), (int)val)) { list.Add((Win32_SystemEnclosureModel.ChassisTypesValues)val); } else { _Logger.Error(@"Invalid value: Win32_SystemEnclosureModel.ChassisTypes [" + val + @"]"); } } this.ChassisTypes = list.ToArray(); }catch(Exception ex){_Logger.Error(@"Win32_SystemEnclosureModel.ChassisTypes", ex);}
+            try { List<Win32_SystemEnclosureModel.ChassisTypesValues> chassisTypes = new List<Win32_SystemEnclosureModel.ChassisTypesValues>(); foreach(SystemEnclosure.ChassisTypesValues chassisType in source.ChassisTypes) { if (Enum.IsDefined(typeof(Win32_SystemEnclosureModel.ChassisTypesValues), (int)chassisType)) { chassisTypes.Add((Win32_SystemEnclosureModel.ChassisTypesValues)chassisType); } else { _Logger.Error(@"Invalid value: Win32_SystemEnclosureModel.ChassisTypes [" + chassisType + @"]"); } } this.ChassisTypes = chassisTypes.ToArray(); }catch(Exception ex){_Logger.Error(@"Win32_SystemEnclosureModel.ChassisTypes", ex);}
             try { this.CreationClassName = source.CreationClassName; }catch(Exception ex){_Logger.Error(@"Win32_SystemEnclosureModel.CreationClassName", ex);}
             try { this.CurrentRequiredOrProduced = source.CurrentRequiredOrProduced; }catch(Exception ex){_Logger.Error(@"Win32_SystemEnclosureModel.CurrentRequiredOrProduced", ex);}
             try { this.Depth = source.Depth; }catch(Exception ex){_Logger.Error(@"Win32_SystemEnclosureModel.Depth", ex);}
@@ -86,7 +86,7 @@ namespace Torritix.Obviria.WindowsManagement
             try { this.ServiceDescriptions = source.ServiceDescriptions; }catch(Exception ex){_Logger.Error(@"Win32_SystemEnclosureModel.ServiceDescriptions", ex);}
             // Same filtering as ChassisTypes: undefined service philosophy entries are logged one
             // by one and left out of the array.
-            try { System.Collections.Generic.List<Win32_SystemEnclosureModel.ServicePhilosophyValues> list = new System.Collections.Generic.List<Win32_SystemEnclosureModel.ServicePhilosophyValues>(); foreach(SystemEnclosure.ServicePhilosophyValues val in source.ServicePhilosophy) { if (Enum.IsDefined(typeof(Win32_SystemEnclosureModel.ServicePhilosophyValues), (int)val)) { list.Add((Win32_SystemEnclosureModel.ServicePhilosophyValues)val); } else { _Logger.Error(@"Invalid value: Win32_SystemEnclosureModel.ServicePhilosophy [" + val + @"]"); } } this.ServicePhilosophy = list.ToArray(); }catch(Exception ex){_Logger.Error(@"Win32_SystemEnclosureModel.ServicePhilosophy", ex);}
+            try { List<Win32_SystemEnclosureModel.ServicePhilosophyValues> servicePhilosophies = new List<Win32_SystemEnclosureModel.ServicePhilosophyValues>(); foreach(SystemEnclosure.ServicePhilosophyValues servicePhilosophy in source.ServicePhilosophy) { if (Enum.IsDefined(typeof(Win32_SystemEnclosureModel.ServicePhilosophyValues), (int)servicePhilosophy)) { servicePhilosophies.Add((Win32_SystemEnclosureModel.ServicePhilosophyValues)servicePhilosophy); } else { _Logger.Error(@"Invalid value: Win32_SystemEnclosureModel.ServicePhilosophy [" + servicePhilosophy + @"]"); } } this.ServicePhilosophy = servicePhilosophies.ToArray(); }catch(Exception ex){_Logger.Error(@"Win32_SystemEnclosureModel.ServicePhilosophy", ex);}
             try { this.SKU = source.SKU; }catch(Exception ex){_Logger.Error(@"Win32_SystemEnclosureModel.SKU", ex);}
             try { this.SMBIOSAssetTag = source.SMBIOSAssetTag; }catch(Exception ex){_Logger.Error(@"Win32_SystemEnclosureModel.SMBIOSAssetTag", ex);}
             try { this.Status = source.Status; }catch(Exception ex){_Logger.Error(@"Win32_SystemEnclosureModel.Status", ex);}
@@ -110,10 +110,9 @@ namespace Torritix.Obviria.WindowsManagement
         {
             // Both enum fields start at zero before any copying, so a source value that is out of
             // range, or a read that throws, leaves zero in place and never a stale or half-copied
-            // value. Zero is written as a literal because C# lets the constant 0 convert to any
-            // enum type.
-            this.SecurityBreach = 0;
-            this.SecurityStatus = 0;
+            // value.
+            this.SecurityBreach = SecurityBreachValues.NoValue;
+            this.SecurityStatus = SecurityStatusValues.NoValue;
             foreach (string selectedProperty in selectedProperties)
             {
                 try
@@ -137,10 +136,7 @@ namespace Torritix.Obviria.WindowsManagement
                             this.Caption = source.Caption;
                             break;
                         case @"ChassisTypes":
-                            // The declaration is not wrapped in braces, so this list is scoped to
-                            // the whole switch block; this is why the ServicePhilosophy case has
-                            // to use the separate name list1.
-                            System.Collections.Generic.List<Win32_SystemEnclosureModel.ChassisTypesValues> list = new System.Collections.Generic.List<Win32_SystemEnclosureModel.ChassisTypesValues>(); foreach(SystemEnclosure.ChassisTypesValues val in source.ChassisTypes) { if (Enum.IsDefined(typeof(Win32_SystemEnclosureModel.ChassisTypesValues), (int)val)) { list.Add((Win32_SystemEnclosureModel.ChassisTypesValues)val); } else { _Logger.Error(@"Invalid value: Win32_SystemEnclosureModel.ChassisTypes [" + val + @"]"); } } this.ChassisTypes = list.ToArray();
+                            List<Win32_SystemEnclosureModel.ChassisTypesValues> chassisTypes = new List<Win32_SystemEnclosureModel.ChassisTypesValues>(); foreach(SystemEnclosure.ChassisTypesValues chassisType in source.ChassisTypes) { if (Enum.IsDefined(typeof(Win32_SystemEnclosureModel.ChassisTypesValues), (int)chassisType)) { chassisTypes.Add((Win32_SystemEnclosureModel.ChassisTypesValues)chassisType); } else { _Logger.Error(@"Invalid value: Win32_SystemEnclosureModel.ChassisTypes [" + chassisType + @"]"); } } this.ChassisTypes = chassisTypes.ToArray();
                             break;
                         case @"CreationClassName":
                             this.CreationClassName = source.CreationClassName;
@@ -231,7 +227,7 @@ namespace Torritix.Obviria.WindowsManagement
                             this.ServiceDescriptions = source.ServiceDescriptions;
                             break;
                         case @"ServicePhilosophy":
-                            System.Collections.Generic.List<Win32_SystemEnclosureModel.ServicePhilosophyValues> list1 = new System.Collections.Generic.List<Win32_SystemEnclosureModel.ServicePhilosophyValues>(); foreach(SystemEnclosure.ServicePhilosophyValues val in source.ServicePhilosophy) { if (Enum.IsDefined(typeof(Win32_SystemEnclosureModel.ServicePhilosophyValues), (int)val)) { list1.Add((Win32_SystemEnclosureModel.ServicePhilosophyValues)val); } else { _Logger.Error(@"Invalid value: Win32_SystemEnclosureModel.ServicePhilosophy [" + val + @"]"); } } this.ServicePhilosophy = list1.ToArray();
+                            List<Win32_SystemEnclosureModel.ServicePhilosophyValues> servicePhilosophies = new List<Win32_SystemEnclosureModel.ServicePhilosophyValues>(); foreach(SystemEnclosure.ServicePhilosophyValues servicePhilosophy in source.ServicePhilosophy) { if (Enum.IsDefined(typeof(Win32_SystemEnclosureModel.ServicePhilosophyValues), (int)servicePhilosophy)) { servicePhilosophies.Add((Win32_SystemEnclosureModel.ServicePhilosophyValues)servicePhilosophy); } else { _Logger.Error(@"Invalid value: Win32_SystemEnclosureModel.ServicePhilosophy [" + servicePhilosophy + @"]"); } } this.ServicePhilosophy = servicePhilosophies.ToArray();
                             break;
                         case @"SKU":
                             this.SKU = source.SKU;

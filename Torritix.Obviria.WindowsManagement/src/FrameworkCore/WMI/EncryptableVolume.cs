@@ -48,18 +48,18 @@ namespace Torritix.Obviria.FrameworkCore.WMI
 
             public class EncryptableVolumeEnumerator : IEnumerator
             {
-                private readonly IEnumerator _volumes;
+                private readonly IEnumerator _enumerator;
 
-                internal EncryptableVolumeEnumerator(IEnumerator volumes)
+                internal EncryptableVolumeEnumerator(IEnumerator enumerator)
                 {
-                    _volumes = volumes;
+                    _enumerator = enumerator;
                 }
 
-                public object Current => _volumes.Current;
+                public object Current => _enumerator.Current;
 
-                public bool MoveNext() => _volumes.MoveNext();
+                public bool MoveNext() => _enumerator.MoveNext();
 
-                public void Reset() => _volumes.Reset();
+                public void Reset() => _enumerator.Reset();
             }
         }
     }
